@@ -1,0 +1,12 @@
+using SQLite.Net.Async;
+
+namespace ALDEFEN.Mobile.Contracts.Data
+{
+    public interface IDatabase
+    {
+        /// <summary>
+        /// Returns the shared async SQLite connection used by the repositories.
+        /// </summary>
+        SQLiteAsyncConnection GetDbAsyncConnection();
+    }
+}

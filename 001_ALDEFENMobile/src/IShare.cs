@@ -1,0 +1,7 @@
+namespace ALDEFEN.Mobile
+{
+    public interface IShare
+    {
+        void OpenActivity(string path, string fileName, string message);
+    }
+}

@@ -1,0 +1,96 @@
+using System;
+using System.Windows.Input;
+using ReactiveUI;
+using ALDEFEN.SecureDataSpace.Client.Models;
+using Xamarin.Forms;
+
+namespace ALDEFEN.Mobile.Clients.SDS
+{
+    public class AcceptEULAViewModel : BaseViewModel
+    {
+        private INavigation navigation;
+
+        private string title;
+
+        private ICommand acceptEULACommand;
+        private ICommand backCommand;
+
+        public AcceptEULAViewModel(INavigation navigation)
+        {
+            this.navigation = navigation;
+        }
+
+        /// <summary>
+        /// Static, so the value outlives this view model and is the same for every instance.
+        /// </summary>
+        public static bool IsEULAAccepted { get; set; }
+
+        public string Title
+        {
+            get { return Branding.Texts.AcceptEULATextScreenTitle; }
+            set { this.RaiseAndSetIfChanged(ref title, value); }
+        }
+
+        public ICommand AcceptEULACommand
+            =>
+                acceptEULACommand
+                ??
+                (acceptEULACommand =
+                    new Command(async o =>
+                    {
+                        // While IsBusy is true, the can-execute delegate below returns false.
+                        IsBusy = true;
+
+                        // In the mobile-first flow acceptance is only recorded locally. Otherwise
+                        // it is written to the user account.
+                        if (LoginViewModel.MobileFirstFlow)
+                        {
+                            IsEULAAccepted = true;
+                            await navigation.PopAsync();
+                        }
+                        else
+                        {
+                            // set value "NeedsToAcceptEULA" to false to persist accepting EULA
+                            var remoteService = DependencyService.Get<IRemoteService>();
+
+                            var userAccount = await remoteService.GetUserAccount();
+                            // The account is fetched, changed and stored back before navigating,
+                            // so accepting is persisted before any follow-up page.
+                            userAccount.NeedsToAcceptEULA = false;
+                            
+                            await remoteService.SetUserAccount(userAccount);
+                            
+                            // A password change takes precedence over a user-name change. A null
+                            // NeedsToChangeUserName counts as false.
+                            if (userAccount.NeedsToChangePassword)
+                            {
+                                // open page "SetNewPasswordPage" to enter new password
+                                await navigation.PushAsync(new SetNewPasswordPage(navigation));
+                            }
+                            else if (userAccount.NeedsToChangeUserName.HasValue &&
+                                userAccount.NeedsToChangeUserName.Value)
+                            {
+                                // open page "SetNewUsernamePage" to enter new username
+                                await navigation.PushAsync(new SetNewUsernamePage(navigation));
+                            }
+                            else
+                            {
+                                // user is logged in
+                                await navigation.PopModalAsync();
+                            }
+                        }
+
+                        IsBusy = false;
+                    },
+                        o => !IsBusy));
+
+        public ICommand BackCommand
+            => backCommand ?? (backCommand = new Command(async () =>
+            {
+                // Do not accept EULA
+                IsEULAAccepted = false;
+                // Leaves the page with acceptance recorded as false.
+                await navigation.PopAsync();
+            }));
+    }
+}

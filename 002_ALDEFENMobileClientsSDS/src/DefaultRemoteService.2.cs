@@ -1,0 +1,844 @@
+using System;
+using System.Collections.Generic;
+using System.Threading.Tasks;
+using Branding;
+using Splat;
+using Plugin.Connectivity;
+using System.Net;
+using System.Net.Http;
+using System.Linq;
+using System.Collections;
+using Xamarin.Forms;
+using ALDEFEN.Mobile.Models;
+using ALDEFEN.SecureDataSpace.Client.Services;
+using ALDEFEN.Mobile.Services;
+using Acr.UserDialogs;
+using ALDEFEN.SecureDataSpace.Client;
+using ALDEFEN.SecureDataSpace.Client.Core;
+using ALDEFEN.SecureDataSpace.Client.Exceptions;
+using ALDEFEN.SecureDataSpace.Client.Models;
+
+namespace ALDEFEN.Mobile.Clients.SDS
+{
+    public partial class DefaultRemoteService : IRemoteService
+    {
+        private static readonly Dictionary<string, FileType> FileTypeCollection =
+            new Dictionary<string, FileType>();
+
+        /// <summary>
+        /// Pairs a queued alert with the status code it is keyed by. IsShowing is set once the
+        /// alert is shown.
+        /// </summary>
+        public class AdvancedAlertConfig
+        {
+            public AdvancedAlertConfig(AlertConfig config, int statusCode)
+            {
+                AlertConfig = config;
+                StatusCode = statusCode;
+            }
+            
+            public AlertConfig AlertConfig { get; set; }
+
+            public bool IsShowing { get; set; }
+
+            public int StatusCode { get; private set; }
+        }
+
+        /// <summary>
+        /// Retrieve data for one file from server
+        /// </summary>
+        /// <param name="id">id of the node that should be returned</param>
+        /// <returns></returns>
+        public async Task<FileItem> GetRemoteFileData(int id)
+        {
+            // Each remote call publishes "Update_Timer" before it contacts the server, so the
+            // message goes out even when the call later fails.
+            Xamarin.Forms.MessagingCenter.Send<IRemoteService>(this, "Update_Timer");
+            // Zero is accepted and only negative ids are rejected. This check sits outside the try
+            // block, so the exception reaches the caller instead of being turned into an alert.
+            if (id <= -1)
+            {
+                throw new ArgumentOutOfRangeException("id");
+            }
+            try
+            {
+                return await Task.Run(async () =>
+                {
+                    var nodesFilesService = new NodesFiles(HostUri);
+                    
+                    var file = await nodesFilesService.GetFile(await GetTokenAsync(), id).ConfigureAwait(false);
+                    
+                    // Null is returned both when the server has no such file and, after an alert,
+                    // when the request fails.
+                    if (file == null) return null;
+
+                    var tempBase = new FileItem();
+                    // file.Id.Value throws if the server omits the id. That exception falls into
+                    // the catch block below like any server error.
+                    tempBase.Id = file.Id.Value;
+                    tempBase.Downloaded = false;
+                    tempBase.FileType = ConvertFileType(file.FileType);
+                    tempBase.Hash = file.Hash;
+                    tempBase.Name = file.Name;
+                    tempBase.Comment = file.Notes;
+                    tempBase.Size = file.Size;
+                    tempBase.Type = file.Type;
+                    return tempBase;
+                }).ConfigureAwait(false);
+            }
+            catch (Exception e)
+            {
+                if (!HandleGeneralExceptions(e))
+                {
+                    HandleUnknownException(e);
+                }
+            }
+            return null;
+        }
+
+        /// <summary>
+        /// Loads nodes recursively from the server.
+        /// </summary>
+        /// <param name="nodeId">The root node identifier.</param>
+        /// <param name="filter">A search text, which is passed on to the recursive calls</param>
+        /// <param name="depth">The current recursion depth, incremented by one for each level of children
+        /// </param>
+        /// <returns><see cref="IEnumerable{Item}" />A list of nodes, which are all children of
+        /// the passed root node.</returns>
+        private async Task<IEnumerable<Node>> LoadNodesFromServerAsync(int nodeId, string filter, int depth = 1)
+        {
+            Xamarin.Forms.MessagingCenter.Send<IRemoteService>(this, "Update_Timer");
+
+            var nodesFilesService = new NodesFiles(HostUri);
+            var result =
+                await nodesFilesService.GetChildrenOverview(await GetTokenAsync(), nodeId, true, true)
+                    .ConfigureAwait(false);
+
+
+            List<Node> tempChildren = new List<Node>();
+            if (result != null)
+            {
+                foreach (var node in result.Nodes)
+                {
+                    var parent = node.Parent;
+                    // The parent link is cleared while this node's children load and is put back
+                    // in the finally block, so it is restored even when a child load throws and
+                    // the caller's node graph is left as it was.
+                    node.Parent = null;
+                    try
+                    {
+                        // Only DataRoom, Folder and SubRoom nodes are descended into; every other
+                        // node type is added as a leaf without a further server call.
+                        if (node.Type == "DataRoom" || node.Type == "Folder" || node.Type == "SubRoom")
+                        {
+                            // This makes one server round trip per container node, so a tree with
+                            // 50 folders costs 51 GetChildrenOverview calls. The filter is passed
+                            // down unchanged at every level.
+                            node.Children = (await LoadNodesFromServerAsync(node.Id.Value, filter, depth + 1)
+                                .ConfigureAwait(false)).ToList();
+                        }
+                    }
+                    finally
+                    {
+                        node.Parent = parent;
+                    }
+                    tempChildren.Add(node);
+                }
+
+            }
+            return tempChildren;    
+        }
+
+
+        /// <summary>
+        /// Creates a new node
+        /// </summary>
+        /// <param name="parentId">Id of the parents node. Defaults to MyDataSpace</param>
+        /// <param name="name">Folder name</param>
+        /// <param name="isSubRoom">Create Room Folder or not</param>
+        /// <returns><see cref="bool" /> Value, which indicates whether node creation was successfull or not</returns>
+        public async Task<bool> CreateNode(int? parentId, string name, bool isSubRoom)
+        {
+            Xamarin.Forms.MessagingCenter.Send<IRemoteService>(this, "Update_Timer");
+            bool result = false;
+            NodesFolders folders = new NodesFolders(HostUri);
+            var cryptoKey =
+                await
+                    folders.CreateWithRetries(await GetTokenAsync(), name, parentId ?? SystemFolders.MyDataSpace.Id.Value,
+                        isSubRoom).ConfigureAwait(false);
+            if (cryptoKey != null)
+            {
+                result = true;
+            }
+            return result;
+        }
+
+        public async Task DeleteNode(Item node)
+        {
+            var token = await GetTokenAsync();
+            NodesNodes nodes = new NodesNodes(HostUri);
+            await nodes.DeleteNode(token, node.Id).ConfigureAwait(false);
+        }
+
+        public async Task<bool> RenameNode(Item node)
+        {
+            Xamarin.Forms.MessagingCenter.Send<IRemoteService>(this, "Update_Timer");
+            bool result = false;
+            var token = await GetTokenAsync();
+            NodesNodes nodes = new NodesNodes(HostUri);
+            var fileData = new FileData();
+            fileData.Id = node.Id;
+            fileData.Name = node.Name;
+            // Only Id and Name are set. The result is always true once SetProperties returns, and
+            // failures surface as exceptions, never as false.
+            await nodes.SetProperties(token, fileData).ConfigureAwait(false);
+
+            result = true;
+            return result;
+        }
+
+        public async Task<BaseList<RoomUser>> GetUserRoomPermissions(int roomId)
+        {
+            NodesRooms nodes = new NodesRooms(HostUri);
+            var token = await GetTokenAsync();
+            var response = await nodes.GetUserPermissions(token, roomId, true, false, true, true, 1000);
+            return response;
+        }
+
+        /// <summary>
+        /// Gets the missing file keys.
+        /// </summary>
+        /// <param name="fileId">The file identifier.</param>
+        /// <returns>MissingKeysResponse.</returns>
+        public async Task<MissingKeysResponse> GetMissingFileKeys(int fileId)
+        {
+            Xamarin.Forms.MessagingCenter.Send<IRemoteService>(this, "Update_Timer");
+            var token = await GetTokenAsync();
+            NodesFiles nodes = new NodesFiles(HostUri);
+            var response = await nodes.GetMissingKeys(token, fileId, false, true);
+            return response;
+        }
+
+        public async Task<bool> UpdateFileProperties(int id, DateTime? expirationDate = null, string name = null,
+            Classification? classification=null , string comment=null)
+        {
+            Xamarin.Forms.MessagingCenter.Send<IRemoteService>(this, "Update_Timer");
+            bool result = false;
+            var token = await GetTokenAsync();
+            NodesFiles nodes = new NodesFiles(HostUri);
+            var fileData = new FileData();
+            fileData.Id = id;
+            fileData.Expiration = expirationDate;
+            fileData.Name = name;
+            fileData.Classification = classification;
+            fileData.Notes = comment;
+            // Arguments left null are sent as null fields. As with RenameNode, true only means no
+            // exception was thrown.
+            await nodes.SetProperties(token, fileData).ConfigureAwait(false);
+
+            result = true;
+            return result;
+        }
+
+        private bool HandleNodeExistsException(Exception ex)
+        {
+            // The exact type is compared, so subclasses of BadRequestException never match.
+            if (ex.GetType() == typeof (BadRequestException) &&
+                ((BadRequestException) ex).HttpStatusCode == 409)
+            {
+                UserDialogs.Instance.Alert(Texts.RemoteErrorAlreadyExistsTextMessage,
+                    Texts.RemoteErrorAlreadyExistsTextTitle, Texts.ButtonTextOK);
+                return true;
+            }
+            return false;
+        }
+
+
+        public async Task<bool> IsConnected(string host = "", bool showUnhandledException = false)
+        {
+            var response = false;
+
+            // When the device reports no network, false is returned without contacting the server.
+            if (CrossConnectivity.Current.IsConnected)
+            {
+                try
+                {
+                    // response is captured by the lambda, so once the folder call has returned
+                    // data, true is still returned if a later step inside the lambda throws.
+                    return await Task.Run(async () =>
+                    {
+                        NodesNodes nodes = new NodesNodes(HostUri);
+                        var data = await nodes.GetContainedFolders(await GetTokenAsync(), true).ConfigureAwait(false);
+                        if (data != null)
+                        {
+                            response = true;
+                        }
+                        CookieContainer cookies = null;
+                        SecureDataRoomHelpers.PruneCookiesAndSetForDomainSuffix(".files.example", cookies);
+                        return response;
+                    }).ConfigureAwait(false);
+                }
+                catch (Exception e)
+                {
+                    if (e.GetType() == typeof(BadRequestException))
+                    {
+                        var badRequestException = (BadRequestException)e;
+
+                        // A 500 with error code "-3" tells subscribers the connection is gone, and
+                        // false is returned.
+                        if (badRequestException.HttpStatusCode != null &&
+                            (badRequestException.HttpStatusCode == 500 && badRequestException.ErrorCode == "-3"))
+                        {
+                            MessagingCenter.Send<IRemoteService, bool>(this, "connection_state_changed",
+                                false);
+                        }
+                        else if (badRequestException.HttpStatusCode == 401)
+                        {
+                            response = true;
+                        }
+                    }
+                    else if (!HandleGeneralExceptions(e) && showUnhandledException)
+                    {
+                        HandleUnknownException(e);
+                    }
+
+                    // Failures in the cookie step on the error path are swallowed so they cannot
+                    // replace the result.
+                    try
+                    {
+                            CookieContainer cookies = null;
+                            SecureDataRoomHelpers.PruneCookiesAndSetForDomainSuffix(".files.example", cookies);
+                        }
+                        catch
+                        {
+                        }
+                    }
+                }
+
+
+
+
+                    return response;
+            }
+
+            public async Task CopyNode(Item itemToBeCopied, Item copyToItem)
+            {
+                Xamarin.Forms.MessagingCenter.Send<IRemoteService>(this, "Update_Timer");
+                var token = await GetTokenAsync();
+                NodesNodes nodes = new NodesNodes(HostUri);
+                await nodes.CopyNode(token, itemToBeCopied.Id.Value, copyToItem.Id.Value)
+                    .ConfigureAwait(false);
+            }
+
+            /// <summary>
+            /// Queued alerts are keyed by HTTP status code, so a second alert with the same code is
+            /// dropped while the first is still queued, together with its message and title. At
+            /// most one alert per code is pending at any time.
+            /// </summary>
+            public void Alert(int httpStatusCode, string message, string title, string okText)
+            {
+                if (AlertDictionary == null)
+                {
+                    AlertDictionary = new Dictionary<int, AdvancedAlertConfig>();
+                }
+
+                if (!AlertDictionary.ContainsKey(httpStatusCode))
+                {
+                    AlertDictionary.Add(httpStatusCode,
+                        new AdvancedAlertConfig(new AlertConfig
+                        {
+                            Message = message,
+                            Title = title,
+                            OkText = okText,
+                            OnOk = () =>
+                            {
+                                // On dismissal the entry is removed and the next queued alert is
+                                // shown. The order comes from Dictionary enumeration, which is not
+                                // guaranteed to be insertion order.
+                                AlertDictionary.Remove(httpStatusCode);
+
+                                if (AlertDictionary.Count > 0)
+                                {
+                                    var nextAlert = AlertDictionary[AlertDictionary.Keys.First()];
+                                    nextAlert.IsShowing = true;
+                                    UserDialogs.Instance.Alert(nextAlert.AlertConfig);
+                                }
+                            }
+                        }, httpStatusCode));
+                }
+
+                if (AlertDictionary.Count > 0)
+                {
+                    var nextAlert = AlertDictionary[AlertDictionary.Keys.First()];
+                    // IsShowing stops an alert that is already on screen from being shown a second
+                    // time when other alerts are queued behind it.
+                    if (!nextAlert.IsShowing)
+                    {
+                        nextAlert.IsShowing = true;
+                        Device.BeginInvokeOnMainThread(() => { UserDialogs.Instance.Alert(nextAlert.AlertConfig); });
+                    }
+                }
+            }
+
+            /// <summary>
+            /// A return of true means the error has been dealt with and the caller should show
+            /// nothing more. While the device is offline every exception counts as handled, without
+            /// any alert.
+            /// </summary>
+            public bool HandleGeneralExceptions(Exception ex)
+            {
+                if (!CrossConnectivity.Current.IsConnected)
+                {
+                    return true;
+                }
+
+                bool result = false;
+                // Only the exception and its direct InnerException are checked. A
+                // BadRequestException nested deeper falls through to the later branches.
+                var badRequestException = ex as BadRequestException;
+
+                if (badRequestException == null)
+                {
+                    badRequestException = ex.InnerException as BadRequestException;
+                }
+
+                // Once a BadRequestException is found, the Unauthorized, WebException and
+                // NullReferenceException branches below are never reached. A status other than
+                // 401, 404 or 412 returns false.
+                if (badRequestException != null)
+                {
+                    //NOT Authenticated-> return to login page
+                    if (badRequestException.HttpStatusCode == 401)
+                    {
+                        HandleExpiration.Execute(null);
+                        result = true;
+                    }
+                    //Fehler: Item nicht vorhanden, übergeordneter Node nicht vorhanden
+                    else if (badRequestException.HttpStatusCode == 404)
+                    {
+                        Device.BeginInvokeOnMainThread(() =>
+                            UserDialogs.Instance.Alert(Texts.RemoteErrorItemNotExistsTextMessage,
+                                Texts.RemoteErrorItemNotExistsTextTitle, Texts.ButtonTextOK));
+                        result = true;
+                    }
+                    else if (badRequestException.HttpStatusCode == 412)
+                    {
+                        // Both 412 codes need setup on the server side, so the login page is
+                        // opened only after the user dismisses the alert.
+                        if (badRequestException.ErrorCode == "-10103")
+                        {
+                            UserDialogs.Instance.Alert(new AlertConfig
+                            {
+                                Title = Texts.RemoteErrorPreconfigurationNeccessaryTextTitle,
+                                Message = Texts.RemoteErrorEulaPreconfigurationNeccessaryTextMessage,
+                                OkText = Texts.ButtonTextOK,
+                                OnOk = () => App.OpenLoginPageCommand.Execute(false)
+                            });
+                            result = true;
+                        }
+                        else if (badRequestException.ErrorCode == "-10104")
+                        {
+                            UserDialogs.Instance.Alert(new AlertConfig
+                            {
+                                Title = Texts.RemoteErrorPreconfigurationNeccessaryTextTitle,
+                                Message = Texts.RemoteErrorPasswordPreconfigurationNeccessaryTextMessage,
+                                OkText = Texts.ButtonTextOK,
+                                OnOk = () => App.OpenLoginPageCommand.Execute(false)
+                            });
+                            result = true;
+                        }
+                    }
+                }
+                else if (ex.GetType() == typeof(UnauthorizedException))
+                {
+                    HandleExpiration.Execute(null);
+                    result = true;
+                }
+                else if (ex.InnerException != null && ex.InnerException.GetType() == typeof(WebException))
+                {
+                    App.OpenLoginPageCommand.Execute(false);
+                    MessagingCenter.Send<IRemoteService, bool>(this, "connection_state_changed", false);
+                    result = true;
+                }
+                else if (ex.InnerException != null && ex.InnerException.GetType() == typeof(NullReferenceException))
+                {
+                    result = true;
+                }
+                else if (ex.InnerException != null && CrossConnectivity.Current.IsConnected == false)
+                {
+                    result = true;
+                }
+                return result;
+            }
+
+
+
+
+            private bool HandleCopyMoveException(Exception ex)
+            {
+                // General errors are handled first, so 401, 404 and offline cases are never
+                // reported as copy or move conflicts.
+                var checkedExceptionResult = HandleGeneralExceptions(ex);
+
+                var baseEx = ex as BadRequestException;
+                if (baseEx == null)
+                {
+                    baseEx = ex.InnerException as BadRequestException;
+                }
+
+                if (!checkedExceptionResult && baseEx != null)
+                {
+                    if (HandleConflictException(baseEx))
+                    {
+                        checkedExceptionResult = true;
+                    }
+                    else if (baseEx.HttpStatusCode == 400)
+                    {
+                        // ErrorCode: -40001: Cannot copy from protectedroom
+                        if (baseEx.ErrorCode == "-40001")
+                        {
+                            Device.BeginInvokeOnMainThread(
+                                () =>
+                                    UserDialogs.Instance.Alert(Texts.RemoteErrorCanNotCopyFromEncryptedRoomBecauseOfEncryptionTextMessage,
+                                        Texts.RemoteErrorCanNotCopyFromEncryptedRoomBecauseOfEncryptionTextTitle, Texts.ButtonTextOK));
+                            checkedExceptionResult = true;
+                        }
+
+                        // ErrorCode: -40002: Cannot copy to protected room
+                        if (baseEx.ErrorCode == "-40002")
+                        {
+                            Device.BeginInvokeOnMainThread(
+                                () =>
+                                    UserDialogs.Instance.Alert(Texts.RemoteErrorCanNotCopyToEncryptedRoomBecauseOfEncryptionTextMessage,
+                                        Texts.RemoteErrorCanNotCopyToEncryptedRoomBecauseOfEncryptionTextTitle, Texts.ButtonTextOK));
+                            checkedExceptionResult = true;
+                        }
+                    }
+                    else if(baseEx.HttpStatusCode == 507)
+                    {
+                        Device.BeginInvokeOnMainThread(
+                        () =>
+                                UserDialogs.Instance.Alert(Texts.RemoteErrorNoFreeStorageTextMessage,
+                                    Texts.RemoteErrorNoFreeStorageTextTitle, Texts.ButtonTextOK));
+                        checkedExceptionResult = true;
+                    }                    
+                    else if (baseEx.HttpStatusCode == 403)
+                    {
+                        Device.BeginInvokeOnMainThread(
+                        () =>
+                                UserDialogs.Instance.Alert(Texts.RemoteErrorNoFreeStorageTextMessage,
+                                    Texts.RemoteErrorNoFreeStorageTextTitle, Texts.ButtonTextOK));
+                        checkedExceptionResult = true;
+                    }
+                }
+                return checkedExceptionResult;
+            }
+
+            private bool HandleConflictException(BadRequestException badRequestException)
+            {
+                // 409 = Conflict
+                // The backend mostly still sends the status code 400 for a conflict, so 400 is treated as a conflict too.
+                if (badRequestException.HttpStatusCode == 409 || badRequestException.HttpStatusCode == 400)
+                    {
+                    Device.BeginInvokeOnMainThread(
+                        () =>
+                            UserDialogs.Instance.Alert(Texts.RemoteErrorCopyConflictTextMessage,
+                                Texts.RemoteErrorCopyConflictTextTitle, Texts.ButtonTextOK));
+                    return true;
+                }
+                return false;
+            }
+
+            public async Task MoveNode(Item itemToBeCopied, Item copyToItem)
+            {
+                Xamarin.Forms.MessagingCenter.Send<IRemoteService>(this, "Update_Timer");
+                var token = await GetTokenAsync();
+                NodesNodes nodes = new NodesNodes(HostUri);
+                await nodes.MoveNode(token, itemToBeCopied.Id.Value, copyToItem.Id.Value)
+                    .ConfigureAwait(false);
+            }
+
+            public async Task<DownloadShare> Share(int fileId, bool notifyCreator, bool sendMail, string mailRecipients,
+                DateTime? expireAt, string password = null)
+            {
+                Xamarin.Forms.MessagingCenter.Send<IRemoteService>(this, "Update_Timer");
+                NodesFiles fileIn = new NodesFiles(this.HostUri);
+                List<FileShareRequest> list = new List<FileShareRequest>();
+                // Connectivity is checked before any request is built, and null is returned after
+                // the no-internet handling. Errors from ShareFile propagate to the caller.
+                if (!CrossConnectivity.Current.IsConnected)
+                {
+                    HandleNoInternetAccess();
+                    return null;
+                }
+                list.Add(new FileShareRequest()
+                {
+                    FileId = new int?(fileId),
+                    NotifyCreator = new bool?(notifyCreator),
+                    SendMail = new bool?(sendMail),
+                    MailRecipients = mailRecipients,
+                    Expire = expireAt,
+                    Password = password
+                });
+                return await fileIn.ShareFile(await GetTokenAsync(), list);
+            }
+
+            public async Task<UserKeyPairContainer> GetRescueKeyPair(int roomId)
+            {
+                Xamarin.Forms.MessagingCenter.Send<IRemoteService>(this, "Update_Timer");
+                NodesRooms nodesRooms = new NodesRooms(this.HostUri);
+                return await nodesRooms.GetUserRoomCryptoKeyPairing(await GetTokenAsync(), roomId, true);
+            }
+
+            public async Task<CryptoKey> GetUserFileKey(int fileId, bool rethrow = false)
+            {
+                Xamarin.Forms.MessagingCenter.Send<IRemoteService>(this, "Update_Timer");
+                NodesFiles nodes = new NodesFiles(this.HostUri);
+                // Keys are requested for exactly one file, and only the first response is used.
+                int[] numArray = new int[1] {fileId};
+                List<UserFileKeySetResponse> fileKeySetResponseList;
+                try
+                {
+                    fileKeySetResponseList = await nodes.SplitAndGetFileKeys(await GetTokenAsync(), (IEnumerable<int>) numArray,
+                        true, false, false);
+                }
+                catch (Exception ex)
+                {
+                    // Every exception, including one thrown by the handlers, ends in a null result
+                    // here.
+                    try
+                    {
+                        HandleNoInternetAccess();
+                        if (HandleGeneralExceptions(ex))
+                        {
+                            return null;
+                        }
+                        HandleUnknownException(ex);
+                    }
+                    catch
+                    {
+                    }
+                    return null;
+                }
+                if ((fileKeySetResponseList == null) || (fileKeySetResponseList.Count == 0))
+                {
+                    return null;
+                }
+
+                return DataSpaceKeyManager.Instance.GetMatchingKey(fileKeySetResponseList[0].ToCryptoKey());
+            }
+
+
+            public async Task<CryptoKey> GetDataRoomFileKey(int fileId, bool rethrow = false)
+            {
+                Xamarin.Forms.MessagingCenter.Send<IRemoteService>(this, "Update_Timer");
+                NodesFiles nodes = new NodesFiles(this.HostUri);
+                List<int> nodeIds = new List<int>();
+                nodeIds.Add(fileId);
+
+                FileData fileData = await nodes.GetFile(await GetTokenAsync(), fileId, true);
+                List<UserFileKeySetResponse> fileKeySetResponseList;
+
+                // Reading CryptoProtectedRoom.Value throws if the file has no protected room.
+                // This, GetFile and the migration calls sit outside the try block, so their errors
+                // reach the caller whatever rethrow is set to.
+                int roomId = fileData.CryptoProtectedRoom.Value;
+                // The migration check runs only while the local key manager has not marked the
+                // room. The room is marked only after a migration this call starts itself, so a
+                // room that already has keys is checked again on every call.
+                if (!DataSpaceKeyManager.Instance.IsRoomMigratedToMasterKeys(roomId))
+                {
+                    int[] room = new int[1] { roomId };
+                    List<UserRoomKeysUser> keys = await nodes.GetRoomKeys(await GetTokenAsync(), room);
+
+                    // An empty key list for the room triggers MigrateRoomToMasterKeys. The room is
+                    // marked as migrated only if that call returns without throwing.
+                    if (keys.Count == 0)
+                    {
+                        await nodes.MigrateRoomToMasterKeys(await GetTokenAsync(), roomId);
+                        DataSpaceKeyManager.Instance.MarkRoomAsMigrated(roomId);
+                    }
+                }
+
+                
+                try
+                {
+                    fileKeySetResponseList = await nodes.SplitAndGetFileKeysWithMasterSupport(await GetTokenAsync(), nodeIds, true, false, false);
+                }
+                catch (Exception ex)
+                {
+                    // Any exception raised by the handlers is passed back to the caller only when
+                    // rethrow is true. When rethrow is true and the general handler does not
+                    // recognise the error, no alert is shown and null is returned.
+                    try
+                    {
+                        HandleNoInternetAccess();
+                        if (HandleGeneralExceptions(ex))
+                        {
+                            return null;
+                        }
+                        if (rethrow == false)
+                        {
+                            HandleUnknownException(ex);
+                        }
+                    }
+                    catch (Exception ex2)
+                    {
+                        if (rethrow)
+                        {
+                            throw ex2;
+                        }
+                    }
+                    return null;
+                }
+                if (fileKeySetResponseList == null || fileKeySetResponseList.Count == 0)
+                {
+                    return null;
+                }
+
+                CryptoKeyList list = new CryptoKeyList();
+
+                // Every key set the server returns is collected so the key manager can choose the
+                // one that matches. GetUserFileKey, by contrast, passes only the first response.
+                foreach (UserFileKeySetResponse key in fileKeySetResponseList)
+                {
+                    list.cryptoKeys.Add(key.ToCryptoKey());
+                }
+                
+                return DataSpaceKeyManager.Instance.GetMatchingKey(list);
+            }
+
+
+
+
+
+
+            public async Task PostFileKeys(List<UserFileKeySetRequest> encryptedKeys)
+            {
+                Xamarin.Forms.MessagingCenter.Send<IRemoteService>(this, "Update_Timer");
+                NodesFiles nodes = new NodesFiles(this.HostUri);
+                // The list returned by the server is not used. Errors propagate to the caller.
+                List<UserFileKeySetRequest> list = await nodes.CreateOrChangeFileKeys(await GetTokenAsync(), encryptedKeys)
+                    .ConfigureAwait(false);
+            }
+
+            public async Task<InboxSettingsData> GetInboxSettings()
+            {
+                Xamarin.Forms.MessagingCenter.Send<IRemoteService>(this, "Update_Timer");
+                InboxSettingsData inboxSettingsData = new InboxSettingsData();
+                // If authentication does not succeed, no server call is made and an empty default
+                // object is returned. On failure the default object is returned as well, never
+                // null.
+                if (!this.accessData.IsLoginSuccessful)
+                {
+                    await this.AuthenticateAsync();
+                }
+                NodesFiles nodes = new NodesFiles(this.HostUri);
+                if (this.accessData.IsLoginSuccessful)
+                {
+                    try
+                    {
+                        inboxSettingsData = await nodes.GetInboxSettings(await this.GetTokenAsync()).ConfigureAwait(false);
+                    }
+                    catch (Exception ex)
+                    {
+                        try
+                        {
+                            if (!this.HandleGeneralExceptions(ex))
+                            {
+                                this.HandleUnknownException(ex);
+                            }
+                        }
+                        catch
+                        {
+                        }
+                    }
+                }
+                return inboxSettingsData;
+            }
+
+            public async Task<Dictionary<string, string>> GetConfiguration()
+            {
+                Xamarin.Forms.MessagingCenter.Send<IRemoteService>(this, "Update_Timer");
+                Dictionary<string, string> keyValuePairs = new Dictionary<string, string>();
+                // As with the inbox settings, a failed login or a failed request yields an empty
+                // dictionary, not null.
+                if (!this.accessData.IsLoginSuccessful)
+                {
+                    await this.AuthenticateAsync();
+                }
+                NodesFiles nodes = new NodesFiles(this.HostUri);
+                if (this.accessData.IsLoginSuccessful)
+                {
+                    try
+                    {
+                        keyValuePairs = await nodes.GetResellerParameters(await this.GetTokenAsync()).ConfigureAwait(false);
+                    }
+                    catch (Exception ex)
+                    {
+                        try
+                        {
+                            if (!this.HandleGeneralExceptions(ex))
+                            {
+                                this.HandleUnknownException(ex);
+                            }
+                            else if (ex.GetType() == typeof(UnauthorizedException))
+                            {
+                                this.HandleExpiration.Execute(null);
+                            }
+                        }
+                        catch
+                        {
+                        }
+                    }
+                }
+                return keyValuePairs;
+            }
+
+            public async Task<BrandingInfo> GetBrandingInfo()
+            {
+                Xamarin.Forms.MessagingCenter.Send<IRemoteService>(this, "Update_Timer");
+                NodesFiles fileIn = new NodesFiles(this.HostUri);
+                BrandingInfo nonAuthenticatedBranding;
+                try
+                {
+                    // Branding is fetched without a token, so this works before login. Any failure
+                    // yields an empty BrandingInfo instead of null.
+                    nonAuthenticatedBranding = await fileIn.GetNonAuthenticatedBranding();
+                }
+                catch (Exception ex)
+                {
+                    try
+                    {
+                        if (!this.HandleGeneralExceptions(ex))
+                        {
+                            this.HandleUnknownException(ex);
+                        }
+                        return new BrandingInfo();
+                    }
+                    catch
+                    {
+                        return new BrandingInfo();
+                    }
+                }
+                return nonAuthenticatedBranding;
+            }
+
+            public async Task<AuthInitResources> GetAuthenticationResources(Uri uri)
+            {
+                // The uri argument selects only the HTTP handler, and a null uri falls back to
+                // HostUri. The request itself always goes to HostUri.
+                HttpMessageHandler httpMessageHandler = this.GetHttpMessageHandler(uri != null ? uri : this.HostUri);
+                AuthInitResources loginResources = await WebApiClientAuthenticationService.GetLoginResources(this.HostUri, httpMessageHandler, this.RegistrationBaseUri);
+                return loginResources;
+            }
+
+            public async Task<AuthInitResources> GetAuthenticationResources()
+            {
+                Xamarin.Forms.MessagingCenter.Send<IRemoteService>(this, "Update_Timer");
+                HttpMessageHandler httpMessageHandler = this.GetHttpMessageHandler(this.HostUri);
+                AuthInitResources loginResources = await WebApiClientAuthenticationService.GetLoginResources(this.HostUri, httpMessageHandler, this.RegistrationBaseUri);
+                return loginResources;
+            }
+        }
+    }

@@ -1,0 +1,131 @@
+using System;
+using System.Net;
+using System.Threading;
+using System.Threading.Tasks;
+using ALDEFEN.SecureDataSpace.Client.Contracts.Services;
+using ALDEFEN.SecureDataSpace.Client.Internals;
+using ALDEFEN.SecureDataSpace.Client.Internals.Models;
+using ALDEFEN.SecureDataSpace.Client.Models;
+
+namespace ALDEFEN.SecureDataSpace.Client.Services
+{
+    public class User : BaseService, IUser
+    {
+
+        #region Constructores
+        #region publics
+
+        public User(string hostUri)
+            : this(hostUri, new CancellationToken(), null)
+        { }
+
+        public User(string hostUri, CancellationToken cancellationToken)
+            : this(hostUri, cancellationToken, null)
+        { }
+
+        public User(string hostUri, IWebProxy proxy)
+            : this(hostUri, new CancellationToken(), proxy)
+        { }
+
+        public User(string hostUri, CancellationToken cancellationToken, IWebProxy proxy)
+            : base(hostUri, cancellationToken, proxy)
+        { }
+
+        public User(Uri hostUri)
+            : this(hostUri, new CancellationToken(), null)
+        { }
+
+        public User(Uri hostUri, CancellationToken cancellationToken)
+            : this(hostUri, cancellationToken, null)
+        { }
+
+        public User(Uri hostUri, IWebProxy proxy)
+            : this(hostUri, new CancellationToken(), proxy)
+        { }
+
+        public User(Uri hostUri, CancellationToken cancellationToken, IWebProxy proxy)
+            : base(hostUri, cancellationToken, proxy)
+        { }
+
+        #endregion
+
+        #endregion
+
+
+        /// <summary>
+        /// Sends a GET with the token and deserializes the response body into a UserAccount.
+        /// </summary>
+        public async Task<UserAccount> GetUserAccount(string authenticationToken)
+        {
+            return await HttpClientEx.ReadAsAsync<UserAccount>(HostUri, ApiRequestUri.User.GetUserAccountInfo, authenticationToken).ConfigureAwait(false);
+        }
+
+        public async Task<UserAccount> SetUserAccount(string authenticationToken, UserAccount userAccount)
+        {
+            // Only these fields are copied into the PUT body; other UserAccount members are not
+            // sent.
+            var updateUserAccountRequest = new UpdateUserAccountRequest
+            {
+                AuthMethods = userAccount.AuthMethods,
+                EMail = userAccount.EMail,
+                Title = userAccount.Title,
+                Salutation = userAccount.Salutation,
+                FirstName = userAccount.FirstName,
+                LastName = userAccount.LastName,
+                AcceptEULA = userAccount.NeedsToAcceptEULA == null ? (bool?)null :
+                               (userAccount.NeedsToAcceptEULA == null ? (bool?)null : !userAccount.NeedsToAcceptEULA),
+            };
+
+            // The response is read back as the updated UserAccount.
+            return await HttpClientEx.PutAsJsonAsync<UserAccount, UpdateUserAccountRequest>(HostUri, ApiRequestUri.User.PutUserAccount, authenticationToken, updateUserAccountRequest).ConfigureAwait(false);
+        }
+
+        public async Task<CustomerData> GetCustomerInfo(string authenticationToken)
+        {
+            return await HttpClientEx.ReadAsAsync<CustomerData>(HostUri, ApiRequestUri.User.GetCustomerInfo, authenticationToken).ConfigureAwait(false);
+        }
+
+        public async Task<UserKeyPairContainer> GetUserKeys(string authenticationToken)
+        {
+            return await HttpClientEx.ReadAsAsync<UserKeyPairContainer>(HostUri, ApiRequestUri.User.GetUserKeys, authenticationToken).ConfigureAwait(false);
+        }
+
+        public void SetUserKeys(string authenticationToken, UserKeyPairContainer userKeyPairContainer)
+        {
+            // The returned task is not awaited, so this method returns once the PUT has been
+            // started, not when it finishes.
+            HttpClientEx.PutAsJsonAsync<UserKeyPairContainer>(HostUri, ApiRequestUri.User.PutUserKeys, authenticationToken, userKeyPairContainer);
+        }
+
+        public void SetPassword(string authenticationToken, string oldPassword, string newPassword)
+        {
+            // Both passwords go in the JSON body of the PUT, not in the URI.
+            var changeUserPasswordRequest = new ChangeUserPasswordRequest
+            {
+                OldPassword = oldPassword,
+                NewPassword = newPassword
+            };
+
+            // Not awaited, so the caller cannot observe when the request completes or whether it
+            // fails.
+            HttpClientEx.PutAsJsonAsync<ChangeUserPasswordRequest>(HostUri, ApiRequestUri.User.PutUserPassword, authenticationToken, changeUserPasswordRequest);
+        }
+
+        public void Logout(string authentication)
+        {
+            // The token is the only argument; no body model is built. The call is not awaited.
+            HttpClientEx.PostAsJsonAsync(HostUri, ApiRequestUri.User.PostLogout, authentication);
+        }
+
+        /// <summary>
+        /// Retrieves the keys of all users of an account. These keys can be used to create encryption keys for files to be
+        /// shared publicly with all users in an account (if a user is part of an account).
+        /// This method is intended to be called by the account owner only.
+        /// </summary>
+        /// <returns>Keys for all users of an account</returns>
+        public async Task<AccountUserKeys> GetCustomerKeys(string authenticationToken)
+        {
+            return await HttpClientEx.ReadAsAsync<AccountUserKeys>(HostUri, ApiRequestUri.User.GetAuthenticatedUserKeys, authenticationToken).ConfigureAwait(false);
+        }
+    }
+}

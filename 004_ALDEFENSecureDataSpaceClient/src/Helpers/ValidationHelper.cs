@@ -12,7 +12,7 @@ namespace ALDEFEN.SecureDataSpace.Client.Helpers
         /// With takesNullOrWhiteSpace set, a null or blank name is accepted, for example as an
         /// optional update field.
         /// </summary>
-        public static void ValidateRoomFolderFileName(string name, bool takesNullOrWhiteSpace)
+        public static void ValidateRoomFolderFileName(string name, bool takesNullOrWhiteSpace = false)
         {
 
             if (String.IsNullOrWhiteSpace(name))
@@ -80,7 +80,7 @@ namespace ALDEFEN.SecureDataSpace.Client.Helpers
         /// Validates if node item has a specific type.
         /// `NodeId.Type` should be case-sensitive.
         /// </summary>
-        public static void ValidateNodeType(NodeId nodeId, string[] validTypes)
+        public static void ValidateNodeType(NodeId nodeId, params string[] validTypes)
         {
             if (nodeId == null)
             {

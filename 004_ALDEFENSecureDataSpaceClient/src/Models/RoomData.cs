@@ -1,0 +1,22 @@
+using Newtonsoft.Json;
+
+namespace ALDEFEN.SecureDataSpace.Client.Models
+{
+    /// <summary>
+    /// A room as the server returns it after creating, renaming or reading it.
+    /// </summary>
+    public class RoomData
+    {
+        [JsonProperty("id")]
+        public int? Id { get; set; }
+
+        [JsonProperty("parentId")]
+        public int? ParentId { get; set; }
+
+        [JsonProperty("name")]
+        public string Name { get; set; }
+
+        [JsonProperty("type")]
+        public string Type { get; set; }
+    }
+}

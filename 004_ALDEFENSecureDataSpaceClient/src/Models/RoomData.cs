@@ -1,22 +1,10 @@
-using Newtonsoft.Json;
-
 namespace ALDEFEN.SecureDataSpace.Client.Models
 {
     /// <summary>
-    /// A room as the server returns it after creating, renaming or reading it.
+    /// A room as the server returns it after creating, renaming or reading it; its fields are a
+    /// folder's.
     /// </summary>
-    public class RoomData
+    public class RoomData : FolderData
     {
-        [JsonProperty("id")]
-        public int? Id { get; set; }
-
-        [JsonProperty("parentId")]
-        public int? ParentId { get; set; }
-
-        [JsonProperty("name")]
-        public string Name { get; set; }
-
-        [JsonProperty("type")]
-        public string Type { get; set; }
     }
 }

@@ -53,6 +53,11 @@ namespace ALDEFEN.SecureDataSpace.Client.Internals.Services
             return SendAsync(HttpMethod.Delete, host, path, token, null);
         }
 
+        public Task DeleteAsync<TRequest>(Uri host, string path, string token, TRequest body)
+        {
+            return SendAsync(HttpMethod.Delete, host, path, token, Json(body));
+        }
+
         public Task PostAsJsonAsync(Uri host, string path, string token)
         {
             return SendAsync(HttpMethod.Post, host, path, token, null);

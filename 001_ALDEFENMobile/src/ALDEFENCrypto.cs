@@ -120,7 +120,7 @@ namespace ALDEFEN.Mobile
 
 			// The upload session is opened before any bytes are read. If it is null, nothing has
 			// been encrypted or consumed from the stream.
-			var createfileuploadresponse = await _remoteService.InitFileUpload(parentId, fileName).ConfigureAwait(false);
+			var createfileuploadresponse = await _remoteService.InitFileUpload(parentId, fileName, Classification.Confidential, fileStream.Length, null).ConfigureAwait(false);
 
 			if (createfileuploadresponse == null)
 				return null;

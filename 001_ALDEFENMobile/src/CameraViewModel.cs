@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Threading;
 using System.Threading.Tasks;
-using ALDEFEN.Mobile.ControlViewModels;
 using Xamarin.Forms;
 using System.Collections.Generic;
 using ALDEFEN.Mobile.DependencyServices;
@@ -11,7 +10,7 @@ using XLabs.Platform.Device;
 using XLabs.Platform.Services.Media;
 using ALDEFEN.SecureDataSpace.Client.Models;
 using Splat;
-using ALDEFEN.Mobile.Branding;
+using static ALDEFEN.Mobile.Branding;
 using Xamarin;
 using Acr.UserDialogs;
 
@@ -465,9 +464,9 @@ namespace ALDEFEN.Mobile
         {
             var touchSleepService = DependencyService.Get<ITouchSleepService>();
             var remoteService = DependencyService.Get<IRemoteService>();
-            // With a folder, the target is the API URL built from the folder's "self" link.
-            // Without one, the ulKey string itself is the target.
-            var url = folder != null ? RemoteService.BuildApiUrl(folder.ResourceCondensed.Links.GetLink("self").Href) : this.ulKey;
+            // With a folder, the target is the folder's id. Without one, the ulKey string itself
+            // is the target.
+            var url = folder != null ? folder.Id.ToString() : this.ulKey;
             var cameraHelper = DependencyService.Get<ICameraHelper>();
 
             var progress = new Progress<float>(this.UpdateDialog);
@@ -478,7 +477,7 @@ namespace ALDEFEN.Mobile
             // Photos only: a resized copy is saved to the device's pictures before upload.
             if (withExif && !isVideo)
             {
-                var bytes = await this.ResizeImage(file);
+                var bytes = photosService.RotateIfNeeded2(file.Path);
                 var ms2 = new MemoryStream(bytes);
                 photosService.SaveToPictures(ms2, withExif);
             }
@@ -487,7 +486,7 @@ namespace ALDEFEN.Mobile
 
 
             // && binds tighter than ||. So this returns null when the file is null, or when a
-            // folder is set and its built URL is blank. A null file with ulKey set also returns
+            // folder is set and its target is blank. A null file with ulKey set also returns
             // null here.
             if (this.folder != null && string.IsNullOrWhiteSpace(url) || file == null)
             {
@@ -499,8 +498,9 @@ namespace ALDEFEN.Mobile
             }
             else
             {
-                // The folder upload passes both the built API URL and the raw "self" href.
-                fileData = await cameraHelper.UploadFile(file, url, folder.ResourceCondensed.Links.GetLink("self").Href).ConfigureAwait(false);
+                // The folder upload passes the folder, which also tells whether its room is
+                // encrypted.
+                fileData = await cameraHelper.UploadFile(file, folder).ConfigureAwait(false);
             }
 
             if (fileData != null)

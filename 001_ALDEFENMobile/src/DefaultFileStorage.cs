@@ -5,6 +5,7 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using PCLStorage;
+using FileAccess = PCLStorage.FileAccess;
 
 namespace ALDEFEN.Mobile
 {

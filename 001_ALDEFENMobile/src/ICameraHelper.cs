@@ -1,4 +1,7 @@
 using System;
+using System.Threading.Tasks;
+using ALDEFEN.SecureDataSpace.Client.Models;
+using XLabs.Platform.Services.Media;
 
 namespace ALDEFEN.Mobile
 {
@@ -13,5 +16,16 @@ namespace ALDEFEN.Mobile
         bool IsAccessToCamera();
 
         DateTime GetCreationDate(string path);
+
+        /// <summary>
+        /// Uploads the picked photo or video with an upload key; null when it failed.
+        /// </summary>
+        Task<FileData> UploadFile(MediaFile file, string ulKey);
+
+        /// <summary>
+        /// Uploads the picked photo or video into the folder, encrypted when its room is; null
+        /// when it failed.
+        /// </summary>
+        Task<FileData> UploadFile(MediaFile file, Item folder);
     }
 }

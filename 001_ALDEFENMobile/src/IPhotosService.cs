@@ -12,5 +12,10 @@ namespace ALDEFEN.Mobile
         MemoryStream RotateIfNeeded(string path);
 
         byte[] RotateIfNeeded2(string path);
+
+        /// <summary>
+        /// Saves the picture into the device's pictures, with its EXIF data when withExif is set.
+        /// </summary>
+        void SaveToPictures(Stream picture, bool withExif);
     }
 }

@@ -4,7 +4,6 @@ using System.Threading;
 using System.Threading.Tasks;
 using ALDEFEN.SecureDataSpace.Client;
 using ALDEFEN.SecureDataSpace.Client.Models;
-using ALDEFEN.Mobile.Constants;
 
 
 namespace ALDEFEN.Mobile

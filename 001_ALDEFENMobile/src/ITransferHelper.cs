@@ -1,4 +1,3 @@
-using ALDEFEN.SecureDataSpace.Client.Network;
 using System.Threading.Tasks;
 
 namespace ALDEFEN.Mobile

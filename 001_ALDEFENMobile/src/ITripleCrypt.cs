@@ -1,7 +1,6 @@
 using System.IO;
 using System.Threading;
 using System.Threading.Tasks;
-using ALDEFEN.Mobile.Constants;
 using ALDEFEN.SecureDataSpace.Client.Models;
 
 namespace ALDEFEN.Mobile

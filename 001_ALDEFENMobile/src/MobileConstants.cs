@@ -27,6 +27,7 @@ namespace ALDEFEN.Mobile
         Favorite,
         FavoriteActive,
         Copy,
+        Move = Copy,
         Share,
         Link,
         Delete,
@@ -57,6 +58,22 @@ namespace ALDEFEN.Mobile
         POWERPOINT,
         PDF,
         CONTAINER,
-        FALLBACK
+        FALLBACK,
+        Executable = EXE,
+        Image = IMAGE,
+        Document = DOCUMENT,
+        Video = MOVIE,
+        Audio = MUSIC,
+        MSWord = WORD,
+        MSExcel = EXCEL,
+        Excel = EXCEL,
+        MSPowerPoint = POWERPOINT,
+        Powerpoint = POWERPOINT,
+        Archive = CONTAINER,
+        Unknown = FALLBACK,
+        Text,
+        Database,
+        Vcf,
+        Encrypted
     }
 }

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Linq.Expressions;
 using System.Threading.Tasks;
-using SQLite.Net.Async;
+using SQLite;
 using ALDEFEN.Mobile.Attributes;
 using ALDEFEN.Mobile.Contracts.Data;
 using ALDEFEN.Mobile.PageModels;
@@ -52,12 +52,12 @@ namespace ALDEFEN.Mobile.Data
                 if (
                     existingNodesInDb.Any(
                         n =>
-                            n.Id.Equals(node.Id) && n.ParentId.Equals(parentNodeId)))
+                            n.Id.Equals((long)node.Id) && n.ParentId.Equals(parentNodeId)))
                 {
                     NodeListItemViewModel existingNode =
                         existingNodesInDb.Find(
                             n =>
-                                n.Id.Equals(node.Id) &&
+                                n.Id.Equals((long)node.Id) &&
                                 n.ParentId.Equals(parentNodeId));
                     // Matches on both Id and parentNodeId, so a node already stored under a
                     // different parent is not found here and gets inserted again as a new row.
@@ -87,13 +87,13 @@ namespace ALDEFEN.Mobile.Data
 
         /// <summary>
         /// Maps a server node to a local row under parentId; new rows always start with
-        /// IsDownloaded false. Throws if Size, AmountOfChildren or IsEncrypted have no value.
+        /// IsDownloaded false. Throws if Id, Size, AmountOfChildren or IsEncrypted have no value.
         /// </summary>
         public static NodeListItemViewModel NodeToNodeListItemViewModel(Node n, int parentId)
         {
             return new NodeListItemViewModel
             {
-                Id = n.Id,
+                Id = (long)n.Id,
                 Name = n.Name,
                 Size = (long)n.Size,
                 FileType = n.FileType,

@@ -1,6 +1,6 @@
 using System;
 using System.Threading.Tasks;
-using SQLite.Net.Async;
+using SQLite;
 using ALDEFEN.Mobile.Attributes;
 using ALDEFEN.Mobile.Contracts.Data;
 using ALDEFEN.Mobile.Internals;

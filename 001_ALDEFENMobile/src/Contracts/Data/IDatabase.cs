@@ -1,4 +1,4 @@
-using SQLite.Net.Async;
+using SQLite;
 
 namespace ALDEFEN.Mobile.Contracts.Data
 {

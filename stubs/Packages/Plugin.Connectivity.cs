@@ -1,0 +1,40 @@
+// Stand-in for the Xam.Plugin.Connectivity package (CrossConnectivity: is the phone online, and
+// an event when that changes). Connected unless told otherwise: a host sets IsConnected, which
+// raises ConnectivityChanged when the value changes.
+using System;
+using Plugin.Connectivity.Abstractions;
+
+namespace Plugin.Connectivity.Abstractions
+{
+    public class ConnectivityChangedEventArgs : EventArgs
+    {
+        public bool IsConnected { get; set; }
+    }
+}
+
+namespace Plugin.Connectivity
+{
+    public static class CrossConnectivity
+    {
+        public static ConnectivityImplementation Current { get; } = new ConnectivityImplementation();
+    }
+
+    public class ConnectivityImplementation
+    {
+        bool isConnected = true;
+
+        public event EventHandler<ConnectivityChangedEventArgs> ConnectivityChanged;
+
+        public bool IsConnected
+        {
+            get { return isConnected; }
+            set
+            {
+                if (value == isConnected)
+                    return;
+                isConnected = value;
+                ConnectivityChanged?.Invoke(this, new ConnectivityChangedEventArgs { IsConnected = value });
+            }
+        }
+    }
+}

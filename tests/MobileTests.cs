@@ -76,7 +76,7 @@ namespace ALDEFEN.Tests
             public SQLiteAsyncConnection GetDbAsyncConnection() => new SQLiteAsyncConnection(Path);
         }
 
-        static async Task NewDatabase()
+        internal static async Task NewDatabase()
         {
             Database.Path = Path.Combine(Directory.CreateTempSubdirectory().FullName, "DataSpace.db3");
             Assert.True(await new DatabaseSchema().CreateSchemaAsync());

@@ -3,6 +3,9 @@ using System.Threading.Tasks;
 using Microsoft.AspNetCore.Builder;
 using Xunit;
 
+// Forms' DependencyService, MessagingCenter and the settings are one per process, as on a phone.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace ALDEFEN.Tests
 {
     /// <summary>

@@ -737,6 +737,7 @@ namespace ALDEFEN.Mobile {
         public static string RemoteErrorSessionExpiredTextTitle = "Session Expired";
         public static string RemoteErrorSessionExpiredTextMessage = "Your Session Expired. Please authenticate again";
         public static string RemoteGeneralErrorTextMessage = "Something went wrong. Please try again later.";
+        public static string LoadItemsFailure = "Loading failed";
         public static string RemoteErrorCopyConflictTextTitle = "Conflict";
         public static string RemoteErrorCopyConflictTextMessage = "Item already exists";
 

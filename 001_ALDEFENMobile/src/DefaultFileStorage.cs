@@ -376,6 +376,15 @@ namespace ALDEFEN.Mobile
             return fs;
         }
 
+        public async Task SaveFile(FileItem item)
+        {
+            var bytes = Convert.FromBase64String(item.Content);
+            using (var stream = await GetDownloadFileStream(item).ConfigureAwait(false))
+            {
+                await stream.WriteAsync(bytes, 0, bytes.Length).ConfigureAwait(false);
+            }
+        }
+
         /// <summary>
         /// Delete all files async.
         /// </summary>

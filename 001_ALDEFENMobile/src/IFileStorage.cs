@@ -38,6 +38,11 @@ namespace ALDEFEN.Mobile
         /// </summary>
         Task<bool> DeleteAllCachedFiles();
 
+        /// <summary>
+        /// Stores the item's base64 Content as its cached file.
+        /// </summary>
+        Task SaveFile(FileItem item);
+
         Task<Stream> OpenFileStream<T>(T item, CancellationToken cancellationToken = default(CancellationToken)) where T : FileItem;
     }
 }

@@ -2,6 +2,7 @@ using System;
 using System.Windows.Input;
 using ReactiveUI;
 using ALDEFEN.SecureDataSpace.Client.Models;
+using ALDEFEN.Mobile.Clients.SDS.ViewModel;
 using Xamarin.Forms;
 
 namespace ALDEFEN.Mobile.Clients.SDS

@@ -7,7 +7,6 @@ namespace ALDEFEN.Mobile.Clients.SDS
     using System.Windows.Input;
     using Plugin.Connectivity;
     using Plugin.Connectivity.Abstractions;
-    using Reactive;
     using ALDEFEN.Mobile;
     using ALDEFEN.Mobile.Clients.SDS;
     using ALDEFEN.Mobile.Data;

@@ -97,7 +97,7 @@ namespace ALDEFEN.Mobile.Clients.SDS
         /// </summary>
         public async Task GetBannerItems()
         {
-            IEnumerable<Item> allItems = await remoteService.GetItems();
+            IEnumerable<Item> allItems = await remoteService.GetAllNodes(0);
 
             IEnumerable<Item> folders = allItems.Where(item => item.IsFolder);
                 var folderlist = folders.ToList();
@@ -106,7 +106,7 @@ namespace ALDEFEN.Mobile.Clients.SDS
                 // folders drop out. With no folders, allItems is never filtered and keeps every
                 // item.
                 for(int x=0;x< folderlist.Count;x++){
-                    IEnumerable<Item> innerItems = await remoteService.GetItems(folderlist[x] as Folder);
+                    IEnumerable<Item> innerItems = await remoteService.GetAllNodes(folderlist[x].Id);
                     innerItems = innerItems.Where(item => item.IsImage);
                     IEnumerable<Item> items = allItems.Where(item => item.IsImage);
 					items = items.Union(innerItems);
@@ -126,13 +126,14 @@ namespace ALDEFEN.Mobile.Clients.SDS
                     cachedItem = cachedItems.FirstOrDefault(i => i.Id == item.Id);
                 }
 
-                FileItem newItem = await remoteService.GetFile(item.Id);
+                FileItem newItem = await remoteService.GetRemoteFileData(item.Id);
                 if (newItem == null)
                 {
                     // A failed download ends the whole pass, so the remaining items are not
                     // fetched.
                     break;
                 }
+                newItem.Content = Convert.ToBase64String(await remoteService.DownloadFile(newItem, null));
                 if (cachedItem != null)
                 {
                     if (await this.remoteIsNewer(cachedItem, newItem))

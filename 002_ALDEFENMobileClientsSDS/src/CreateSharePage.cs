@@ -1,6 +1,5 @@
 using System;
 using Acr.UserDialogs;
-using ReactiveUI.XamForms;
 using Xamarin.Forms;
 using ALDEFEN.SecureDataSpace.Client.Models;
 using ALDEFEN.Mobile.Pages;

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
-using Branding;
+using static ALDEFEN.Mobile.Branding;
 using Splat;
 using Plugin.Connectivity;
 using System.Net;
@@ -14,7 +14,6 @@ using ALDEFEN.SecureDataSpace.Client.Services;
 using ALDEFEN.Mobile.Services;
 using Acr.UserDialogs;
 using ALDEFEN.SecureDataSpace.Client;
-using ALDEFEN.SecureDataSpace.Client.Core;
 using ALDEFEN.SecureDataSpace.Client.Exceptions;
 using ALDEFEN.SecureDataSpace.Client.Models;
 
@@ -109,16 +108,13 @@ namespace ALDEFEN.Mobile.Clients.SDS
         {
             Xamarin.Forms.MessagingCenter.Send<IRemoteService>(this, "Update_Timer");
 
-            var nodesFilesService = new NodesFiles(HostUri);
-            var result =
-                await nodesFilesService.GetChildrenOverview(await GetTokenAsync(), nodeId, true, true)
-                    .ConfigureAwait(false);
+            var result = await GetNodesAsync(nodeId, 0, filter).ConfigureAwait(false);
 
 
             List<Node> tempChildren = new List<Node>();
             if (result != null)
             {
-                foreach (var node in result.Nodes)
+                foreach (var node in result)
                 {
                     var parent = node.Parent;
                     // The parent link is cleared while this node's children load and is put back
@@ -127,13 +123,13 @@ namespace ALDEFEN.Mobile.Clients.SDS
                     node.Parent = null;
                     try
                     {
-                        // Only DataRoom, Folder and SubRoom nodes are descended into; every other
-                        // node type is added as a leaf without a further server call.
-                        if (node.Type == "DataRoom" || node.Type == "Folder" || node.Type == "SubRoom")
+                        // Only room and folder nodes are descended into; every other node type is
+                        // added as a leaf without a further server call.
+                        if (node.Type == "room" || node.Type == "folder")
                         {
                             // This makes one server round trip per container node, so a tree with
-                            // 50 folders costs 51 GetChildrenOverview calls. The filter is passed
-                            // down unchanged at every level.
+                            // 50 folders costs 51 listing calls. The filter is passed down unchanged
+                            // at every level.
                             node.Children = (await LoadNodesFromServerAsync(node.Id.Value, filter, depth + 1)
                                 .ConfigureAwait(false)).ToList();
                         }
@@ -159,85 +155,17 @@ namespace ALDEFEN.Mobile.Clients.SDS
         /// <returns><see cref="bool" /> Value, which indicates whether node creation was successfull or not</returns>
         public async Task<bool> CreateNode(int? parentId, string name, bool isSubRoom)
         {
-            Xamarin.Forms.MessagingCenter.Send<IRemoteService>(this, "Update_Timer");
-            bool result = false;
-            NodesFolders folders = new NodesFolders(HostUri);
-            var cryptoKey =
-                await
-                    folders.CreateWithRetries(await GetTokenAsync(), name, parentId ?? SystemFolders.MyDataSpace.Id.Value,
-                        isSubRoom).ConfigureAwait(false);
-            if (cryptoKey != null)
-            {
-                result = true;
-            }
-            return result;
+            return await CreateFolderOrRoomAysnc(name, parentId, isSubRoom).ConfigureAwait(false);
         }
 
         public async Task DeleteNode(Item node)
         {
-            var token = await GetTokenAsync();
-            NodesNodes nodes = new NodesNodes(HostUri);
-            await nodes.DeleteNode(token, node.Id).ConfigureAwait(false);
+            await DeleteNodeAsync(node).ConfigureAwait(false);
         }
 
         public async Task<bool> RenameNode(Item node)
         {
-            Xamarin.Forms.MessagingCenter.Send<IRemoteService>(this, "Update_Timer");
-            bool result = false;
-            var token = await GetTokenAsync();
-            NodesNodes nodes = new NodesNodes(HostUri);
-            var fileData = new FileData();
-            fileData.Id = node.Id;
-            fileData.Name = node.Name;
-            // Only Id and Name are set. The result is always true once SetProperties returns, and
-            // failures surface as exceptions, never as false.
-            await nodes.SetProperties(token, fileData).ConfigureAwait(false);
-
-            result = true;
-            return result;
-        }
-
-        public async Task<BaseList<RoomUser>> GetUserRoomPermissions(int roomId)
-        {
-            NodesRooms nodes = new NodesRooms(HostUri);
-            var token = await GetTokenAsync();
-            var response = await nodes.GetUserPermissions(token, roomId, true, false, true, true, 1000);
-            return response;
-        }
-
-        /// <summary>
-        /// Gets the missing file keys.
-        /// </summary>
-        /// <param name="fileId">The file identifier.</param>
-        /// <returns>MissingKeysResponse.</returns>
-        public async Task<MissingKeysResponse> GetMissingFileKeys(int fileId)
-        {
-            Xamarin.Forms.MessagingCenter.Send<IRemoteService>(this, "Update_Timer");
-            var token = await GetTokenAsync();
-            NodesFiles nodes = new NodesFiles(HostUri);
-            var response = await nodes.GetMissingKeys(token, fileId, false, true);
-            return response;
-        }
-
-        public async Task<bool> UpdateFileProperties(int id, DateTime? expirationDate = null, string name = null,
-            Classification? classification=null , string comment=null)
-        {
-            Xamarin.Forms.MessagingCenter.Send<IRemoteService>(this, "Update_Timer");
-            bool result = false;
-            var token = await GetTokenAsync();
-            NodesFiles nodes = new NodesFiles(HostUri);
-            var fileData = new FileData();
-            fileData.Id = id;
-            fileData.Expiration = expirationDate;
-            fileData.Name = name;
-            fileData.Classification = classification;
-            fileData.Notes = comment;
-            // Arguments left null are sent as null fields. As with RenameNode, true only means no
-            // exception was thrown.
-            await nodes.SetProperties(token, fileData).ConfigureAwait(false);
-
-            result = true;
-            return result;
+            return await RenameNodeAsync(node).ConfigureAwait(false);
         }
 
         private bool HandleNodeExistsException(Exception ex)
@@ -267,14 +195,11 @@ namespace ALDEFEN.Mobile.Clients.SDS
                     // data, true is still returned if a later step inside the lambda throws.
                     return await Task.Run(async () =>
                     {
-                        NodesNodes nodes = new NodesNodes(HostUri);
-                        var data = await nodes.GetContainedFolders(await GetTokenAsync(), true).ConfigureAwait(false);
+                        var data = await GetNodesAsync().ConfigureAwait(false);
                         if (data != null)
                         {
                             response = true;
                         }
-                        CookieContainer cookies = null;
-                        SecureDataRoomHelpers.PruneCookiesAndSetForDomainSuffix(".files.example", cookies);
                         return response;
                     }).ConfigureAwait(false);
                 }
@@ -301,17 +226,6 @@ namespace ALDEFEN.Mobile.Clients.SDS
                     {
                         HandleUnknownException(e);
                     }
-
-                    // Failures in the cookie step on the error path are swallowed so they cannot
-                    // replace the result.
-                    try
-                    {
-                            CookieContainer cookies = null;
-                            SecureDataRoomHelpers.PruneCookiesAndSetForDomainSuffix(".files.example", cookies);
-                        }
-                        catch
-                        {
-                        }
                     }
                 }
 
@@ -319,15 +233,6 @@ namespace ALDEFEN.Mobile.Clients.SDS
 
 
                     return response;
-            }
-
-            public async Task CopyNode(Item itemToBeCopied, Item copyToItem)
-            {
-                Xamarin.Forms.MessagingCenter.Send<IRemoteService>(this, "Update_Timer");
-                var token = await GetTokenAsync();
-                NodesNodes nodes = new NodesNodes(HostUri);
-                await nodes.CopyNode(token, itemToBeCopied.Id.Value, copyToItem.Id.Value)
-                    .ConfigureAwait(false);
             }
 
             /// <summary>
@@ -549,296 +454,5 @@ namespace ALDEFEN.Mobile.Clients.SDS
                 return false;
             }
 
-            public async Task MoveNode(Item itemToBeCopied, Item copyToItem)
-            {
-                Xamarin.Forms.MessagingCenter.Send<IRemoteService>(this, "Update_Timer");
-                var token = await GetTokenAsync();
-                NodesNodes nodes = new NodesNodes(HostUri);
-                await nodes.MoveNode(token, itemToBeCopied.Id.Value, copyToItem.Id.Value)
-                    .ConfigureAwait(false);
-            }
-
-            public async Task<DownloadShare> Share(int fileId, bool notifyCreator, bool sendMail, string mailRecipients,
-                DateTime? expireAt, string password = null)
-            {
-                Xamarin.Forms.MessagingCenter.Send<IRemoteService>(this, "Update_Timer");
-                NodesFiles fileIn = new NodesFiles(this.HostUri);
-                List<FileShareRequest> list = new List<FileShareRequest>();
-                // Connectivity is checked before any request is built, and null is returned after
-                // the no-internet handling. Errors from ShareFile propagate to the caller.
-                if (!CrossConnectivity.Current.IsConnected)
-                {
-                    HandleNoInternetAccess();
-                    return null;
-                }
-                list.Add(new FileShareRequest()
-                {
-                    FileId = new int?(fileId),
-                    NotifyCreator = new bool?(notifyCreator),
-                    SendMail = new bool?(sendMail),
-                    MailRecipients = mailRecipients,
-                    Expire = expireAt,
-                    Password = password
-                });
-                return await fileIn.ShareFile(await GetTokenAsync(), list);
-            }
-
-            public async Task<UserKeyPairContainer> GetRescueKeyPair(int roomId)
-            {
-                Xamarin.Forms.MessagingCenter.Send<IRemoteService>(this, "Update_Timer");
-                NodesRooms nodesRooms = new NodesRooms(this.HostUri);
-                return await nodesRooms.GetUserRoomCryptoKeyPairing(await GetTokenAsync(), roomId, true);
-            }
-
-            public async Task<CryptoKey> GetUserFileKey(int fileId, bool rethrow = false)
-            {
-                Xamarin.Forms.MessagingCenter.Send<IRemoteService>(this, "Update_Timer");
-                NodesFiles nodes = new NodesFiles(this.HostUri);
-                // Keys are requested for exactly one file, and only the first response is used.
-                int[] numArray = new int[1] {fileId};
-                List<UserFileKeySetResponse> fileKeySetResponseList;
-                try
-                {
-                    fileKeySetResponseList = await nodes.SplitAndGetFileKeys(await GetTokenAsync(), (IEnumerable<int>) numArray,
-                        true, false, false);
-                }
-                catch (Exception ex)
-                {
-                    // Every exception, including one thrown by the handlers, ends in a null result
-                    // here.
-                    try
-                    {
-                        HandleNoInternetAccess();
-                        if (HandleGeneralExceptions(ex))
-                        {
-                            return null;
-                        }
-                        HandleUnknownException(ex);
-                    }
-                    catch
-                    {
-                    }
-                    return null;
-                }
-                if ((fileKeySetResponseList == null) || (fileKeySetResponseList.Count == 0))
-                {
-                    return null;
-                }
-
-                return DataSpaceKeyManager.Instance.GetMatchingKey(fileKeySetResponseList[0].ToCryptoKey());
-            }
-
-
-            public async Task<CryptoKey> GetDataRoomFileKey(int fileId, bool rethrow = false)
-            {
-                Xamarin.Forms.MessagingCenter.Send<IRemoteService>(this, "Update_Timer");
-                NodesFiles nodes = new NodesFiles(this.HostUri);
-                List<int> nodeIds = new List<int>();
-                nodeIds.Add(fileId);
-
-                FileData fileData = await nodes.GetFile(await GetTokenAsync(), fileId, true);
-                List<UserFileKeySetResponse> fileKeySetResponseList;
-
-                // Reading CryptoProtectedRoom.Value throws if the file has no protected room.
-                // This, GetFile and the migration calls sit outside the try block, so their errors
-                // reach the caller whatever rethrow is set to.
-                int roomId = fileData.CryptoProtectedRoom.Value;
-                // The migration check runs only while the local key manager has not marked the
-                // room. The room is marked only after a migration this call starts itself, so a
-                // room that already has keys is checked again on every call.
-                if (!DataSpaceKeyManager.Instance.IsRoomMigratedToMasterKeys(roomId))
-                {
-                    int[] room = new int[1] { roomId };
-                    List<UserRoomKeysUser> keys = await nodes.GetRoomKeys(await GetTokenAsync(), room);
-
-                    // An empty key list for the room triggers MigrateRoomToMasterKeys. The room is
-                    // marked as migrated only if that call returns without throwing.
-                    if (keys.Count == 0)
-                    {
-                        await nodes.MigrateRoomToMasterKeys(await GetTokenAsync(), roomId);
-                        DataSpaceKeyManager.Instance.MarkRoomAsMigrated(roomId);
-                    }
-                }
-
-                
-                try
-                {
-                    fileKeySetResponseList = await nodes.SplitAndGetFileKeysWithMasterSupport(await GetTokenAsync(), nodeIds, true, false, false);
-                }
-                catch (Exception ex)
-                {
-                    // Any exception raised by the handlers is passed back to the caller only when
-                    // rethrow is true. When rethrow is true and the general handler does not
-                    // recognise the error, no alert is shown and null is returned.
-                    try
-                    {
-                        HandleNoInternetAccess();
-                        if (HandleGeneralExceptions(ex))
-                        {
-                            return null;
-                        }
-                        if (rethrow == false)
-                        {
-                            HandleUnknownException(ex);
-                        }
-                    }
-                    catch (Exception ex2)
-                    {
-                        if (rethrow)
-                        {
-                            throw ex2;
-                        }
-                    }
-                    return null;
-                }
-                if (fileKeySetResponseList == null || fileKeySetResponseList.Count == 0)
-                {
-                    return null;
-                }
-
-                CryptoKeyList list = new CryptoKeyList();
-
-                // Every key set the server returns is collected so the key manager can choose the
-                // one that matches. GetUserFileKey, by contrast, passes only the first response.
-                foreach (UserFileKeySetResponse key in fileKeySetResponseList)
-                {
-                    list.cryptoKeys.Add(key.ToCryptoKey());
-                }
-                
-                return DataSpaceKeyManager.Instance.GetMatchingKey(list);
-            }
-
-
-
-
-
-
-            public async Task PostFileKeys(List<UserFileKeySetRequest> encryptedKeys)
-            {
-                Xamarin.Forms.MessagingCenter.Send<IRemoteService>(this, "Update_Timer");
-                NodesFiles nodes = new NodesFiles(this.HostUri);
-                // The list returned by the server is not used. Errors propagate to the caller.
-                List<UserFileKeySetRequest> list = await nodes.CreateOrChangeFileKeys(await GetTokenAsync(), encryptedKeys)
-                    .ConfigureAwait(false);
-            }
-
-            public async Task<InboxSettingsData> GetInboxSettings()
-            {
-                Xamarin.Forms.MessagingCenter.Send<IRemoteService>(this, "Update_Timer");
-                InboxSettingsData inboxSettingsData = new InboxSettingsData();
-                // If authentication does not succeed, no server call is made and an empty default
-                // object is returned. On failure the default object is returned as well, never
-                // null.
-                if (!this.accessData.IsLoginSuccessful)
-                {
-                    await this.AuthenticateAsync();
-                }
-                NodesFiles nodes = new NodesFiles(this.HostUri);
-                if (this.accessData.IsLoginSuccessful)
-                {
-                    try
-                    {
-                        inboxSettingsData = await nodes.GetInboxSettings(await this.GetTokenAsync()).ConfigureAwait(false);
-                    }
-                    catch (Exception ex)
-                    {
-                        try
-                        {
-                            if (!this.HandleGeneralExceptions(ex))
-                            {
-                                this.HandleUnknownException(ex);
-                            }
-                        }
-                        catch
-                        {
-                        }
-                    }
-                }
-                return inboxSettingsData;
-            }
-
-            public async Task<Dictionary<string, string>> GetConfiguration()
-            {
-                Xamarin.Forms.MessagingCenter.Send<IRemoteService>(this, "Update_Timer");
-                Dictionary<string, string> keyValuePairs = new Dictionary<string, string>();
-                // As with the inbox settings, a failed login or a failed request yields an empty
-                // dictionary, not null.
-                if (!this.accessData.IsLoginSuccessful)
-                {
-                    await this.AuthenticateAsync();
-                }
-                NodesFiles nodes = new NodesFiles(this.HostUri);
-                if (this.accessData.IsLoginSuccessful)
-                {
-                    try
-                    {
-                        keyValuePairs = await nodes.GetResellerParameters(await this.GetTokenAsync()).ConfigureAwait(false);
-                    }
-                    catch (Exception ex)
-                    {
-                        try
-                        {
-                            if (!this.HandleGeneralExceptions(ex))
-                            {
-                                this.HandleUnknownException(ex);
-                            }
-                            else if (ex.GetType() == typeof(UnauthorizedException))
-                            {
-                                this.HandleExpiration.Execute(null);
-                            }
-                        }
-                        catch
-                        {
-                        }
-                    }
-                }
-                return keyValuePairs;
-            }
-
-            public async Task<BrandingInfo> GetBrandingInfo()
-            {
-                Xamarin.Forms.MessagingCenter.Send<IRemoteService>(this, "Update_Timer");
-                NodesFiles fileIn = new NodesFiles(this.HostUri);
-                BrandingInfo nonAuthenticatedBranding;
-                try
-                {
-                    // Branding is fetched without a token, so this works before login. Any failure
-                    // yields an empty BrandingInfo instead of null.
-                    nonAuthenticatedBranding = await fileIn.GetNonAuthenticatedBranding();
-                }
-                catch (Exception ex)
-                {
-                    try
-                    {
-                        if (!this.HandleGeneralExceptions(ex))
-                        {
-                            this.HandleUnknownException(ex);
-                        }
-                        return new BrandingInfo();
-                    }
-                    catch
-                    {
-                        return new BrandingInfo();
-                    }
-                }
-                return nonAuthenticatedBranding;
-            }
-
-            public async Task<AuthInitResources> GetAuthenticationResources(Uri uri)
-            {
-                // The uri argument selects only the HTTP handler, and a null uri falls back to
-                // HostUri. The request itself always goes to HostUri.
-                HttpMessageHandler httpMessageHandler = this.GetHttpMessageHandler(uri != null ? uri : this.HostUri);
-                AuthInitResources loginResources = await WebApiClientAuthenticationService.GetLoginResources(this.HostUri, httpMessageHandler, this.RegistrationBaseUri);
-                return loginResources;
-            }
-
-            public async Task<AuthInitResources> GetAuthenticationResources()
-            {
-                Xamarin.Forms.MessagingCenter.Send<IRemoteService>(this, "Update_Timer");
-                HttpMessageHandler httpMessageHandler = this.GetHttpMessageHandler(this.HostUri);
-                AuthInitResources loginResources = await WebApiClientAuthenticationService.GetLoginResources(this.HostUri, httpMessageHandler, this.RegistrationBaseUri);
-                return loginResources;
-            }
         }
     }

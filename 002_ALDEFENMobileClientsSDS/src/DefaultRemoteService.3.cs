@@ -5,8 +5,7 @@ using System.Net;
 using System.Threading;
 using System.Threading.Tasks;
 
-using Branding;
-using ALDEFEN.Mobile.Extensions;
+using static ALDEFEN.Mobile.Branding;
 using ALDEFEN.Mobile.Models;
 
 using Acr.UserDialogs;
@@ -14,8 +13,6 @@ using Acr.UserDialogs;
 using ReactiveUI;
 
 using Xamarin.Forms;
-using XamarinCrossPlatform;
-using ALDEFEN.Mobile.Clients.SDS.PlatformHelper;
 
 using ALDEFEN.SecureDataSpace.Client;
 using ALDEFEN.SecureDataSpace.Client.Exceptions;
@@ -66,7 +63,7 @@ namespace ALDEFEN.Mobile.Clients.SDS
       Helpers.Settings.TokenSettings = token;
       return token;
     }
-    private async Task<string> GetAuthenticationTokenAsync(string userName, string password, string hostUri, string authType)
+    public async Task<string> GetAuthenticationTokenAsync(string userName, string password, string hostUri, string authType = "sql")
     {
       var token = string.Empty;
 
@@ -123,7 +120,7 @@ namespace ALDEFEN.Mobile.Clients.SDS
     }
 
   
-    public async Task<long> GetBrandingTimestampAsync(string customerId)
+    public async Task<long> GetBrandingTimestamp(string customerId)
     {
       Xamarin.Forms.MessagingCenter.Send<IRemoteService>(this, "Update_Timer");
       // The MinValue timestamp is the result when the request fails, so callers can tell that no
@@ -141,7 +138,7 @@ namespace ALDEFEN.Mobile.Clients.SDS
       return ret;
     }
 
-    public async Task<byte[]> DownloadBrandingBundleAsync(string customerId)
+    public async Task<byte[]> DownloadBrandingBundle(string customerId)
     {
       Xamarin.Forms.MessagingCenter.Send<IRemoteService>(this, "Update_Timer");
       // Stays null when the download throws; the error is only logged.
@@ -158,10 +155,9 @@ namespace ALDEFEN.Mobile.Clients.SDS
       return ret;
     }
 
-    public async Task RegisterOnlineCustomer(string uploadKey, string mail, string salutation, string name, string lastName, string password, string secureEmail, string title)
+    public async Task RegisterOnlineCustomer(string uploadKey, string mail, string salutation, string name, string lastName, string password, string title)
     {
-      // Each required field is checked for blank values, not only null; secure e-mail and title
-      // are optional.
+      // Each required field is checked for blank values, not only null; the title is optional.
       if (String.IsNullOrWhiteSpace(uploadKey))
       {
         throw new ArgumentNullException(nameof(uploadKey));
@@ -198,16 +194,16 @@ namespace ALDEFEN.Mobile.Clients.SDS
       await registerOnlineCustomer.Register(uploadKey, mail, salutation, name, lastName, password, lang, title).ConfigureAwait(false);
     }
 
-    public async Task<FileData> UploadFile(
+    public async Task<FileData> UploadToInbox(
                                             string fileName, 
                                             string uploadKey, 
-                                            Classification classification, 
                                             byte[] bytes, 
-                                            string notes, 
-                                            CancellationToken cancellationToken, 
-                                            IProgress<float> progress = null, 
-                                            int? chunkSize = null, 
-                                            int? fileSize = null
+                                            IProgress<float> progress, 
+                                            int? chunkSize, 
+                                            int? fileSize, 
+                                            string notes = null, 
+                                            Classification classification = (Classification)3, 
+                                            CancellationToken cancellationToken = default(CancellationToken)
                                            )
     {
       if (string.IsNullOrWhiteSpace(fileName))
@@ -236,7 +232,7 @@ namespace ALDEFEN.Mobile.Clients.SDS
         {
           var uploads = new Uploads(HostUri, cancellationToken);
           var success = await uploads.UploadFileWithProgress(CurrentFile, fileName, uploadKey, classification, bytes, progress, chunkSize, fileSize, notes).ConfigureAwait(false);
-          return success;
+          return ToFileData(success);
         }
         catch (Exception exception)
         {
@@ -334,7 +330,7 @@ namespace ALDEFEN.Mobile.Clients.SDS
       return null;
     }
 
-    public async Task<UserKeyPairContainer> GetUserKeysAsync()
+    public async Task<UserKeyPairContainer> GetUserKeys()
     {
       Xamarin.Forms.MessagingCenter.Send<IRemoteService>(this, "Update_Timer");
       try

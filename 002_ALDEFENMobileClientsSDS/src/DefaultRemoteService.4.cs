@@ -3,13 +3,12 @@ namespace ALDEFEN.Mobile.Clients.SDS
 	using System;
 	using System.Threading.Tasks;
 	using Plugin.Connectivity;
-	using ALDEFEN.Mobile.Clients.SDS.Interfaces;
 	using ALDEFEN.Mobile.Helpers;
-	using ALDEFEN.Mobile.Interfaces;
 	using ALDEFEN.SecureDataSpace.Client.Exceptions;
 	using ALDEFEN.SecureDataSpace.Client.Models;
 	using ALDEFEN.SecureDataSpace.Client.Services;
 	using Xamarin.Forms;
+	using User = ALDEFEN.Mobile.User;
 
 	public partial class DefaultRemoteService : IRemoteService
 	{
@@ -191,7 +190,7 @@ namespace ALDEFEN.Mobile.Clients.SDS
             return true;
 		}
 
-        public async Task Logout()
+        public async Task LogoutAsync()
         {
             try
             {
@@ -213,7 +212,7 @@ namespace ALDEFEN.Mobile.Clients.SDS
             {
                 // Logout failures are only logged as warnings; the caller is never told.
                 const string ProgressStep = "Logout";
-                ALDEFEN.Mobile.Helpers.Log.Write(ex, Xamarin.Insights.Severity.Warning, ProgressStep);
+                Log.Write(ex, Xamarin.Insights.Severity.Warning, ProgressStep);
             }
         }
 
@@ -230,7 +229,7 @@ namespace ALDEFEN.Mobile.Clients.SDS
 
                 var token = await this.GetTokenAsync().ConfigureAwait(false);
 
-                this._fileUploadResponse = await this._uploadService.CreateFileUpload(token, parentId, fileName, classification, size, expireAt, notes).ConfigureAwait(false);
+                this._fileUploadResponse = await this._uploadService.CreateFileUpload(token, parentId, fileName, classification, size, ToExpiration(expireAt), notes).ConfigureAwait(false);
                 return this._fileUploadResponse;
             }
             catch (Exception ex)
@@ -256,7 +255,7 @@ namespace ALDEFEN.Mobile.Clients.SDS
             return null;
         }
 
-        public async Task<bool> FileUpload(byte[] bytes, Range range)
+        public async Task<bool> UpdateFileUpload(byte[] bytes, Range range)
         {
             // InitFileUpload must succeed first; it stores the upload response whose UploadId
             // every chunk is sent against.

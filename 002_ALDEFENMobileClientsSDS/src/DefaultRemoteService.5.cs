@@ -9,8 +9,7 @@ using System.Threading.Tasks;
 using Acr.UserDialogs;
 using ReactiveUI;
 using ALDEFEN.SecureDataSpace.Client.Models;
-using ALDEFEN.Mobile.Clients.SDS.Branding;
-using static ALDEFEN.Mobile.Clients.SDS.Utilities;
+using static ALDEFEN.Mobile.Branding;
 using Proxy = ALDEFEN.SecureDataSpace.Client.Services.NodesFiles;
 
 namespace ALDEFEN.Mobile.Clients.SDS
@@ -18,7 +17,7 @@ namespace ALDEFEN.Mobile.Clients.SDS
     public partial class DefaultRemoteService : IRemoteService
     {
         #region Public Main API
-        public async Task<FileData> FinishUploadAsync(string uploadId, string resolution = null)
+        public async Task<FileData> CompleteUpload(string uploadId, string resolution = "autorename")
         {
             if (String.IsNullOrWhiteSpace(uploadId))
             {
@@ -34,9 +33,9 @@ namespace ALDEFEN.Mobile.Clients.SDS
                 Log.Track($"Finalized upload {uploadId}");
                 var proxy = new Proxy(HostUri);
                 var accessToken = await GetTokenAsync();
-                var result = await proxy.CompleteFileUpload(accessToken, uploadId, resolution: resolution).ConfigureAwait(false);
+                var result = await proxy.CompleteFileUpload(accessToken, uploadId, resolutionStrategy: resolution).ConfigureAwait(false);
 
-                return result;
+                return ToFileData(result);
             }
             catch (Exception ex)
             {
@@ -51,7 +50,7 @@ namespace ALDEFEN.Mobile.Clients.SDS
             return null;
         }
 
-        public async Task<FileData> FinishUploadAsync(string uploadId, FileKey fileKey)
+        public async Task<FileData> CompleteUpload(string uploadId, FileKey fileKey)
         {
             if (String.IsNullOrWhiteSpace(uploadId))
             {
@@ -65,9 +64,9 @@ namespace ALDEFEN.Mobile.Clients.SDS
                 var proxy = new Proxy(HostUri);
                 var accessToken = await GetTokenAsync();
                 // With "autorename", a name clash is resolved by the server instead of failing.
-                var result = await proxy.CompleteFileUpload(accessToken, uploadId, fileKey, resolution: "autorename").ConfigureAwait(false);
+                var result = await proxy.CompleteFileUpload(accessToken, uploadId, fileKey, resolutionStrategy: "autorename").ConfigureAwait(false);
 
-                return result;
+                return ToFileData(result);
             }
             catch (Exception ex)
             {
@@ -80,7 +79,7 @@ namespace ALDEFEN.Mobile.Clients.SDS
             return null;
         }
 
-        public async Task<FileData> FinishUploadAsync(FileKey fileKey)
+        public async Task<FileData> FinalizeFileUpload(FileKey fileKey)
         {
             // This overload depends on _fileUploadResponse having been set by an earlier upload
             // start.
@@ -99,9 +98,9 @@ namespace ALDEFEN.Mobile.Clients.SDS
                 // here.
                 var response = _fileUploadResponse;
                 var uploadId = response.UploadId;
-                var result = await proxy.CompleteFileUpload(accessToken, uploadId, fileKey, resolution: "autorename");
+                var result = await proxy.CompleteFileUpload(accessToken, uploadId, fileKey, resolutionStrategy: "autorename");
 
-                return result;
+                return ToFileData(result);
             }
             catch (Exception ex)
             {
@@ -114,87 +113,7 @@ namespace ALDEFEN.Mobile.Clients.SDS
             return null;
         }
 
-        public async Task LoadThumbnails(List<Item> files)
-        {
-            // Only image files that have no thumbnail yet are processed. Their loads run
-            // concurrently and are awaited together at the end.
-            var tasks = files.Where(x => x is FileItem && (x as FileItem).FileType == FileType.Image && !x.IsThumbnailAvailable).Select(async x =>
-            {
-                var file = x as FileItem;
-                var fileStorage = DependencyService.Get<IFileStorage>();
-                var thumbnailService = DependencyService.Get<IThumbnailService>();
-
-                var thumbnailLocalFilename = file.FullPath;
-                // The extension is cut at the last dot, so "a.b.jpg" becomes "a.b" and the target
-                // becomes "a.b_thumb.dat".
-                var nameWithoutExtension = thumbnailLocalFilename.Name.Substring(0, thumbnailLocalFilename.Name.LastIndexOf("."));
-                var targetThumbFilename = new LocalFilename(Uri.UnescapeDataString(file.FullParentPath.FullName), nameWithoutExtension + "_thumb.dat");
-                file.ThumbnailPath = targetThumbFilename;
-
-                var thumbExists = await fileStorage.FileExistsAsync(targetThumbFilename);
-                // The thumbnail is fetched even when a local file exists, because the two are
-                // compared by size below.
-                var thumbBytes = await GetCachedItemAsync(async () => await DownloadFileInMemoryAsync(file.Id, new Options { ThumbnailPngOnly = true }));
-                if (thumbExists)
-                {
-                    try
-                    {
-                        using (var stream = await fileStorage.OpenFileAsync(targetThumbFilename, FileMode.Open, FileAccess.Read, FileShare.Read))
-                        {
-                            var thumbExistsBytes = new byte[stream.Length];
-                            await fileStorage.ReadFileAsync(stream, thumbExistsBytes, 0, thumbExistsBytes.Length);
-
-                            // Keep the cached file only when it has more than 50 bytes and is more
-                            // than 50 bytes larger than the downloaded thumbnail. For example, 400
-                            // cached bytes against 300 downloaded keeps the cached file, while 340
-                            // downloaded keeps the download.
-                            if (thumbExistsBytes.Length > 50 && thumbExistsBytes.Length > thumbBytes.Length + 50)
-                            {
-                                thumbBytes = thumbExistsBytes;
-                            }
-                        }
-                    }
-                    catch (FileNotFoundException)
-                    {
-                        // file does not exist -> create it new
-                    }
-                }
-
-                if (thumbBytes != null)
-                {
-                    // FileMode.Create overwrites any existing thumbnail file with the chosen
-                    // bytes.
-                    using (var stream = await fileStorage.OpenFileAsync(targetThumbFilename, FileMode.Create, FileAccess.Write, FileShare.Read))
-                    {
-                        await fileStorage.WriteFileAsync(stream, thumbBytes, 0, thumbBytes.Length);
-                    }
-
-                    var image = await thumbnailService.LoadFromFilename(targetThumbFilename);
-                    if (image != null)
-                    {
-                        // Once the image is loaded into memory
-                        // we can remove the thumbnail file from disk
-                        // since we don't need to cache it...
-                        try {
-                            await fileStorage.DeleteAsync(targetThumbFilename);
-                        } catch {
-                            // If deleting the temporary file fails, ThumbnailPath is cleared. On a
-                            // successful delete it still names the removed file.
-                            @file.ThumbnailPath = null;
-                        }
-                        
-                        // The factory builds a new MemoryStream on every call, so the image source
-                        // can be read more than once from the same bytes.
-                        file.ThumbnailImageSource = ImageSource.FromStream(() => new MemoryStream(image));
-                    }
-                }
-            });
-
-            // await all the task!
-            await Task.WhenAll(tasks);
-        }
-
-        public async Task<string> CreateDownloadLink(int fileId)
+        public async Task<string> GetDownloadUrl(int fileId)
         {
             try
             {
@@ -202,8 +121,9 @@ namespace ALDEFEN.Mobile.Clients.SDS
                 var proxy = new Proxy(HostUri);
                 var token = await proxy.GenerateDownloadToken(accessToken, fileId).ConfigureAwait(false);
 
-                // The link is the host followed by /downloads/ and the one-time token.
-                var url = $"{HostUri}/downloads/{token}";
+                // The link is the host, which ends in a slash, followed by downloads/ and the
+                // one-time token.
+                var url = $"{HostUri}downloads/{token}";
 
                 return url;
             }
@@ -214,7 +134,7 @@ namespace ALDEFEN.Mobile.Clients.SDS
             }
         }
 
-        public async Task<byte[]> DownloadFileWithProgressAsync(FileItem fileItem, IProgress<float> progress = null, CancellationToken cancellationToken = new CancellationToken(), int? chunkSize = null)
+        public async Task<byte[]> DownloadFile(FileItem fileItem, IProgress<float> progress = null, int? chunkSize = null, CancellationToken cancellationToken = new CancellationToken())
         {
             if (!IsHostSet())
             {
@@ -284,47 +204,6 @@ namespace ALDEFEN.Mobile.Clients.SDS
             return null;
         }
 
-        public async Task<FileData> UploadFileAsync(int parentId, string fileName, byte[] bytes, IProgress<float> progress = null, long? fileSize = null, DateTime? expireAt = null, string notes = null, int? chunkSize = null,
-                                                    FileKey fileKey = null, CancellationToken cancellationToken = new CancellationToken())
-        {
-            try
-            {
-                var proxy = new Proxy(HostUri, cancellationToken);
-                var accessToken = await GetTokenAsync();
-
-                // The upload is created before the bytes are sent, and the server-side name clash
-                // is resolved by "autorename".
-                var response = await proxy.CreateFileUpload(accessToken, parentId, fileName, fileSize, expireAt, resolution: "autorename");
-                var uploadId = response.UploadId;
-
-                // call to suspend app pin
-                App.PinViewModel.UpdateLastActivity(true);
-
-                if (progress == null)
-                {
-                    // A no-op progress is used when the caller passes none.
-                    progress = new Progress<float>(value => { });
-                }
-
-                await proxy.UploadFileWithProgress(bytes, uploadId, progress, fileName, chunkSize);
-
-                //finish upload
-                await FinishUploadAsync(uploadId, fileKey);
-
-                // The caller receives the response from creating the upload, not the finalise
-                // result.
-                return response;
-            }
-            catch (Exception ex)
-            {
-                if (!HandleGeneralExceptions(ex))
-                {
-                    HandleUnknownException(Texts.RemoteErrorCantUploadFileTextTitle, Texts.RemoteErrorCantUploadFileTextMessage, ex);
-                }
-
-                return null;
-            }
-        }
         #endregion Public Main API
     }
 }

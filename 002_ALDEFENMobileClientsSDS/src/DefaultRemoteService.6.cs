@@ -9,7 +9,6 @@ namespace ALDEFEN.Mobile.Clients.SDS
 
     using Plugin.Connectivity;
 
-    using ALDEFEN.SecureDataSpace.Client.Objects;
     using ALDEFEN.SecureDataSpace.Client.Models;
     using ALDEFEN.SecureDataSpace.Client.Services;
     using ALDEFEN.SecureDataSpace.Client.Exceptions;
@@ -23,7 +22,7 @@ namespace ALDEFEN.Mobile.Clients.SDS
             var list = new SecureDataSpace.Client.Models.BaseList<SecureDataSpace.Client.Models.Node>();
             var token = await this.GetTokenAsync().ConfigureAwait(false);
             var service = new Nodes(this.HostUri);
-            list = await service.GetNodes(token, depth: depth, nodeId: nodeId, filter: filter).ConfigureAwait(false);
+            list = await service.GetNodes(token, depthLevel: depth, parentId: nodeId, filter: filter, sort: null).ConfigureAwait(false);
 
             // A null response becomes an empty list, so callers never receive null.
             return list != null ? list.Items : new List<SecureDataSpace.Client.Models.Node>();
@@ -55,13 +54,13 @@ namespace ALDEFEN.Mobile.Clients.SDS
                     var folders = new NodesFolders(this.HostUri);
                     var token = await this.GetTokenAsync().ConfigureAwait(false);
                     var nodeId = parentId.Value;
-                    await folders.CreateFolder(token, parentNodeId: nodeId, name: name).ConfigureAwait(false);
+                    await folders.CreateFolder(token, parentId: nodeId, folderName: name).ConfigureAwait(false);
                 }
                 else
                 {
                     var rooms = new NodesRooms(this.HostUri);
                     var token = await this.GetTokenAsync().ConfigureAwait(false);
-                    await rooms.CreateRoom(token, name: name, parentNodeId: parentId).ConfigureAwait(false);
+                    await rooms.CreateRoom(token, name, parentId).ConfigureAwait(false);
                 }
 
                 // The list refresh is sent only after the server call succeeds. Any exception
@@ -124,7 +123,7 @@ namespace ALDEFEN.Mobile.Clients.SDS
             return false;
         }
 
-        public async Task<bool> RenameNodeAsync(ALDEFEN.Mobile.Models.Item node)
+        public async Task<bool> RenameNodeAsync(ALDEFEN.Mobile.Item node)
         {
             try
             {
@@ -132,28 +131,28 @@ namespace ALDEFEN.Mobile.Clients.SDS
 
                 // The exact runtime type is compared. A subtype of these item classes does not
                 // match and is handled as a file.
-                if (node.GetType() == typeof(ALDEFEN.Mobile.Models.DataRoomItem) || node.GetType() == typeof(ALDEFEN.Mobile.Models.SubRoomItem))
+                if (node.GetType() == typeof(ALDEFEN.Mobile.DataRoomItem) || node.GetType() == typeof(ALDEFEN.Mobile.Models.SubRoomItem))
                 {
                     var rrooms = new NodesRooms(this.HostUri);
                     var nodeToRenameId = node.Id;
                     // The current Name is sent as the new name, so the caller must set it on the
                     // item before calling.
                     var nodeToRenameName = node.Name;
-                    await rrooms.RenameRoom(await this.GetTokenAsync(), roomNodeId: nodeToRenameId, name: nodeToRenameName).ConfigureAwait(false);
+                    await rrooms.RenameRoom(await this.GetTokenAsync(), roomId: nodeToRenameId, roomName: nodeToRenameName).ConfigureAwait(false);
                 }
-                else if (node.GetType() == typeof(ALDEFEN.Mobile.Models.FolderItem))
+                else if (node.GetType() == typeof(ALDEFEN.Mobile.FolderItem))
                 {
                     var rfolders = new NodesFolders(this.HostUri);
                     var nodeToRenameId = node.Id;
                     var nodeToRenameName = node.Name;
-                    await rfolders.RenameFolder(await this.GetTokenAsync(), folderNodeId: nodeToRenameId, name: nodeToRenameName).ConfigureAwait(false);
+                    await rfolders.RenameFolder(await this.GetTokenAsync(), folderId: nodeToRenameId, folderName: nodeToRenameName).ConfigureAwait(false);
                 }
                 else
                 {
                     var rfiles = new NodesFiles(this.HostUri);
                     var nodeToRenameId = node.Id;
                     var nodeToRenameName = node.Name;
-                    await rfiles.RenameFile(await this.GetTokenAsync(), fileNodeId: nodeToRenameId, name: nodeToRenameName).ConfigureAwait(false);
+                    await rfiles.RenameFile(await this.GetTokenAsync(), fileId: nodeToRenameId, fileName: nodeToRenameName).ConfigureAwait(false);
                 }
 
                 MessagingCenter.Send<IRemoteService>(this, "refresh_node_list");
@@ -186,30 +185,30 @@ namespace ALDEFEN.Mobile.Clients.SDS
             return false;
         }
 
-        public async Task DeleteNodeAsync(ALDEFEN.Mobile.Models.Item node)
+        public async Task DeleteNodeAsync(ALDEFEN.Mobile.Item node)
         {
             try
             {
                 MessagingCenter.Send<IRemoteService>(this, "Update_Timer");
 
                 // Room types are tested before FolderItem. Anything else is deleted as a file.
-                if (node.GetType() == typeof(ALDEFEN.Mobile.Models.DataRoomItem) || node.GetType() == typeof(ALDEFEN.Mobile.Models.SubRoomItem))
+                if (node.GetType() == typeof(ALDEFEN.Mobile.DataRoomItem) || node.GetType() == typeof(ALDEFEN.Mobile.Models.SubRoomItem))
                 {
                     var rrooms = new NodesRooms(this.HostUri);
                     var nodeToDeleteId = node.Id;
-                    await rrooms.DeleteRoom(await this.GetTokenAsync(), roomNodeId: nodeToDeleteId).ConfigureAwait(false);
+                    await rrooms.DeleteRoom(await this.GetTokenAsync(), roomId: nodeToDeleteId).ConfigureAwait(false);
                 }
-                else if (node.GetType() == typeof(ALDEFEN.Mobile.Models.FolderItem))
+                else if (node.GetType() == typeof(ALDEFEN.Mobile.FolderItem))
                 {
                     var rfolders = new NodesFolders(this.HostUri);
                     var nodeToDeleteId = node.Id;
-                    await rfolders.DeleteFolder(await this.GetTokenAsync(), folderNodeId: nodeToDeleteId).ConfigureAwait(false);
+                    await rfolders.DeleteFolder(await this.GetTokenAsync(), folderId: nodeToDeleteId).ConfigureAwait(false);
                 }
                 else
                 {
                     var rfiles = new NodesFiles(this.HostUri);
                     var nodeToDeleteId = node.Id;
-                    await rfiles.DeleteFile(await this.GetTokenAsync(), fileNodeId: nodeToDeleteId).ConfigureAwait(false);
+                    await rfiles.DeleteFile(await this.GetTokenAsync(), fileId: nodeToDeleteId).ConfigureAwait(false);
                 }
 
                 MessagingCenter.Send<IRemoteService>(this, "refresh_node_list");

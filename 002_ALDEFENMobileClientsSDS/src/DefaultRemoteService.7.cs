@@ -16,7 +16,7 @@ namespace ALDEFEN.Mobile.Clients.SDS
         /// Returns the room's users with their permissions, or null on any failure after the error
         /// has been reported. Callers must handle null.
         /// </summary>
-        async Task<BaseList<RoomUser>> IRemoteService.GetUserPermissionsForRoom(int roomId)
+        async Task<BaseList<RoomUser>> IRemoteService.GetUserRoomPermissions(int roomId)
         {
             try
             {
@@ -72,7 +72,7 @@ namespace ALDEFEN.Mobile.Clients.SDS
         /// Updates only the given fields of a file. Returns true only when the server call
         /// completes. Every rejected or failed path returns false.
         /// </summary>
-        async Task<bool> IRemoteService.SetNode(int id, System.DateTime? expirationDate, string name, Classification? classification, string comment)
+        async Task<bool> IRemoteService.UpdateFileProperties(int id, System.DateTime? expirationDate, string name, Classification? classification, string comment)
         {
             // A non-positive id is reported through the unknown-error path without contacting the
             // server.
@@ -90,7 +90,7 @@ namespace ALDEFEN.Mobile.Clients.SDS
                 MessagingCenter.Send((IRemoteService)(this), "Update_Timer");
                 var SetOperation = new NodesFiles(HostUri);
                 var validToken = await GetTokenAsync();
-                await SetOperation.SetFile(validToken, id, expirationDate, name, classification, comment).ConfigureAwait(false);
+                await SetOperation.SetFile(validToken, id, ToExpiration(expirationDate), name, classification, comment).ConfigureAwait(false);
                 // The node list is refreshed only after a successful update, never on failure.
                 MessagingCenter.Send((IRemoteService)this, "refresh_node_list");
                 return true;
@@ -143,7 +143,7 @@ namespace ALDEFEN.Mobile.Clients.SDS
         /// Copies itemToBeCopied into copyToItem. The target type must be exactly "room" or
         /// "folder". Any other type silently does nothing and sends no refresh.
         /// </summary>
-        public async Task CopyNode(Item copyToItem, Item itemToBeCopied)
+        public async Task CopyNode(Item itemToBeCopied, Item copyToItem)
         {
             try
             {
@@ -152,16 +152,16 @@ namespace ALDEFEN.Mobile.Clients.SDS
                 {
                     var copyOperation = new NodesRooms(HostUri);
                     var validToken = await GetTokenAsync();
-                    // The room and folder branches differ only in which client class and method
-                    // they call.
+                    // The room and folder branches take the same call: the server copies into a
+                    // room or a folder alike.
                     await copyOperation.CopyToRoom(validToken, copyToItem.Id, new SecureDataSpace.Client.Models.NodeId { Id = itemToBeCopied.Id, Type = itemToBeCopied.Type });
                     MessagingCenter.Send((IRemoteService) (this), "refresh_node_list");
                 }
                 else if (copyToItem.Type.Equals("folder"))
                 {
-                    var copyOperation = new NodesFolders(HostUri);
+                    var copyOperation = new NodesRooms(HostUri);
                     var validToken = await GetTokenAsync();
-                    await copyOperation.CopyToFolder(validToken, copyToItem.Id, new SecureDataSpace.Client.Models.NodeId { Id = itemToBeCopied.Id, Type = itemToBeCopied.Type });
+                    await copyOperation.CopyToRoom(validToken, copyToItem.Id, new SecureDataSpace.Client.Models.NodeId { Id = itemToBeCopied.Id, Type = itemToBeCopied.Type });
                     MessagingCenter.Send((IRemoteService) (this), "refresh_node_list");
                 }
             }
@@ -181,7 +181,7 @@ namespace ALDEFEN.Mobile.Clients.SDS
         /// Same flow as CopyNode but moves the item. The parameter names follow CopyNode:
         /// copyToItem is the destination and itemToBeCopied is the item being moved.
         /// </summary>
-        public async Task MoveNode(Item copyToItem, Item itemToBeCopied)
+        public async Task MoveNode(Item itemToBeCopied, Item copyToItem)
         {
             try
             {
@@ -195,9 +195,9 @@ namespace ALDEFEN.Mobile.Clients.SDS
                 }
                 else if (copyToItem.Type.Equals("folder"))
                 {
-                    var moveOperation = new NodesFolders(HostUri);
+                    var moveOperation = new NodesRooms(HostUri);
                     var validToken = await GetTokenAsync();
-                    await moveOperation.MoveToFolder(validToken, copyToItem.Id, new SecureDataSpace.Client.Models.NodeId { Id = itemToBeCopied.Id, Type = itemToBeCopied.Type });
+                    await moveOperation.MoveToRoom(validToken, copyToItem.Id, new SecureDataSpace.Client.Models.NodeId { Id = itemToBeCopied.Id, Type = itemToBeCopied.Type });
                     MessagingCenter.Send((IRemoteService) (this), "refresh_node_list");
                 }
             }

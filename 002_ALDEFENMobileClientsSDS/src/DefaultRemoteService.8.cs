@@ -7,13 +7,13 @@ using ALDEFEN.SecureDataSpace.Client.Exceptions;
 using ALDEFEN.SecureDataSpace.Client.Models;
 using ALDEFEN.SecureDataSpace.Client.Services;
 using Xamarin.Forms;
-using Xamarin.Insights;
+using static Xamarin.Insights;
 
 namespace ALDEFEN.Mobile.Clients.SDS
 {
 	public partial class DefaultRemoteService : IRemoteService
 	{
-		public async Task<UserKeyPairContainer> GetDataRoomRescueKey(int roomId)
+		public async Task<UserKeyPairContainer> GetRescueKeyPair(int roomId)
 		{
 			var client = new NodesRooms(HostUri);
 			var token = await GetTokenAsync();
@@ -25,7 +25,7 @@ namespace ALDEFEN.Mobile.Clients.SDS
         ///     Kann der Schlüssel nicht entschlüsselt werden, so wird eine Exception angeworfen.
         /// </summary>
         /// <param name="fileId">Angefordertes File</param>
-        public async Task<CryptoKey> GetDataRoomFileKey(int fileId, bool rethrow)
+        public async Task<CryptoKey> GetDataRoomFileKey(int fileId, bool rethrow = false)
 		{
 			try
 			{
@@ -52,7 +52,7 @@ namespace ALDEFEN.Mobile.Clients.SDS
 			return null;
 		}
 
-		public async Task<CryptoKey> GetUserFileKey(int fileId)
+		public async Task<CryptoKey> GetUserFileKey(int fileId, bool rethrow = false)
 		{
 			try
 			{
@@ -72,7 +72,7 @@ namespace ALDEFEN.Mobile.Clients.SDS
 			return null;
 		}
 
-		public async Task SetUserFileKeys(List<UserFileKeySetRequest> encryptedKeys)
+		public async Task PostFileKeys(List<UserFileKeySetRequest> encryptedKeys)
 		{
 			try
 			{
@@ -91,13 +91,11 @@ namespace ALDEFEN.Mobile.Clients.SDS
 			}
 		}
 
-        public async Task<DownloadShare> CreateDownloadShareAsync(int fileId, bool notifyCreator, bool sendMail, string mailRecipients, DateTime? expireAt, string password)
+        public async Task<DownloadShare> Share(int fileId, bool notifyCreator, bool sendMail, string mailRecipients, DateTime? expireAt, string password = null)
         {
             DownloadShare share = null;
             string mailSubject = Branding.Texts.ShareMailSubject;
-            // mailText is filled from the same subject text as mailSubject, so the share mail goes
-            // out with the subject text as its body.
-            string mailText = Branding.Texts.ShareMailSubject;
+            string mailText = Branding.Texts.ShareMailBody;
             try
             {
                 // This notice is sent before the token is fetched, so anyone listening on
@@ -105,7 +103,7 @@ namespace ALDEFEN.Mobile.Clients.SDS
                 MessagingCenter.Send<IRemoteService>(this, "Update_Timer");
                 var client = new Shares(HostUri);
                 var token = await GetTokenAsync();
-                share = await client.CreateDownloadShare(token, fileId, notifyCreator, sendMail, mailRecipients, mailSubject, mailText, expireAt, password);
+                share = await client.CreateDownloadShare(token, fileId, notifyCreator, sendMail, mailRecipients, mailSubject, mailText, ToExpiration(expireAt), password);
             }
             catch (Exception ex)
             {
@@ -173,7 +171,7 @@ namespace ALDEFEN.Mobile.Clients.SDS
         /// <summary>
         ///     Loads system settings
         /// </summary>
-        public async Task<Dictionary<string, string>> GetSystemSettings()
+        public async Task<Dictionary<string, string>> GetConfiguration()
 		{
 			try
 			{

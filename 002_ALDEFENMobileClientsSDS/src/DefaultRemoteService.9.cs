@@ -4,10 +4,6 @@ using System.Threading.Tasks;
 using ALDEFEN.SecureDataSpace.Client.Exceptions;
 using ALDEFEN.SecureDataSpace.Client.Services;
 using ALDEFEN.SecureDataSpace.Client.Models;
-using ALDEFEN.SecureDataSpace.Client.Models.DbResource;
-using ALDEFEN.SecureDataSpace.Client.Models.DomainResource;
-using ALDEFEN.SecureDataSpace.Client.Models.UlKeyResource;
-using ALDEFEN.SecureDataSpace.Client.Models.UserResource;
 using UserDialogs = Acr.UserDialogs.UserDialogs;
 using ALDEFEN.Mobile.Helpers;
 

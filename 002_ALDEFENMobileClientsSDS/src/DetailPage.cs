@@ -15,7 +15,7 @@ namespace ALDEFEN.Mobile.Clients.SDS
             BindingContext = viewModel;
             // Title shows the name before editing, so it stays stable while the Name entry
             // changes.
-            SetBinding(Page.TitleProperty, "OldName");
+            this.SetBinding(Page.TitleProperty, "OldName");
 
 			ToolbarItems.Add (new ToolbarItem {
 				Text = Branding.Texts.ToolbarItemTextClose,

@@ -1,11 +1,8 @@
 using Acr.UserDialogs;
-using ALDEFEN.Mobile.Clients.SDS.Filesystem;
 using Xamarin.Forms;
 using Plugin.Connectivity;
 using System.Reactive.Linq;
 using System.Reactive;
-using ALDEFEN.Mobile.Systems;
-using ALDEFEN.Mobile.Clients.SDS.Media;
 
 namespace ALDEFEN.Mobile.Clients.SDS
 {
@@ -24,7 +21,7 @@ namespace ALDEFEN.Mobile.Clients.SDS
 			toolbarItem.Icon = Icon = (FileImageSource)"navigation_share.png";
 
 			// Resolved against the FileViewModel set as BindingContext above.
-			toolbarItem.SetBinding(MenuItem.CommandProperty, "OpenInCommand");
+			toolbarItem.SetBinding(Xamarin.Forms.MenuItem.CommandProperty, "OpenInCommand");
 
             var progressBar = new ProgressBar();
             // The bar is shown only while the view model is busy and tracks its ProgressValue.

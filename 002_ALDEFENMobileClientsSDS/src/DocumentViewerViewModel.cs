@@ -1,7 +1,6 @@
 using System;
 using ReactiveUI;
 using System.Collections.ObjectModel;
-using ALDEFEN.Mobile.Clients.SDS.Filesystem;
 using System.Windows.Input;
 using System.Reactive;
 using Xamarin.Forms;
@@ -34,7 +33,7 @@ namespace ALDEFEN.Mobile.Clients.SDS
 
         private ObservableCollection<FileViewModel> _pages;
 
-        private ReactiveList<ContentPage> _contentPages;
+        private ObservableCollection<ContentPage> _contentPages;
 
         #endregion
 
@@ -47,7 +46,7 @@ namespace ALDEFEN.Mobile.Clients.SDS
             _item = item;
             _fileItems = fileItems;
 
-            ContentPages = new ReactiveList<ContentPage>();
+            ContentPages = new ObservableCollection<ContentPage>();
             Pages = new ObservableCollection<FileViewModel>();
 
             // Cancelled in OnViewDisappearing and never recreated, so after that this instance
@@ -85,7 +84,7 @@ namespace ALDEFEN.Mobile.Clients.SDS
             set { this.RaiseAndSetIfChanged(ref _pages, value); }
         }
 
-		public ReactiveList<ContentPage> ContentPages
+		public ObservableCollection<ContentPage> ContentPages
 		{
 			get { return _contentPages; }
 			set { this.RaiseAndSetIfChanged(ref _contentPages, value); }

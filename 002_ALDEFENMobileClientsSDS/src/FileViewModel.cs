@@ -9,7 +9,6 @@ using Acr.UserDialogs;
 using Plugin.Connectivity;
 using ReactiveUI;
 using Splat;
-using ALDEFEN.MobileComponents;
 using Device = Xamarin.Forms.Device;
 using FormsApplication = Xamarin.Forms.Application;
 using Xamarin.Forms;
@@ -56,11 +55,11 @@ namespace ALDEFEN.Mobile.Clients.SDS
             Init();
         }
 
-        public ReactiveCommand<string> GetFilePath { get; private set; }
+        public ReactiveCommand<bool, string> GetFilePath { get; private set; }
 
-        public ReactiveCommand<bool> Download { get; private set; }
+        public ReactiveCommand<FileItem, bool> Download { get; private set; }
 
-        public ReactiveCommand<FileItem> LoadFileData { get; private set; }
+        public ReactiveCommand<FileItem, FileItem> LoadFileData { get; private set; }
         private IProgressDialog progressDialog;
 
         public void Cancel() {
@@ -207,7 +206,7 @@ namespace ALDEFEN.Mobile.Clients.SDS
                 }
             }
 
-            LoadFileData = ReactiveCommand.CreateAsyncTask(x => {
+            LoadFileData = ReactiveCommand.CreateFromTask<FileItem, FileItem>(x => {
                 IsDownloading = true;
                 return !CrossConnectivity.Current.IsConnected
                     ? Task.FromResult(_fileNode)
@@ -313,10 +312,10 @@ namespace ALDEFEN.Mobile.Clients.SDS
                 }
             });
             LoadFileData.ThrownExceptions.Subscribe(async ex => {
-                await UserError.Throw("Could not load file data", ex);
+                await UserDialogs.Instance.AlertAsync(ex.Message, "Could not load file data");
             });
 
-            Download = ReactiveCommand.CreateAsyncTask(x => {
+            Download = ReactiveCommand.CreateFromTask<FileItem, bool>(x => {
 
                 IsBusy = true;
                 IsDownloading = true;
@@ -365,10 +364,10 @@ namespace ALDEFEN.Mobile.Clients.SDS
                 }
                 // IsDownloading is reset only on failure. On success GetFilePath clears it once
                 // the path is resolved.
-                UserError.Throw("Could not download file", ex);
+                UserDialogs.Instance.Alert(ex.Message, "Could not download file");
             });
 
-            GetFilePath = ReactiveCommand.CreateAsyncTask(x => {
+            GetFilePath = ReactiveCommand.CreateFromTask<bool, string>(x => {
                 IsDownloading = true;
                 return _fileService.GetFilePath(_fileNode);
             });
@@ -463,7 +462,7 @@ namespace ALDEFEN.Mobile.Clients.SDS
             });
             GetFilePath.ThrownExceptions.Subscribe(async ex => {
                 IsDownloading = false;
-                await UserError.Throw("Could not get path", ex);
+                await UserDialogs.Instance.AlertAsync(ex.Message, "Could not get path");
             });
 
             (from x in this.WhenAnyValue(x => x._fileNode) where x != null && x.Size > 0 select x).InvokeCommand(this, x => x.LoadFileData);

@@ -32,9 +32,9 @@ namespace ALDEFEN.Mobile.Clients.SDS
             {
                 Helpers.Settings.SyncFolderIsEncrypted = ((DataRoomItem)parentItem).IsEncrypted;
             }
-            else if (parentItem is Models.SubRoomItem)
+            else if (parentItem is Mobile.Models.SubRoomItem)
             {
-                Helpers.Settings.SyncFolderIsEncrypted = ((Models.SubRoomItem)parentItem).IsEncrypted;
+                Helpers.Settings.SyncFolderIsEncrypted = ((Mobile.Models.SubRoomItem)parentItem).IsEncrypted;
             }
             _forSync = forSync;
 
@@ -106,7 +106,7 @@ namespace ALDEFEN.Mobile.Clients.SDS
                 // The command is created once and cached, so every binding shares a single
                 // instance.
                 return _cancelTapped ??
-                     (_cancelTapped = new Command(async (o =>
+                     (_cancelTapped = new Command(async o =>
                      {
                          if(Cancel != null)
                          {
@@ -114,7 +114,7 @@ namespace ALDEFEN.Mobile.Clients.SDS
                              Cancel();
                          }
                          await _navigation.PopModalAsync();
-                     })));
+                     }));
             }
         }
 
@@ -124,7 +124,7 @@ namespace ALDEFEN.Mobile.Clients.SDS
             get
             {
                 return _confirmTapped ??
-                     (_confirmTapped = new Command(async (o =>
+                     (_confirmTapped = new Command(async o =>
                      {
 						 try
 						 {
@@ -153,7 +153,7 @@ namespace ALDEFEN.Mobile.Clients.SDS
 			                 Device.BeginInvokeOnMainThread(() =>
 				                 Acr.UserDialogs.UserDialogs.Instance.Alert(Branding.Texts.RemoteGeneralErrorTextMessage, Branding.Texts.AlertTextErrorTitle, Branding.Texts.ButtonTextOK));
 						 }
-                     })));
+                     }));
             }
         }
 
@@ -209,7 +209,7 @@ namespace ALDEFEN.Mobile.Clients.SDS
             get
             {
                 return _loadNodes ??
-                     (_loadNodes = new Command(async (item =>
+                     (_loadNodes = new Command(async item =>
                      {
                          int parentId;
 
@@ -235,7 +235,7 @@ namespace ALDEFEN.Mobile.Clients.SDS
                          }
 
                          NavigatedToFolderOrRoom = true;
-                     })));
+                     }));
             }
         }
 
@@ -246,7 +246,7 @@ namespace ALDEFEN.Mobile.Clients.SDS
             get
             {
                 return _openItem ??
-                     (_openItem = new Command(async (item =>
+                     (_openItem = new Command(async item =>
                      {
                          if (item != null)
                          {
@@ -255,7 +255,7 @@ namespace ALDEFEN.Mobile.Clients.SDS
                              // PopModalAsync closes the whole chain.
                              await _navigation.PushAsync(new FolderSelectionPage(selectedItem, Success, Cancel));
                          }
-                     })));
+                     }));
             }
         }
 

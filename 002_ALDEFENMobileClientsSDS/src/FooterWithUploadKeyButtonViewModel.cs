@@ -1,5 +1,5 @@
 using Acr.UserDialogs;
-using Branding;
+using static ALDEFEN.Mobile.Branding;
 using System;
 using System.Threading.Tasks;
 using System.Windows.Input;

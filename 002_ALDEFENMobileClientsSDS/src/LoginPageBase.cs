@@ -1,4 +1,4 @@
-using Branding;
+using static ALDEFEN.Mobile.Branding;
 using Plugin.Connectivity;
 using Xamarin.Forms;
 

@@ -6,7 +6,6 @@ using ALDEFEN.Mobile.Models;
 using ALDEFEN.Mobile.Pages;
 using Xamarin.Forms;
 using ALDEFEN.Mobile.Controls;
-using ALDEFEN.Mobile.ViewModels;
 using DLToolkit.Forms.Controls;
 using Plugin.Connectivity;
 
@@ -142,7 +141,7 @@ namespace ALDEFEN.Mobile.Clients.SDS
 
             };
 
-            addFolderButton.SetBinding(MenuItem.CommandProperty, nameof(viewModel.AddFolderCommand));
+            addFolderButton.SetBinding(Xamarin.Forms.MenuItem.CommandProperty, nameof(viewModel.AddFolderCommand));
 
 
             // The new-folder button is left out inside an inbox or marketing room. The check
@@ -303,7 +302,7 @@ namespace ALDEFEN.Mobile.Clients.SDS
                                 // OpenFileAndroid.
                                 if (bool.Parse(Branding.Texts.FeatureMultimediaIntegration) && !file.IsEncrypted)
                                 {
-                                    if (file.FileType != Models.FileType.Video)
+                                    if (file.FileType != FileType.Video)
                                     {
                                         this.viewModel.OpenFileAndroid.Execute(file);
                                     }
@@ -424,7 +423,7 @@ namespace ALDEFEN.Mobile.Clients.SDS
                         {
                             if (bool.Parse(Branding.Texts.FeatureMultimediaIntegration) && !file.IsEncrypted)
                             {
-                                if (file.FileType != Models.FileType.Video)
+                                if (file.FileType != FileType.Video)
                                 {
                                     this.viewModel.OpenFileAndroid.Execute(file);
                                 }

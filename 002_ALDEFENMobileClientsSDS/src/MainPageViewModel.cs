@@ -2,7 +2,6 @@ using Acr.UserDialogs;
 using ReactiveUI;
 using ALDEFEN.Mobile.Helpers;
 using ALDEFEN.Mobile.Models;
-using ALDEFEN.SecureDataSpace.Client.Helper;
 using ALDEFEN.SecureDataSpace.Client.Models;
 using System;
 using System.Collections.Generic;
@@ -104,6 +103,26 @@ namespace ALDEFEN.Mobile.Clients.SDS
         CancellationTokenSource _downloadCts;
 
         ICommand _startDownloadQueue;
+        /// <summary>
+        /// Downloads the files of this folder not yet downloaded, one after another;
+        /// FolderDownloadProgress runs from 0 to 1. CancelDownloadQueue empties the queue, so the
+        /// file being fetched is the last one.
+        /// </summary>
+        public ICommand StartDownloadQueue =>
+            _startDownloadQueue ?? (_startDownloadQueue = new Command(async o =>
+            {
+                _downloadCts = new CancellationTokenSource();
+                foreach (var file in Items.OfType<FileItem>().Where(f => !f.Downloaded))
+                    _downloadQueue.Enqueue(file);
+                var total = _downloadQueue.Count;
+                downloaded = 0;
+                while (_downloadQueue.Count > 0)
+                {
+                    var file = _downloadQueue.Dequeue();
+                    file.Downloaded = await _remoteService.Download(file, null, null, _downloadCts.Token);
+                    FolderDownloadProgress = (double)++downloaded / total;
+                }
+            }));
 
         double _folderDownloadProgress;
         public double FolderDownloadProgress { get { return _folderDownloadProgress; } set { this.RaiseAndSetIfChanged(ref _folderDownloadProgress, value); } }
@@ -285,6 +304,19 @@ namespace ALDEFEN.Mobile.Clients.SDS
 
 
         ICommand _pasteCommand;
+        /// <summary>
+        /// Moves, then copies, the marked items into this folder and ends the transaction.
+        /// </summary>
+        public ICommand PasteCommand =>
+            _pasteCommand ?? (_pasteCommand = new Command(async o =>
+            {
+                foreach (var item in NodeViewModel.MoveItems)
+                    await _remoteService.MoveNode(item, ParentItem);
+                foreach (var item in NodeViewModel.CopyItems)
+                    await _remoteService.CopyNode(item, ParentItem);
+                CancelNodeTransactionsCommand.Execute(null);
+                LoadNodesCommand.Execute(null);
+            }));
 
 
         ICommand _cancelNodeTransactionsCommand;
@@ -480,7 +512,7 @@ namespace ALDEFEN.Mobile.Clients.SDS
         ICommand _openLoginPage;
         public ICommand OpenLoginPage => _openLoginPage ?? (_openLoginPage = new Command(async o =>
         {
-            await App.OpenLogin();
+            await App.OpenLogin(false);
         }));
 
         public override void OnViewAppearing()
@@ -723,6 +755,30 @@ namespace ALDEFEN.Mobile.Clients.SDS
                 await _remoteService.CreateNode(parentId, result.Text, subroom).ConfigureAwait(true);
                 LoadNodesCommand.Execute(null);
             }
+        }
+
+        /// <summary>
+        /// Uploads the file another app handed over into this folder, encrypted when its room is,
+        /// and then drops the import.
+        /// </summary>
+        private async Task UploadImportedFile()
+        {
+            var fileName = App.FileImportService.PendingImportFilename;
+            using (var stream = App.FileImportService.GetStream())
+            {
+                if (ParentItem.ParentRoomIsEncrypted || (ParentItem as DataRoomItem)?.IsEncrypted == true)
+                {
+                    await DependencyService.Get<ITripleCrypt>().EncryptFile(stream, ParentItem.Id, ParentItem is DataRoomItem ? ParentItem.Id : ParentItem.ParentRoomId, fileName, null);
+                }
+                else
+                {
+                    var bytes = new System.IO.MemoryStream();
+                    stream.CopyTo(bytes);
+                    await _remoteService.UploadFile(ParentItem.Id, fileName, (int)Classification.Confidential, bytes.ToArray(), null, null, bytes.Length, null, null);
+                }
+            }
+            App.FileImportService.DeletePendingImport();
+            LoadNodesCommand.Execute(null);
         }
 
         private Action AddItemToMoveList(Item item)

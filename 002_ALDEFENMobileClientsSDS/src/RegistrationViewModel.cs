@@ -17,7 +17,7 @@ using ALDEFEN.Mobile.DependencyServices;
 using ALDEFEN.Mobile.Models;
 using ALDEFEN.Mobile.Controls;
 using Acr.UserDialogs;
-using Branding;
+using static ALDEFEN.Mobile.Branding;
 using ALDEFEN.Mobile.Clients.SDS.Pages;
 
 namespace ALDEFEN.Mobile.Clients.SDS

@@ -231,7 +231,7 @@ namespace ALDEFEN.Mobile.Clients.SDS
 			}
 			else if (item.GetType() == typeof(UploadPageItem))
 			{
-				return new NavigationPage(new BackgroundTransferStatusPage())
+				return new NavigationPage(new UploadPage())
 				{
 					BarBackgroundColor = Branding.Colors.NavigationBarColor.ColorFromHexColor(),
 					BarTextColor = Branding.Colors.NavigationBarTextColor.ColorFromHexColor()

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Branding;
+using static ALDEFEN.Mobile.Branding;
 using Xamarin;
 using Xamarin.Forms;
 
@@ -19,7 +19,7 @@ namespace ALDEFEN.Mobile.Clients.SDS
             Placeholder = Texts.NavigationTextSearchPlaceholder;
             BackgroundColor = Color.White;
             HeightRequest = 25;
-            SetBinding (Entry.TextProperty, (MainPageViewModel vm) => vm.SearchText);
+            this.SetBinding (Entry.TextProperty, (MainPageViewModel vm) => vm.SearchText);
 
             // The handler captures the items parameter itself. Reassigning it below therefore
             // changes what later events filter and what is restored when the text is cleared.

@@ -3,6 +3,7 @@ using System.Windows.Input;
 using Xamarin.Forms;
 using ReactiveUI;
 using ALDEFEN.SecureDataSpace.Client.Models;
+using ALDEFEN.Mobile.Clients.SDS.ViewModel;
 
 namespace ALDEFEN.Mobile.Clients.SDS
 {

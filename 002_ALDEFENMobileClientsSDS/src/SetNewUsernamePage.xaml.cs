@@ -1,5 +1,4 @@
 using Xamarin.Forms;
-using ALDEFEN.Mobile.Clients.SDS.Validation;
 using ALDEFEN.SecureDataSpace.Client;
 
 namespace ALDEFEN.Mobile.Clients.SDS

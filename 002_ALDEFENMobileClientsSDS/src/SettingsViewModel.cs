@@ -143,7 +143,7 @@ namespace ALDEFEN.Mobile.Clients.SDS
 				//sync requires username/password stored
 				if (!Settings.RememberUsernameAndPasswordSettings && value) {
 					syncIsOn = false;
-					RaisePropertyChanged(nameof(SyncIsOn));
+					this.RaisePropertyChanged(nameof(SyncIsOn));
 					resetSyncPropertiesToDefault();
 					UserDialogs.Instance.Alert(Branding.Texts.SettingsPageSyncStoreCredentialsRequiredAlertBody, Branding.Texts.SettingsPageSyncStoreCredentialsRequiredAlertTitle, Branding.Texts.ButtonTextOK);
 					return;
@@ -270,8 +270,8 @@ namespace ALDEFEN.Mobile.Clients.SDS
 				this.RaiseAndSetIfChanged(ref pinProtectionEnabled, value);
 				// CanUseTouchId and the button text depend on PIN protection, so the bindings are
 				// refreshed even when the value itself did not change.
-				RaisePropertyChanged(nameof(CanUseTouchId));
-				RaisePropertyChanged(nameof(PinProtectionActivationText));
+				this.RaisePropertyChanged(nameof(CanUseTouchId));
+				this.RaisePropertyChanged(nameof(PinProtectionActivationText));
 			}
 		}
 

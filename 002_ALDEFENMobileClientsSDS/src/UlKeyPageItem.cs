@@ -9,7 +9,6 @@ using Refractored.Xam.Settings;
 using Refractored.Xam.Settings.Abstractions;
 using ALDEFEN.Mobile.Services;
 using ALDEFEN.Mobile.Views.Pages;
-using ALDEFEN.Mobile.Views.Cells;
 using ALDEFEN.Mobile.Views.Layouts;
 using ALDEFEN.Mobile.Helpers;
 

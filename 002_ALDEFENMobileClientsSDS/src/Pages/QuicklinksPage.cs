@@ -35,7 +35,7 @@ namespace ALDEFEN.Mobile.Clients.SDS.Pages
             };
             // The command is null on a new item, so this always assigns navigation to a new
             // SDSLoginPage.
-            loginToolbarItem.Command = loginToolbarItem.Command ?? new Command(async delegate { await Navigation.PushAsync(new SDSLoginPage()); });
+            loginToolbarItem.Command = loginToolbarItem.Command ?? new Command(async delegate () { await Navigation.PushAsync(new SDSLoginPage()); });
             ToolbarItems.Add(loginToolbarItem);
 
             // The arguments are passed positionally, with this page's platform-specific image

@@ -1,4 +1,4 @@
-using Branding;
+using static ALDEFEN.Mobile.Branding;
 using ReactiveUI;
 using ALDEFEN.Mobile.DependencyServices;
 using ALDEFEN.Mobile.Views.Pages;

@@ -97,7 +97,7 @@ namespace ALDEFEN.SecureDataSpace.Client.Services
             HttpClientEx.PutAsJsonAsync<UserKeyPairContainer>(HostUri, ApiRequestUri.User.PutUserKeys, authenticationToken, userKeyPairContainer);
         }
 
-        public void SetPassword(string authenticationToken, string oldPassword, string newPassword)
+        public Task SetPassword(string authenticationToken, string oldPassword, string newPassword)
         {
             // Both passwords go in the JSON body of the PUT, not in the URI.
             var changeUserPasswordRequest = new ChangeUserPasswordRequest
@@ -106,9 +106,8 @@ namespace ALDEFEN.SecureDataSpace.Client.Services
                 NewPassword = newPassword
             };
 
-            // Not awaited, so the caller cannot observe when the request completes or whether it
-            // fails.
-            HttpClientEx.PutAsJsonAsync<ChangeUserPasswordRequest>(HostUri, ApiRequestUri.User.PutUserPassword, authenticationToken, changeUserPasswordRequest);
+            // The request's task is handed back, so the caller can await it and see a refusal.
+            return HttpClientEx.PutAsJsonAsync<ChangeUserPasswordRequest>(HostUri, ApiRequestUri.User.PutUserPassword, authenticationToken, changeUserPasswordRequest);
         }
 
         public void Logout(string authentication)

@@ -81,7 +81,7 @@ namespace ALDEFEN.Mobile
                                   Icon = "navigation_share.png",
                               };
 
-                _openIn.SetBinding(MenuItem.CommandProperty, (FileViewModel vm) => vm.OpenInCommand);
+                _openIn.SetBinding(Xamarin.Forms.MenuItem.CommandProperty, (FileViewModel vm) => vm.OpenInCommand);
 
                 // Matches by text so a second Open In item is never added to the toolbar.
                 if (ToolbarItems != null && !ToolbarItems.Any(IsOpenInItem))

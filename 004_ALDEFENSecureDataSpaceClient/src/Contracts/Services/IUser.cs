@@ -61,7 +61,7 @@ namespace ALDEFEN.SecureDataSpace.Client.Contracts.Services
         /// <param name="authenticationToken"> represent access token</param>
         /// <param name="oldPassword">represents old logged in user password</param>
         /// <param name="newPassword"> represents new logged in user password</param>
-        void SetPassword(string authenticationToken, string oldPassword, string newPassword);
+        Task SetPassword(string authenticationToken, string oldPassword, string newPassword);
 
         /// <summary>
         /// This method logs out the user once it receives the auth token

@@ -1,5 +1,6 @@
 using System.Collections.ObjectModel;
 using System.ComponentModel;
+using System.Linq;
 using System.Runtime.CompilerServices;
 using Xamarin.Forms;
 
@@ -95,6 +96,27 @@ namespace ALDEFEN.Mobile
         public Color NameColor => Branding.Colors.TextColorOnLightBackground.ColorFromHexColor();
 
         public bool IsFolder => this is DefaultFolderItem;
+
+        /// <summary>
+        /// The document provider names documents by this text and finds them again with Find.
+        /// </summary>
+        public string IdString => Id.ToString();
+
+        public bool IsContainer => IsFolder;
+
+        public string ThumbnailPath { get; set; }
+
+        public bool IsThumbnailAvailable => ThumbnailPath != null;
+
+        /// <summary>
+        /// Searches root and the Children loaded below it for the item with this IdString.
+        /// </summary>
+        public static Item Find(Item root, string id)
+        {
+            if (root == null || root.IdString == id)
+                return root;
+            return root.Children?.Select(child => Find(child, id)).FirstOrDefault(found => found != null);
+        }
 
         public bool IsImage => (this as FileItem)?.FileType == FileType.Image;
 

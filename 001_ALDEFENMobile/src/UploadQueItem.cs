@@ -27,5 +27,30 @@ namespace ALDEFEN.Mobile
         /// From 0 to 1.
         /// </summary>
         public float Percentage { get; set; }
+
+        public string ProgressInPercentage { get; set; }
+
+        public UploadStatus UploadStatus { get; set; }
+
+        public DateTime CreationDate { get; set; }
+
+        public DateTime DateUpdated { get; set; }
+
+        public DateTime ModifiedDate { get; set; }
+
+        public bool ServerExists { get; set; }
+
+        public string Extension { get; set; }
+
+        public string OriginalName { get; set; }
+
+        public int UserId { get; set; }
+
+        public long FileSize { get; set; }
+    }
+
+    public enum UploadStatus
+    {
+        Uploading
     }
 }

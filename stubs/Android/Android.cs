@@ -40,14 +40,29 @@ namespace Android.App
         public bool Enabled { get; set; }
     }
 
+    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
+    public sealed class IntentFilterAttribute : Attribute
+    {
+        public IntentFilterAttribute(string[] actions) { Actions = actions; }
+        public string[] Actions { get; }
+    }
+
     public class Activity : Context
     {
         protected virtual void OnCreate(Bundle savedInstanceState) { }
         protected virtual void OnResume() { }
 
         /// <summary>Host hooks: the system's calls into the lifecycle.</summary>
-        public void PerformCreate(Bundle savedInstanceState) => OnCreate(savedInstanceState);
+        public void PerformCreate(Bundle savedInstanceState)
+        {
+            Phone.Boot();
+            OnCreate(savedInstanceState);
+        }
         public void PerformResume() => OnResume();
+
+        /// <summary>Closes the activity; the host sees IsFinishing and goes back to the home screen.</summary>
+        public void Finish() => IsFinishing = true;
+        public bool IsFinishing { get; private set; }
     }
 
     public class Application : Context
@@ -84,6 +99,14 @@ namespace Android.Content
         public PackageManager PackageManager { get; } = new PackageManager();
         public string PackageName => (Assembly.GetEntryAssembly()?.GetName().Name ?? "app").ToLowerInvariant();
         public ContentResolver ContentResolver => ContentResolver.Instance;
+        public Java.IO.File CacheDir => new Java.IO.File(Directory.CreateDirectory(Path.Combine(Phone.DataFolder, "cache")).FullName);
+
+        public const string ClipboardService = "clipboard";
+
+        public object GetSystemService(string name) => name == ClipboardService ? ClipboardManager.Instance : null;
+
+        /// <summary>Another app's activity: the host (the launcher) is told; no app of this process starts.</summary>
+        public void StartActivity(Intent intent) => Phone.StartActivity(intent);
         public Looper MainLooper => Looper.Main;
 
         /// <summary>As on a device, the service is created and started later, on the main thread.</summary>
@@ -109,11 +132,46 @@ namespace Android.Content
 
     public class Intent
     {
+        public const string ActionView = "android.intent.action.VIEW";
+        public const string ActionSend = "android.intent.action.SEND";
+        public const string ActionChooser = "android.intent.action.CHOOSER";
+
         internal readonly Type Type;
         public Intent(Context packageContext, Type type) { Type = type; }
+        public Intent(string action) { Action = action; }
+
+        public string Action { get; }
+        public Android.Net.Uri Data { get; private set; }
+        public string MimeType { get; private set; }
+        /// <summary>For a chooser: the intent the chosen app gets, and the chooser's title.</summary>
+        public Intent Target { get; private set; }
+        public string Title { get; private set; }
+
+        public Intent SetDataAndType(Android.Net.Uri data, string type)
+        {
+            Data = data;
+            MimeType = type;
+            return this;
+        }
+
+        public static Intent CreateChooser(Intent target, string title) =>
+            new Intent(ActionChooser) { Target = target, Title = title };
     }
 
     public class ContentObserver { }
+
+    /// <summary>The clipboard, kept in clipboard.txt in the device folder so the user can read what was copied.</summary>
+    public class ClipboardManager
+    {
+        internal static readonly ClipboardManager Instance = new ClipboardManager();
+        static string FilePath => Path.Combine(Phone.Folder, "clipboard.txt");
+
+        public string Text
+        {
+            get => File.Exists(FilePath) ? File.ReadAllText(FilePath) : null;
+            set { Directory.CreateDirectory(Phone.Folder); File.WriteAllText(FilePath, value ?? string.Empty); }
+        }
+    }
 
     public class ContentResolver
     {
@@ -141,6 +199,16 @@ namespace Android.Content
 
         public void NotifyChange(Android.Net.Uri uri, ContentObserver observer) => Changed?.Invoke(uri);
         public void NotifyChange(Android.Net.Uri uri, ContentObserver observer, bool syncToNetwork) => Changed?.Invoke(uri);
+    }
+
+    [AttributeUsage(AttributeTargets.Class)]
+    public sealed class ContentProviderAttribute : Attribute
+    {
+        public ContentProviderAttribute(string[] authorities) { Authorities = authorities; }
+        public string[] Authorities { get; }
+        public bool Exported { get; set; }
+        public bool GrantUriPermissions { get; set; }
+        public string Permission { get; set; }
     }
 
     public abstract class ContentProvider
@@ -179,6 +247,9 @@ namespace Android.Net
         readonly string text;
         internal Uri(string text) { this.text = text; }
         public override string ToString() => text;
+
+        public static Uri Parse(string uriString) => new Uri(uriString);
+        public static Uri FromFile(Java.IO.File file) => new Uri(new System.Uri(System.IO.Path.GetFullPath(file.Path)).AbsoluteUri);
     }
 }
 
@@ -194,6 +265,15 @@ namespace Android.OS
     }
 
     public enum BuildVersionCodes { Kitkat = 19 }
+
+    /// <summary>The shared storage: folders in the device folder.</summary>
+    public static class Environment
+    {
+        public const string DirectoryPictures = "Pictures";
+
+        public static Java.IO.File GetExternalStoragePublicDirectory(string type) =>
+            new Java.IO.File(System.IO.Path.Combine(Phone.Folder, type));
+    }
 
     public static class Build
     {

@@ -150,6 +150,13 @@ namespace Xamarin.Forms
         }
     }
 
+    /// <summary>Names the renderer of a Forms view; there is no drawing here, so nothing reads it.</summary>
+    [AttributeUsage(AttributeTargets.Assembly, AllowMultiple = true)]
+    public sealed class ExportRendererAttribute : HandlerAttribute
+    {
+        public ExportRendererAttribute(Type handler, Type target) : base(handler, target) { }
+    }
+
     public class ViewInitializedEventArgs : EventArgs
     {
         public VisualElement View { get; internal set; }

@@ -49,6 +49,9 @@ namespace Android.Graphics
             return new Bitmap(result);
         }
 
+        public static Bitmap CreateScaledBitmap(Bitmap src, int dstWidth, int dstHeight, bool filter) =>
+            new Bitmap(src.Sk.Resize(new SKImageInfo(dstWidth, dstHeight), filter ? SKFilterQuality.Medium : SKFilterQuality.None));
+
         public Bitmap Copy(Config config, bool isMutable) => new Bitmap(Sk.Copy(SKColorType.Rgba8888));
 
         public bool Compress(CompressFormat format, int quality, Stream stream)
@@ -71,6 +74,13 @@ namespace Android.Graphics
             public int InSampleSize { get; set; }
             public int OutWidth { get; internal set; }
             public int OutHeight { get; internal set; }
+        }
+
+        /// <summary>The image in data[offset, offset + length); null when it cannot be decoded.</summary>
+        public static Bitmap DecodeByteArray(byte[] data, int offset, int length)
+        {
+            var sk = SKBitmap.Decode(new ReadOnlySpan<byte>(data, offset, length));
+            return sk == null ? null : new Bitmap(sk);
         }
 
         /// <summary>

@@ -27,6 +27,19 @@ namespace Headless
         /// <summary>App-private storage; the media store does not index it.</summary>
         public static string DataFolder => Path.Combine(Folder, "data");
 
+        /// <summary>
+        /// As Android lays out an app's process: the app's files folder is its documents folder
+        /// (Environment.SpecialFolder.MyDocuments) and its local storage, inside the app data,
+        /// unless ALDEFEN_APP_DATA names another.
+        /// </summary>
+        public static void Boot()
+        {
+            var files = Directory.CreateDirectory(Path.Combine(DataFolder, "files")).FullName;
+            Environment.SetEnvironmentVariable("XDG_DOCUMENTS_DIR", files);
+            if (Environment.GetEnvironmentVariable("ALDEFEN_APP_DATA") == null)
+                Environment.SetEnvironmentVariable("ALDEFEN_APP_DATA", files);
+        }
+
         /// <summary>The application given to FormsApplicationActivity.LoadApplication.</summary>
         public static Xamarin.Forms.Application Application { get; internal set; }
 
@@ -34,6 +47,15 @@ namespace Headless
 
         /// <summary>Services started with Context.StartService and not stopped.</summary>
         public static IEnumerable<global::Android.App.Service> Services => running.Values;
+
+        /// <summary>Raised by Context.StartActivity: the app asks for another app (viewer, player, share).</summary>
+        public static event Action<global::Android.Content.Intent> ActivityStarted;
+
+        internal static void StartActivity(global::Android.Content.Intent intent)
+        {
+            global::Android.Util.Log.Debug("ActivityManager", "START " + intent.Action + " " + (intent.Target ?? intent).Data);
+            ActivityStarted?.Invoke(intent);
+        }
     }
 
     /// <summary>The single main (UI) thread queue. The host pumps it.</summary>

@@ -50,6 +50,17 @@ namespace Java.IO
 
 namespace Java.Util
 {
+    /// <summary>The phone's language setting: the process culture, or en_US (a new phone's) when that is the invariant one.</summary>
+    public class Locale : Java.Lang.Object
+    {
+        readonly string name;
+        Locale(string name) { this.name = name; }
+
+        public static Locale Default => new Locale(string.IsNullOrEmpty(CultureInfo.CurrentCulture.Name) ? "en_US" : CultureInfo.CurrentCulture.Name.Replace("-", "_"));
+
+        public override string ToString() => name;
+    }
+
     public class Date : Java.Lang.Object
     {
         /// <summary>Milliseconds since 1970-01-01 UTC.</summary>

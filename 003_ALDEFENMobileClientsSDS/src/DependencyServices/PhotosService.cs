@@ -130,6 +130,19 @@ namespace ALDEFEN.Mobile.Clients.SDS.DependencyServices
         {
             return File.GetCreationTime(path);
         }
+
+        /// <summary>
+        /// Writes the picture as it is, EXIF included, as a new JPEG in the shared Pictures folder.
+        /// </summary>
+        public void SaveToPictures(Stream picture, bool withExif)
+        {
+            var pictures = Android.OS.Environment.GetExternalStoragePublicDirectory(Android.OS.Environment.DirectoryPictures).Path;
+            Directory.CreateDirectory(pictures);
+            using (var file = File.Create(Path.Combine(pictures, "IMG_" + DateTime.Now.ToString("yyyyMMdd_HHmmss_fff") + ".jpg")))
+            {
+                picture.CopyTo(file);
+            }
+        }
     #endregion
     }
 }

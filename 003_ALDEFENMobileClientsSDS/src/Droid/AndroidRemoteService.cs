@@ -10,6 +10,7 @@ using ALDEFEN.SecureDataSpace.Client.Services;
 using ALDEFEN.SecureDataSpace.Client.Models;
 using ALDEFEN.Mobile.Helpers;
 using ALDEFEN.Mobile.Models;
+using ALDEFEN.Mobile.Clients.SDS.ViewModel;
 using Acr.UserDialogs;
 using Android.App;
 using Android.Media;
@@ -17,6 +18,7 @@ using Android.Support.V4.Content;
 using ALDEFEN.Mobile;
 using System.IO;
 using Xamarin;
+using Xamarin.Forms;
 
 namespace ALDEFEN.Mobile.Clients.SDS.Droid
 {
@@ -50,169 +52,6 @@ namespace ALDEFEN.Mobile.Clients.SDS.Droid
         public string Token { get { return Settings.TokenSettings; } }
 
 
-        private async Task<IEnumerable<ALDEFEN.SecureDataSpace.Client.Models.Node>> LoadNodesFromServerAsync(int nodeId, string filter, int depth = 1)
-        {
-             var nodes = (await new Nodes(HostUri).GetNodes(Token, depth, nodeId, filter, string.Empty, null).ConfigureAwait(false));
-           
-            // A null response gives an empty list, so callers can always enumerate the result.
-            return nodes != null ? nodes.Items : new List<Node>();
-        }
-
-     
-        /// <summary>
-        /// File nodes are fully built and returned early. Every other node type falls through to
-        /// the shared assignments at the end, which override fields set in the room, folder and
-        /// subroom branches.
-        /// </summary>
-        private async Task<ALDEFEN.Mobile.Item> GetParsedItem(Node node, bool isChildNode = false,bool ignoreBanner = true)
-        {
-            Item _item = null;
-            if (node.Type == Node.FileType)
-            {
-                var item = new ALDEFEN.Mobile.FileItem
-                {
-                    Id = node.Id,
-                    ModDate = node.FileInfo.ModifiedAt,
-                    ParentRoomId = node.RoomId,
-                    Size = node.FileInfo.Size,
-                    Status = node.Status,
-                    MimeType = node.FileInfo.MimeType,
-                    RoomName = isChildNode ? null : node.RoomName,
-                    FileVersion = node.FileInfo.Version,
-                    Path = node.Path,
-                };
-
-                if (node.FileInfo.Version != null && item.FileVersion == null)
-                    item.FileVersion = node.FileInfo.Version;
-
-                item.Name = node.Name;
-
-                item.FileTypeIcon = DefaultRemoteService.GetIconFromMimeTypeList(node.FileInfo.MimeType);
-
-                // When the node has no path, SetPath is called first. The block at 96 then
-                // replaces that path with a preview location, so only the later value is kept.
-                if (node.Path == null)
-                    item.SetPath(HostUri);
-                else if (node.Path != null && item.FileVersion != null)
-                    item.Path = node.MimeType + (item.FileVersion.HasValue ? "&" + item.FileVersion.Value + "&" + "Files?baseType=preview":string.Empty);
-
-                if (node.FileInfo.MimeType.Contains("image"))
-                {
-                    item.ImageBitmap = App.ImageAssemblyVersionManager.Get(item.HostUri);
-                }
-
-                if (node.Path == null)
-                {
-                    if (Settings.PinCodeEnabled)
-                    {
-                        if (!Settings.NoAuthPreview )
-                        {
-                            // With a PIN set and authenticated preview allowed, a preview already
-                            // in local storage is used. The server preview URL is only the
-                            // fallback.
-                            var path = await storage.CheckItem(item, FileDownloadStatus.Preview, ItemFormat.Preview, ItemMode.Path);
-                            if (path == null)
-                            {
-                                // The version query is appended only when a version exists.
-                                // Without one the latest preview is requested.
-                                path = HostUri +
-                                    string.Format(DefaultRemoteService.DownloadFileUrlTemplate, item.Id, string.Empty,
-                                        "preview", item.FileVersion.HasValue ? "&version=" + item.FileVersion : string.Empty);
-                            }
-
-                            item.Path = path;
-                        }
-                        else
-                        {
-                            item.Path = HostUri +
-                                    string.Format(DefaultRemoteService.DownloadFileUrlTemplate, item.Id, string.Empty,
-                                        "preview", item.FileVersion.HasValue ? "&version=" + item.FileVersion : string.Empty);
-                        }
-                    }
-                    else
-                    {
-                        item.Path = HostUri +
-                                    string.Format(DefaultRemoteService.DownloadFileUrlTemplate, item.Id, string.Empty,
-                                        "preview", item.FileVersion.HasValue ? "&version=" + item.FileVersion : string.Empty);
-                    }
-                }
-
-                return item;
-            }
-            else if (node.Type == Node.RoomType)
-            {
-                _item = new ALDEFEN.Mobile.DataRoomItem
-                {
-                    BiatChannel = node.RoomInfo.RequiresAuthentication ? 0 : 1,
-                    Size = -1,
-                    ModDate = node.ModDate,
-                    Status = node.Status,
-                    Operations = node.RoomInfo.Operations
-                };
-            }
-            else if (node.Type == (int)Node.NodeType.Room && node.IsPhysical == false)
-            {
-                _item = new ALDEFEN.Mobile.DataRoomItem
-                {
-                    BiatChannel = node.RoomInfo.RequiresAuthentication ? 0 : 1,
-                    Size = -1,
-                    ModDate = node.ModDate,
-                    Status = node.Status
-
-                };
-            }
-            else if (node.Type == Node.FolderType || node.RoomInfo == null && node.Type == (int)Node.NodeType.Folder)
-            {
-                _item = new ALDEFEN.Mobile.FolderItem
-                {
-                    ModDate = node.ModDate,
-                    Size = -1,
-                    Status = node.Status,
-                    Path = node.Path,
-                    FolderSize = node.FolderInfo.Size
-                };
-            }
-            else
-            {
-                if (node.Type == Node.SubroomType)
-                {
-                    _item = new ALDEFEN.Mobile.Models.SubRoomItem
-                    {
-                        ModDate = node.ModDate,
-                        Size = -1,
-                        Path = node.Path,
-                        Status = node.Status
-                    };
-                }
-                else
-                {
-                    _item = new Item();
-                }
-            }
-            _item.Id = node.Id;
-            _item.Name = node.Name;
-            // This replaces the BiatChannel chosen from RequiresAuthentication in the room
-            // branches. The result depends only on whether a PIN is enabled.
-            _item.BiatChannel = Settings.PinCodeEnabled ? 1 : 0;
-            _item.ParentRoomId = node.RoomId;
-            _item.RoomName = node.RoomName;
-            _item.Operations = node.Operations;
-            // This must match the condition of the folder branch, which is the only one that
-            // creates a FolderItem. If the two drift apart, the as-cast yields null and the
-            // assignment throws.
-            if (node.Type == Node.FolderType || node.RoomInfo == null && node.Type == (int)Node.NodeType.Folder)
-            {
-                (_item as FolderItem).FolderSize = node.FolderInfo.Size;
-            }
-
-            // A missing status defaults to 1, so consumers never see null here.
-            if (node.Status == null)
-            {
-                _item.Status = 1;
-            }
-            return  _item;
-        }
-
 
         
         
@@ -225,20 +64,12 @@ namespace ALDEFEN.Mobile.Clients.SDS.Droid
             var items = new List<Item>();
             try
             {
-                var nodes = await LoadNodesFromServerAsync(id, string.Empty, depth).ConfigureAwait(false);
-                foreach (var childNode in nodes)
-                {
-                    var item = await GetParsedItem(childNode).ConfigureAwait(false);
-
-                    if (item != null)
-                    {
-                        items.Add(item);
-                    }
-                }
+                // The app's remote service lists and parses the nodes.
+                items.AddRange(await DependencyService.Get<IRemoteService>().GetNode(id, ignoreBanner, depth).ConfigureAwait(false));
             }
             catch (Exception e)
             {
-                Log.Report(e);
+                Log.Write(e);
             }
             return items;
         }
@@ -290,7 +121,7 @@ namespace ALDEFEN.Mobile.Clients.SDS.Droid
                 var service = new NodesFiles(HostUri);
 
                 _fileUploadResponse = await service.CreateFileUpload(Token, parentId, fileName,
-                        classification, size, expireAt, notes).ConfigureAwait(false);
+                        classification, size, expireAt.HasValue ? new Expiration { EnableExpiration = true, ExpireAt = expireAt } : null, notes).ConfigureAwait(false);
 
                 return _fileUploadResponse;
             }
@@ -343,7 +174,7 @@ namespace ALDEFEN.Mobile.Clients.SDS.Droid
                 // The resolution string is passed through unchanged. UploadFile uses "overwrite".
                 var result = await service.CompleteFileUpload(Token, uploadId, null, null, resolution).ConfigureAwait(false);
 
-                return result;
+                return new FileData { Id = result.Id, ParentId = result.ParentId, Name = result.Name };
             }
             catch (Exception ex)
             {
@@ -356,25 +187,21 @@ namespace ALDEFEN.Mobile.Clients.SDS.Droid
         {
             try
             {
-                var service = new NodesFiles(HostUri);
                 var item = (FileItem)file;
 
-                var result = await service.GetFileAsResponse(this.Token, item.Id, ContentMode.Stream, FileContentType.Default, item.FileVersion).ConfigureAwait(false);
-
-                // The file name from the server response is preferred. The item's own file name is
-                // used only when the response has none.
-                var fileName = result.GetFileName() ?? ((Item)item).GetFile();
-
                 // The whole body is buffered in memory before it is saved to local storage.
-                var bytes = await result.Content.ReadAsByteArrayAsync().ConfigureAwait(false);
+                var bytes = await DependencyService.Get<IRemoteService>().DownloadFile(item, null).ConfigureAwait(false);
 
-                // Returns whatever SaveFileAsync yields. On any error the method returns null
-                // instead.
-                return await storage.SaveFileAsync(bytes, fileName).ConfigureAwait(false);
+                // Saved where OpenFileStream reads it back, so the upload on close sends the edited
+                // copy. On any error the method returns null instead.
+                var path = await storage.GetFilePath(item).ConfigureAwait(false);
+                Directory.CreateDirectory(Path.GetDirectoryName(path));
+                File.WriteAllBytes(path, bytes);
+                return path;
             }
             catch (Exception ex)
             {
-                Log.Report(ex);
+                Log.Write(ex);
                 return null;
             }
         }
@@ -388,7 +215,7 @@ namespace ALDEFEN.Mobile.Clients.SDS.Droid
         {
             try
             {
-                var resp = await InitFileUpload(((Item)item).ParentRoomId, ((Item)item).Name, ALDEFEN.SecureDataSpace.Client.Models.Classification.CUI, null, null);
+                var resp = await InitFileUpload(((Item)item).ParentRoomId, ((Item)item).Name, ALDEFEN.SecureDataSpace.Client.Models.Classification.Confidential, null, null);
 
                 byte[] bytes;
                 // An item with this id is uploaded as an empty body, and local storage is not

@@ -1,5 +1,8 @@
 using System;
 using System.IO;
+using System.Threading.Tasks;
+using ALDEFEN.SecureDataSpace.Client.Models;
+using XLabs.Platform.Services.Media;
 using Android.Content.PM;
 using Android.Support.V4.Content;
 using Android.Views;
@@ -40,6 +43,30 @@ namespace ALDEFEN.Mobile.Clients.SDS.Droid
         public DateTime GetCreationDate(string path)
         {
             return File.GetCreationTime(path);
+        }
+
+        public async Task<FileData> UploadFile(MediaFile file, string ulKey)
+        {
+            var bytes = File.ReadAllBytes(file.Path);
+            return await DependencyService.Get<IRemoteService>().UploadToInbox(Path.GetFileName(file.Path), ulKey, bytes, null, null, bytes.Length).ConfigureAwait(false);
+        }
+
+        /// <summary>
+        /// In an encrypted room the file is encrypted on the phone before it is uploaded.
+        /// </summary>
+        public async Task<FileData> UploadFile(MediaFile file, Item folder)
+        {
+            var fileName = Path.GetFileName(file.Path);
+            if (folder.ParentRoomIsEncrypted || (folder as DataRoomItem)?.IsEncrypted == true)
+            {
+                using (var stream = file.Source)
+                {
+                    return await DependencyService.Get<ITripleCrypt>().EncryptFile(stream, folder.Id, folder is DataRoomItem ? folder.Id : folder.ParentRoomId, fileName, null).ConfigureAwait(false);
+                }
+            }
+
+            var bytes = File.ReadAllBytes(file.Path);
+            return await DependencyService.Get<IRemoteService>().UploadFile(folder.Id, fileName, (int)Classification.Confidential, bytes, null, null, bytes.Length, null, null).ConfigureAwait(false);
         }
     }
 }

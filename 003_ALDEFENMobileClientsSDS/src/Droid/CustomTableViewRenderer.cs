@@ -5,6 +5,8 @@ using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 using AView = Android.Views.View;
 
+[assembly: ExportRenderer(typeof(CustomTableView), typeof(ALDEFEN.Mobile.Clients.SDS.Droid.CustomTableViewRenderer))]
+
 namespace ALDEFEN.Mobile.Clients.SDS.Droid
 {
 	public class CustomTableViewRenderer : TableViewRenderer

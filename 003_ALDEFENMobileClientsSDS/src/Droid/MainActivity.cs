@@ -23,6 +23,9 @@ using Splat;
 using ALDEFEN.Mobile.Contracts;
 using ALDEFEN.Mobile.Clients.SDS.DependencyServices;
 using ALDEFEN.Mobile.Clients.SDS.Droid.DependencyServices.CameraUpload;
+using ALDEFEN.Mobile.Clients.SDS.ViewModel;
+using ALDEFEN.Mobile.Contracts.Data;
+using ALDEFEN.Mobile.Droid.Data;
 
 namespace ALDEFEN.Mobile.Clients.SDS.Droid
 {
@@ -107,8 +110,14 @@ namespace ALDEFEN.Mobile.Clients.SDS.Droid
 			// shares it and RestartUploadService acts on its cameraUploadService intent.
 			Locator.CurrentMutable.Register (() => this, typeof(IUploadService));
 			Locator.CurrentMutable.Register (() => new CameraUploadService (), typeof(ICameraUploadService));
-			Locator.CurrentMutable.Register (() => new PhotosService (), typeof(IPhotosService));
 
+			DependencyService.Register<IPhotosService, PhotosService>();
+			DependencyService.Register<IDatabase, Database_Android>();
+			DependencyService.Register<ICameraHelper, CameraHelper>();
+			DependencyService.Register<IAndroidApp, AndroidApp>();
+			DependencyService.Register<ICultureService, CultureService>();
+			DependencyService.Register<IClipboard, Clipboard_Droid>();
+			DependencyService.Register<IUnzip, Unzip_Droid>();
 			DependencyService.Register<IThumbnailService, ThumbnailService>();
 			DependencyService.Register<INavigationService, NavigationService>();
 			DependencyService.Register<IDocumentProviderService, DocumentProviderService>();

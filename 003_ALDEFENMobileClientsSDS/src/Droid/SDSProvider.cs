@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Android.App;
+using Android.Content;
 using Android.Content.Res;
 using Android.Database;
 using Android.Graphics;
@@ -33,6 +35,8 @@ namespace ALDEFEN.Mobile.Clients.SDS.Droid
     /// document id is an Item IdString, resolved against the in-memory tree under rootNode, which
     /// GetNodes fills in from the server.
     /// </summary>
+    [ContentProvider(new[] { "aldefen.mobile.clients.drei" }, Exported = true, GrantUriPermissions = true, Permission = "android.permission.MANAGE_DOCUMENTS")]
+    [IntentFilter(new[] { "android.content.action.DOCUMENTS_PROVIDER" })]
     public class SDSProvider : DocumentsProvider
     {
         public static readonly string AUTHORITY = "aldefen.mobile.clients.drei";
@@ -409,7 +413,6 @@ namespace ALDEFEN.Mobile.Clients.SDS.Droid
                 var uploadFile = remoteService.UploadFile(item).Result;
                 item.Id = uploadFile.Id.Value;
                 item.Name = uploadFile.Name;
-                item.LastChangeDate = uploadFile.UpdatedAt.ToString();
 
                 // Reloads the parent's children so that Item.Find can resolve the returned id in
                 // later calls.

@@ -5,6 +5,8 @@ using ALDEFEN.Mobile.Clients.SDS;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 
+[assembly: ExportRenderer(typeof(SettingsPicker), typeof(ALDEFEN.Mobile.Clients.SDS.Droid.SettingsPickerRenderer))]
+
 namespace ALDEFEN.Mobile.Clients.SDS.Droid
 {
 	public class SettingsPickerRenderer : PickerRenderer

@@ -235,10 +235,13 @@ namespace ALDEFEN.Mobile.Clients.SDS.Droid.DependencyServices.CameraUpload
                         uploadedFile = await _remoteService.UploadFile(
                             parentId: file.ParentId,
                             fileName: fileName,
-                            serverId: 0,
-                            fileData: resultData,
+                            classification: (int)ALDEFEN.SecureDataSpace.Client.Models.Classification.Confidential,
+                            bytes: resultData,
                             progress: progress,
-                            fileSize: resultData.Length).ConfigureAwait(false);
+                            chunkSize: null,
+                            fileSize: resultData.Length,
+                            expireAt: null,
+                            notes: null).ConfigureAwait(false);
 
                         if (uploadedFile == null)
                         {

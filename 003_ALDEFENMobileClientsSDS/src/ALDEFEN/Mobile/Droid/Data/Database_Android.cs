@@ -3,9 +3,7 @@ using System.IO;
 using ALDEFEN.Mobile.Contracts.Data;
 
 using ALDEFEN.Mobile.Internals;
-using SQLite.Net.Async;
-using SQLite.Net;
-using SQLite.Net.Platform.XamarinAndroid;
+using SQLite;
 
 namespace ALDEFEN.Mobile.Droid.Data
 {
@@ -23,13 +21,10 @@ namespace ALDEFEN.Mobile.Droid.Data
             var sqliteFilename = MobileConstants.InternalConstants.DataBaseFileName;
 			string documentsPath = Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments); // Documents folder
 			var path = Path.Combine(documentsPath, sqliteFilename);
-            var platform = new SQLitePlatformAndroid();
             // Dates are stored as ticks, so stored values must be read back with the same setting.
             var connectionString = new SQLiteConnectionString(path, storeDateTimeAsTicks: true);
-            var sqliteConnectionWithLock = new SQLiteConnectionWithLock(platform, connectionString);
-            // The factory always returns the same locked connection, so all async calls share one
-            // connection.
-            var connection = new SQLiteAsyncConnection(() => sqliteConnectionWithLock);
+            // All async calls share one locked connection per connection string.
+            var connection = new SQLiteAsyncConnection(connectionString);
 
             return connection;
 		}

@@ -161,7 +161,7 @@ namespace ALDEFEN.Mobile.Clients.SDS
                             HasNoItems = true;
                         }
                     };
-                    removeFromList.BeginInvoke(null, null);
+                    Task.Run(removeFromList);
                 }
             }
         }

@@ -192,6 +192,8 @@ namespace ALDEFEN.Mobile.Clients.SDS.ViewModel
                 Settings.PasswordSettings = RememberUsernameAndPassword ? Password : string.Empty;
                 StoredPassword = Password;
                 App.Authenticated = true;
+                // The login that the app's start asks for has happened.
+                App.Started = false;
 
                 App.LoadConfigurations.Execute(null);
 

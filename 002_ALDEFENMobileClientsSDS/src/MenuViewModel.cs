@@ -19,7 +19,7 @@ namespace ALDEFEN.Mobile.Clients.SDS
 
 		public MenuViewModel ()
 		{
-			_remoteService = new DefaultRemoteService ();
+			_remoteService = DependencyService.Get<IRemoteService> ();
 
 			// These defaults apply to any other user of this view model. MenuPage clears them and
 			// rebuilds the list.

@@ -258,6 +258,8 @@ namespace ALDEFEN.Launcher
         bool SyncAppearing()
         {
             var now = RootPages();
+            // The drawer's page stays attached with its flyout, open or closed, under a modal too.
+            if (Phone.Application?.MainPage is MasterDetailPage drawer && drawer.Master != null && !now.Contains(drawer.Master)) now.Add(drawer.Master);
             var gone = shown.Where(p => !now.Contains(p)).ToList();
             var come = now.Where(p => !shown.Contains(p)).ToList();
             shown.Clear();

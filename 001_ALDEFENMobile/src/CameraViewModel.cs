@@ -407,6 +407,14 @@ namespace ALDEFEN.Mobile
         {
             // Restored before the null check, so a null result also turns the setting back on.
             Mobile.Helpers.Settings.OpenStartPageOnStopSettings = true;
+            this.progressDialog = UserDialogs.Instance.Progress(new ProgressDialogConfig
+            {
+                AutoShow = true,
+                CancelText = Texts.ButtonTextCancel,
+                IsDeterministic = true,
+                OnCancel = this.cancelUpload,
+                Title = Texts.CameraViewModelProgressUploadingText
+            });
             if (file != null)
             {
                 // An empty stream is tracked with its path and reported as an error, and nothing

@@ -6,6 +6,7 @@ using System.Reflection;
 using System.Threading.Tasks;
 using ALDEFEN.Mobile.Helpers;
 using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
 using PCLStorage;
 using Xamarin.Forms;
 
@@ -48,22 +49,23 @@ namespace ALDEFEN.Mobile
         /// <summary>
         /// Asks the server whose branding it serves, downloads that customer's bundle (a zip of a
         /// branding JSON and its images), unpacks it into Brandings/customer and applies it.
-        /// Without a customer or a bundle nothing changes.
+        /// Without a customer nothing changes. False when the server could not be asked or the
+        /// bundle not downloaded, so the caller can try again later.
         /// </summary>
-        public async Task DownloadAndApplyBrandingBundle()
+        public async Task<bool> DownloadAndApplyBrandingBundle()
         {
             var remoteService = DependencyService.Get<IRemoteService>();
             var info = await remoteService.GetBrandingInfo().ConfigureAwait(false);
             if (string.IsNullOrWhiteSpace(info?.Customer))
             {
-                return;
+                return info != null;
             }
 
             Settings.BrandingServerUrl = info.Url;
             var bundle = await remoteService.DownloadBrandingBundle(info.Customer).ConfigureAwait(false);
             if (bundle == null)
             {
-                return;
+                return false;
             }
 
             var brandings = await FileSystem.Current.LocalStorage.CreateFolderAsync("Brandings", CreationCollisionOption.OpenIfExists).ConfigureAwait(false);
@@ -79,29 +81,38 @@ namespace ALDEFEN.Mobile
             {
                 Apply(File.ReadAllText(json));
             }
+
+            return true;
         }
 
         /// <summary>
-        /// Copies each value of the bundle onto the Branding member of the same name.
+        /// Copies each value that the bundle gives onto the Branding member of the same name;
+        /// values it leaves out keep what the app has.
         /// </summary>
         private static void Apply(string json)
         {
-            var content = JsonConvert.DeserializeObject<BrandingBundleContent>(json);
-            Copy(content, typeof(Branding));
-            Copy(content.Texts, typeof(Branding.Texts));
-            Copy(content.Colors, typeof(Branding.Colors));
-            Copy(content.Images, typeof(Branding.Images));
+            var given = JObject.Parse(json);
+            var content = given.ToObject<BrandingBundleContent>();
+            Copy(content, typeof(Branding), given);
+            Copy(content.Texts, typeof(Branding.Texts), given["texts"]);
+            Copy(content.Colors, typeof(Branding.Colors), given["colors"]);
+            Copy(content.Images, typeof(Branding.Images), given["images"]);
         }
 
-        private static void Copy(object source, Type target)
+        private static void Copy(object source, Type target, JToken given)
         {
-            if (source == null)
+            if (source == null || !(given is JObject keys))
             {
                 return;
             }
 
             foreach (var member in source.GetType().GetMembers(BindingFlags.Public | BindingFlags.Instance))
             {
+                if (keys[member.GetCustomAttribute<JsonPropertyAttribute>()?.PropertyName ?? member.Name] == null)
+                {
+                    continue;
+                }
+
                 var value = (member as FieldInfo)?.GetValue(source) ?? (member as PropertyInfo)?.GetValue(source);
                 if (!(value is string))
                 {

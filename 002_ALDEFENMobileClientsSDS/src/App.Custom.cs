@@ -146,6 +146,8 @@ namespace ALDEFEN.Mobile.Clients.SDS
         public static void SetSDSFeatures()
         {
             Branding.Texts.FeatureUploadSync = "true";
+            // The customer's branding bundle is served per product.
+            Settings.BrandingProductId = "sds";
         }
 
         public static ICommand OpenLoginPageCommand

@@ -499,14 +499,15 @@ namespace ALDEFEN.Mobile.Clients.SDS
         ICommand _downloadAndApplyCustomBranding;
         public ICommand DownloadAndApplyCustomBranding => _downloadAndApplyCustomBranding ?? (_downloadAndApplyCustomBranding = new Command(async o =>
         {
-            // The branding bundle is applied only once. The flag is set only after the download
-            // finishes, so a failed download is tried again next time.
+            // The branding bundle is applied only once. The flag is set while the download runs
+            // and cleared when it fails, so a failed download is tried again next time.
             if (Settings.BrandingLoaded)
                 return;
 
-            await _brandingHelper.DownloadAndApplyBrandingBundle();
-
             Settings.BrandingLoaded = true;
+            Settings.BrandingLoaded = await _brandingHelper.DownloadAndApplyBrandingBundle();
+            if (Settings.BrandingLoaded && BrandingHelpers.CustomerFolders.Any())
+                Device.BeginInvokeOnMainThread(App.RootPage.ShowBrandedFeatures);
         }));
 
         ICommand _openLoginPage;
@@ -611,6 +612,11 @@ namespace ALDEFEN.Mobile.Clients.SDS
                 // is cleared and the login page opens.
                 try {
                     items = await _remoteService.GetAllNodes(0);
+                    if (items != null) {
+                        DownloadAndApplyCustomBranding.Execute(null);
+                        if (App.LoadBanners)
+                            LoadBanners.Execute(null);
+                    }
                 }
                 catch (Exception) {
                     logout(true);

@@ -22,28 +22,7 @@ namespace ALDEFEN.Mobile.Clients.SDS
 		{
 			viewModel = new MenuViewModel ();
 			BindingContext = viewModel;
-			// The view model constructor already adds default entries; clearing here drops them so
-			// each entry appears once, in this order.
-			viewModel.Items.Clear ();
-			viewModel.Items.Add (new DataRoomPageItem ());
-
-			// Upload is listed only when both the upload sync and photo queue switches are on.
-			// bool.Parse throws on any value other than "true" or "false", in any letter case.
-			if (bool.Parse (Branding.Texts.FeatureUploadSync) && bool.Parse (Branding.Texts.FeaturePhotoQueue)) {
-				viewModel.Items.Add (new UploadPageItem ());
-			}
-
-			if (bool.Parse (Branding.Texts.FeatureSettings)) {
-				viewModel.Items.Add (new SettingsPageItem (false));
-			}
-
-			if (bool.Parse (Branding.Texts.FeatureEVRARIX)) {
-				viewModel.Items.Add(new UlKeyPageItem());		
-			}
-				
-			// Logout is added last so it always sits at the bottom of the list.
-			viewModel.Items.Add (new LogoutPageItem ());
-			OnPropertyChanged ("Items");
+			LoadItems ();
 
 			// greeting
 			var nameLabel = new ALDEFENLabel { 
@@ -169,6 +148,35 @@ namespace ALDEFEN.Mobile.Clients.SDS
 			l.Children.Add (content, Constraint.Constant (0), Constraint.Constant (0), Constraint.RelativeToParent (parent => parent.Width), Constraint.RelativeToParent (
 				                   parent => parent.Height));
 			Content = l;
+		}
+
+		/// <summary>
+		/// Lists the rows that the branding's switches turn on.
+		/// </summary>
+		public void LoadItems ()
+		{
+			// The view model constructor already adds default entries; clearing here drops them so
+			// each entry appears once, in this order.
+			viewModel.Items.Clear ();
+			viewModel.Items.Add (new DataRoomPageItem ());
+
+			// Upload is listed only when both the upload sync and photo queue switches are on.
+			// bool.Parse throws on any value other than "true" or "false", in any letter case.
+			if (bool.Parse (Branding.Texts.FeatureUploadSync) && bool.Parse (Branding.Texts.FeaturePhotoQueue)) {
+				viewModel.Items.Add (new UploadPageItem ());
+			}
+
+			if (bool.Parse (Branding.Texts.FeatureSettings)) {
+				viewModel.Items.Add (new SettingsPageItem (false));
+			}
+
+			if (bool.Parse (Branding.Texts.FeatureEVRARIX)) {
+				viewModel.Items.Add(new UlKeyPageItem());		
+			}
+				
+			// Logout is added last so it always sits at the bottom of the list.
+			viewModel.Items.Add (new LogoutPageItem ());
+			OnPropertyChanged ("Items");
 		}
 
 		protected override void OnAppearing ()

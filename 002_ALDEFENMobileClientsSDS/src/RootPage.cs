@@ -61,6 +61,16 @@ namespace ALDEFEN.Mobile.Clients.SDS
 			}
 		}
 
+		/// <summary>
+		/// Rebuilds the menu and the start page once a customer's branding has been applied, so the
+		/// features that its switches turn on show.
+		/// </summary>
+		public void ShowBrandedFeatures()
+		{
+			menuPage.LoadItems();
+			NavigateTo(((System.Collections.IEnumerable)menuPage.Menu.ItemsSource).Cast<MenuItem>().First());
+		}
+
 		ICommand _downloadAndApplyCustomerBranding;
 		public ICommand DownloadAndApplyCustomBranding
 		{

@@ -5,9 +5,10 @@
 //   --urls http://127.0.0.1:5080   address to listen on (port 0 picks a free port)
 //   --user name:password           creates an account (repeatable); every account gets an upload key
 //                                  and an "Inbox" room
-//   --branding DIR                 folder holding the branding bundle: the file named "bundle" if it
-//                                  exists, otherwise the first file by name; its last write time in
-//                                  Unix milliseconds is the timestamp, the folder name the customer
+//   --branding DIR                 folder holding the branding bundle: the file named "bundle" or the
+//                                  first zip by name if there is one, otherwise the folder's files
+//                                  zipped; the newest write time in Unix milliseconds is the
+//                                  timestamp, the folder name the customer (sample: stubs/Server/branding/sample)
 //
 // API routes live under /api/v3/. The login token travels in the X-Auth-Token request header.
 // Branding routes answer at /api/branding/{customer}/{productId}/... and under /api/v3/ as well.
@@ -604,25 +605,38 @@ public class ServerApp
 
         // System events, public information and branding
         auth.MapGet("syslog/events", (HttpContext c) => Results.Json(Page(c.Request, events)));
-        api.MapGet("public/branding/info", (HttpRequest r) => Results.Json(new
+        var customer = brandingDir == null ? null : Path.GetFileName(Path.GetFullPath(brandingDir).TrimEnd(Path.DirectorySeparatorChar));
+        api.MapGet("public/branding/info", (HttpRequest r) =>
         {
-            customer = brandingDir == null ? null : Path.GetFileName(Path.GetFullPath(brandingDir).TrimEnd(Path.DirectorySeparatorChar)),
-            url = $"{r.Scheme}://{r.Host}/",
-        }));
+            Console.WriteLine($"Branding info asked: customer {customer ?? "none"}");
+            return Results.Json(new { customer, url = $"{r.Scheme}://{r.Host}/" });
+        });
         api.MapGet("public/software/version", () =>
         {
             var asm = typeof(ServerApp).Assembly;
             return Results.Json(new { restApiVersion = asm.GetName().Version.ToString(), buildDate = File.GetLastWriteTimeUtc(asm.Location).ToString("o") });
         });
-        string Bundle() => brandingDir == null ? null
-            : File.Exists(Path.Combine(brandingDir, "bundle")) ? Path.Combine(brandingDir, "bundle")
-            : Directory.GetFiles(brandingDir).Order().FirstOrDefault();
+        string[] Files() => brandingDir == null ? [] : Directory.GetFiles(brandingDir).Order().ToArray();
+        byte[] Bundle()
+        {
+            var f = Files();
+            if ((f.FirstOrDefault(p => Path.GetFileName(p) == "bundle") ?? f.FirstOrDefault(p => p.EndsWith(".zip"))) is { } file)
+                return File.ReadAllBytes(file);
+            if (f.Length == 0) return null;
+            var zip = new MemoryStream();
+            using (var z = new ZipArchive(zip, ZipArchiveMode.Create, true))
+                foreach (var p in f) z.CreateEntryFromFile(p, Path.GetFileName(p));
+            return zip.ToArray();
+        }
         foreach (var pre in new[] { "", "/api/v3" })
         {
-            app.MapGet(pre + "/api/branding/{customer}/{productId}/timestamp", () => Bundle() is { } f
-                ? Results.Json(new DateTimeOffset(File.GetLastWriteTimeUtc(f)).ToUnixTimeMilliseconds()) : Err(404, "No branding bundle"));
-            app.MapGet(pre + "/api/branding/{customer}/{productId}/bundle", () => Bundle() is { } f
-                ? Results.File(File.ReadAllBytes(f), "application/octet-stream", Path.GetFileName(f)) : Err(404, "No branding bundle"));
+            app.MapGet(pre + "/api/branding/{customer}/{productId}/timestamp", () => Files().Length > 0
+                ? Results.Json(new DateTimeOffset(Files().Max(File.GetLastWriteTimeUtc)).ToUnixTimeMilliseconds()) : Err(404, "No branding bundle"));
+            app.MapGet(pre + "/api/branding/{customer}/{productId}/bundle", (string productId) =>
+            {
+                Console.WriteLine($"Branding bundle asked: customer {customer}, product {productId}");
+                return Bundle() is { } b ? Results.File(b, "application/zip", "bundle.zip") : Err(404, "No branding bundle");
+            });
         }
         return app;
     }

@@ -51,6 +51,9 @@ namespace Android.App
     {
         protected virtual void OnCreate(Bundle savedInstanceState) { }
         protected virtual void OnResume() { }
+        protected virtual void OnPause() { }
+        protected virtual void OnStop() { }
+        protected virtual void OnRestart() { }
 
         /// <summary>Host hooks: the system's calls into the lifecycle.</summary>
         public void PerformCreate(Bundle savedInstanceState)
@@ -59,6 +62,9 @@ namespace Android.App
             OnCreate(savedInstanceState);
         }
         public void PerformResume() => OnResume();
+        public void PerformPause() => OnPause();
+        public void PerformStop() => OnStop();
+        public void PerformRestart() => OnRestart();
 
         /// <summary>Closes the activity; the host sees IsFinishing and goes back to the home screen.</summary>
         public void Finish() => IsFinishing = true;

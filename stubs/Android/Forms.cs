@@ -186,6 +186,13 @@ namespace Xamarin.Forms.Platform.Android
             if (started) Phone.Application?.SendResume();
             else if (Phone.Application != null) { started = true; Phone.Application.SendStart(); }
         }
+
+        /// <summary>Paused and then stopped, the application sleeps.</summary>
+        protected override void OnStop()
+        {
+            base.OnStop();
+            Phone.Application?.SendSleep();
+        }
     }
 
     public class ElementChangedEventArgs<TElement> : EventArgs where TElement : Element

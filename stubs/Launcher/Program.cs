@@ -1,7 +1,8 @@
 // Stand-in for the phone's home screen (the launcher), which cannot be had here. It does the host's
 // part and no more: starts the app's [Activity(MainLauncher = true)] class through its lifecycle,
 // lets the services it starts run on the main thread, and shows the top page as text with its views
-// numbered. Typed commands act as fingers: tap N, type N text, toggle N, menu, back, quit. Forms'
+// numbered. Typed commands act as fingers: tap N, type N text, toggle N, menu, back, quit; home and
+// open send the app to the background and bring it back, as the home key and the icon do. Forms'
 // DisplayAlert/DisplayActionSheet/DisplayPromptAsync and the dialogs stand-in read their answers
 // from the same console. No drawing, no layout.
 using System;
@@ -104,6 +105,7 @@ namespace ALDEFEN.Launcher
         Activity activity;
         string lastScreen;
         DateTime? busySince;
+        bool away;
 
         public HomeScreen(TextWriter output, ConsoleLines input = null)
         {
@@ -191,6 +193,8 @@ namespace ALDEFEN.Launcher
             if (parts.Length > 1 && int.TryParse(parts[1], out var n) && n >= 1 && n <= views.Count) view = views[n - 1];
             switch (parts[0])
             {
+                case "home": case "open": Away(parts[0] == "home"); break;
+                case var _ when away: return "the app is in the background; open brings it back";
                 case "tap" when view?.Tap != null: view.Tap(); break;
                 case "type" when view?.Type != null: view.Type(parts.Length > 2 ? parts[2] : string.Empty); break;
                 case "toggle" when view?.Toggle != null: view.Toggle(); break;
@@ -201,9 +205,18 @@ namespace ALDEFEN.Launcher
                     break;
                 case "back": Back(); break;
                 case "tap": case "type": case "toggle": return "no such view for " + parts[0];
-                default: return "commands: tap N, type N text, toggle N, menu, back, quit";
+                default: return "commands: tap N, type N text, toggle N, menu, back, home, open, quit";
             }
             return null;
+        }
+
+        /// <summary>The home key sends the app to the background (paused, stopped); the icon brings it back (restarted, resumed).</summary>
+        void Away(bool home)
+        {
+            if (away == home) return;
+            away = home;
+            if (home) { activity.PerformPause(); activity.PerformStop(); }
+            else { activity.PerformRestart(); activity.PerformResume(); }
         }
 
         /// <summary>The hardware back key: the menu closes, else the top page handles it, else a modal page closes, else the app.</summary>
@@ -278,6 +291,7 @@ namespace ALDEFEN.Launcher
         public string Render()
         {
             views = new List<Shown>();
+            if (away) return "== (home screen) ==\n";
             var page = TopPage;
             if (page == null) return "== (no page) ==\n";
             var text = new List<string> { $"== {page.Title} ({page.GetType().Name}) ==" };
@@ -402,6 +416,7 @@ namespace ALDEFEN.Launcher
 
         void Row(List<string> text, Cell cell, Action tap)
         {
+            if (!cell.IsEnabled) tap = null;
             switch (cell)
             {
                 case SwitchCell switchCell:
@@ -411,7 +426,7 @@ namespace ALDEFEN.Launcher
                     Number(text, cell, $"[row] {entryCell.Label} {entryCell.Placeholder}: \"{entryCell.Text}\"", tap, t => entryCell.Text = t);
                     break;
                 default:
-                    Number(text, cell, $"[row] {CellText(cell)}", tap);
+                    Number(text, cell, $"[row] {CellText(cell)}{(cell.IsEnabled ? "" : " (disabled)")}", tap);
                     break;
             }
             foreach (var action in cell.ContextActions)

@@ -123,6 +123,7 @@ namespace ALDEFEN.Mobile.Clients.SDS
 				
 					Settings.DisplayPinOnNextStartup = false;
 					Settings.ShowLoginScreenAterResetPin = true;
+					await Navigation.PopModalAsync ();
 					App.OpenLoginPageCommand.Execute (false);
 				}
 			};
@@ -231,6 +232,7 @@ namespace ALDEFEN.Mobile.Clients.SDS
 					}
 
 					Settings.EnablePinProtectionCancelSettings = true;
+					Settings.DisplayPinOnNextStartup = false;
 					Navigation.PopModalAsync ();
 					if (!Settings.EnablePinProtectionSettings) {
 						App.PinViewModel.PinProtectionDisableCommand.Execute (false);
@@ -262,7 +264,7 @@ namespace ALDEFEN.Mobile.Clients.SDS
 					await Navigation.PopModalAsync ();
 					App.PinViewModel.SuspendAppPinTimer = false;
 				} else if (text.Length == 4) {
-					await DisplayAlert (Branding.Texts.EditPinPageTextPinIsWrong, Branding.Texts.EditPinPageTextPinIsWrongTitle, Branding.Texts.ButtonTextOK);
+					await DisplayAlert (Branding.Texts.EditPinPageTextPinIsWrongTitle, Branding.Texts.EditPinPageTextPinIsWrong, Branding.Texts.ButtonTextOK);
 					((RoundedEntryBox)sender).Text = string.Empty;
 				}
 			} else if (mode == PinValidationMode.Disable) {
@@ -278,7 +280,7 @@ namespace ALDEFEN.Mobile.Clients.SDS
 						MessagingCenter.Send<Page> (this, "Load_Data");
 					}
 				} else if (text.Length == 4) {
-					await DisplayAlert (Branding.Texts.EditPinPageTextPinIsWrong, Branding.Texts.EditPinPageTextPinIsWrongTitle, Branding.Texts.ButtonTextOK);
+					await DisplayAlert (Branding.Texts.EditPinPageTextPinIsWrongTitle, Branding.Texts.EditPinPageTextPinIsWrong, Branding.Texts.ButtonTextOK);
 					((RoundedEntryBox)sender).Text = string.Empty;
 				}
 			} else if (mode == PinValidationMode.Edit) {
@@ -291,8 +293,9 @@ namespace ALDEFEN.Mobile.Clients.SDS
 							Settings.DisplayPinOnNextStartup = false;
 							await Navigation.PopModalAsync ();
 						} else {
-							await DisplayAlert (Branding.Texts.EditPinPageTextPinValidationFailed, Branding.Texts.EditPinPageTextPinValidationFailedTitle, Branding.Texts.ButtonTextOK);
+							await DisplayAlert (Branding.Texts.EditPinPageTextPinValidationFailedTitle, Branding.Texts.EditPinPageTextPinValidationFailed, Branding.Texts.ButtonTextOK);
 							newPin = string.Empty;
+							validated = true;
 							((RoundedEntryBox)sender).Text = string.Empty;
 							subTitle.Text = Branding.Texts.ValidationPinPageTextSubTitle;
 						}
@@ -307,7 +310,7 @@ namespace ALDEFEN.Mobile.Clients.SDS
 							subTitle.Text = Branding.Texts.ValidationPinPageTextSubTitle;
 							validated = true;
 						} else { 
-							await DisplayAlert (Branding.Texts.EditPinPageTextPinIsWrong, Branding.Texts.EditPinPageTextPinIsWrongTitle, Branding.Texts.ButtonTextOK);
+							await DisplayAlert (Branding.Texts.EditPinPageTextPinIsWrongTitle, Branding.Texts.EditPinPageTextPinIsWrong, Branding.Texts.ButtonTextOK);
 							((RoundedEntryBox)sender).Text = string.Empty;
 						}
 					}
@@ -330,7 +333,7 @@ namespace ALDEFEN.Mobile.Clients.SDS
 								MessagingCenter.Send<Page> (this, "Load_Data");
 							}
 						} else {
-							await DisplayAlert (Branding.Texts.EditPinPageTextPinValidationFailed, Branding.Texts.EditPinPageTextPinValidationFailedTitle, Branding.Texts.ButtonTextOK);
+							await DisplayAlert (Branding.Texts.EditPinPageTextPinValidationFailedTitle, Branding.Texts.EditPinPageTextPinValidationFailed, Branding.Texts.ButtonTextOK);
 							newPin = string.Empty;
 							((RoundedEntryBox)sender).Text = string.Empty;
 							subTitle.Text = Branding.Texts.NewPinPageTextSubTitle;

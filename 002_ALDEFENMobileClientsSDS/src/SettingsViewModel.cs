@@ -254,6 +254,8 @@ namespace ALDEFEN.Mobile.Clients.SDS
 				return pinProtectionEnabled;
 			}
 			set {
+				// Stored first: the command below opens the page for the new value.
+				this.RaiseAndSetIfChanged(ref pinProtectionEnabled, value);
 				//check on cancel setting set
 				if (Settings.EnablePinProtectionCancelSettings && !Settings.EnablePinProtectionSettings) {
 					Settings.EnablePinProtectionCancelSettings = false;
@@ -267,11 +269,11 @@ namespace ALDEFEN.Mobile.Clients.SDS
 						EnablePinProtectionCommand.Execute(null);
 					}
 				}
-				this.RaiseAndSetIfChanged(ref pinProtectionEnabled, value);
 				// CanUseTouchId and the button text depend on PIN protection, so the bindings are
 				// refreshed even when the value itself did not change.
 				this.RaisePropertyChanged(nameof(CanUseTouchId));
 				this.RaisePropertyChanged(nameof(PinProtectionActivationText));
+				((Command)ChangePinCommand).ChangeCanExecute();
 			}
 		}
 
@@ -325,7 +327,7 @@ namespace ALDEFEN.Mobile.Clients.SDS
 				{
 					// open new page and enter new pin
 					await _navigation.PushModalAsync(new NavigationPage(new PinValidationPage(PinValidationMode.Edit)) { BarBackgroundColor = Branding.Colors.NavigationBarColor.ColorFromHexColor(), BarTextColor = Branding.Colors.NavigationBarTextColor.ColorFromHexColor() });
-				}));
+				}, o => PinProtectionEnabled));
 			}
 		}
 		private bool useTouchId;

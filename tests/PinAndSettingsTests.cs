@@ -1,9 +1,11 @@
 using System;
+using System.IO;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using ALDEFEN.Mobile;
 using ALDEFEN.Mobile.Clients.SDS;
 using ALDEFEN.Mobile.Helpers;
+using PCLStorage;
 using Xamarin.Forms;
 using Xunit;
 
@@ -54,6 +56,26 @@ namespace ALDEFEN.Tests
             Assert.Equal("1234", Settings.AppPinSettings);
             Assert.True(Settings.EnablePinProtectionSettings);
             Assert.Empty(_root.Navigation.ModalStack);
+        }
+
+        [Fact]
+        public void AfterARestartSettingsShowTheStoredLockAfterAndClearCacheRemovesTheCachedFiles()
+        {
+            Settings.PinExpirationTimerSettings = 2;
+            var cached = Path.Combine(FileSystem.Current.LocalStorage.Path, "sspdata", "files", "7", "a.pdf");
+            Directory.CreateDirectory(Path.GetDirectoryName(cached));
+            File.WriteAllText(cached, "cached");
+            // The restarted app's objects: nothing has used the file storage yet.
+            App.PinViewModel = new PinProtectionViewModel();
+            DependencyService.RegisterSingleton<IFileStorage>(new DefaultFileStorage());
+            var settings = new SettingsViewModel(_root.Navigation);
+
+            settings.OnViewAppearing();
+            settings.ClearCacheCommand.Execute(null);
+            Pump(() => !File.Exists(cached));
+
+            Assert.Equal(App.PinViewModel.GetFormattedPinValidity(TimeSpan.FromMinutes(5)), settings.SelectedTimerText);
+            Assert.False(File.Exists(cached));
         }
     }
 }

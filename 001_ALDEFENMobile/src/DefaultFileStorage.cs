@@ -390,6 +390,9 @@ namespace ALDEFEN.Mobile
         /// </summary>
         public async Task<bool> DeleteAllCachedFiles()
         {
+            if (cacheFolder == null)
+                await Init().ConfigureAwait(false);
+
             foreach (var folder in folders)
             {
                 var folderName = folder.Value;

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Reactive;
 using System.Reactive.Disposables;
 using System.Reactive.Linq;
@@ -93,12 +94,6 @@ namespace ALDEFEN.Mobile.Clients.SDS
             }
         }
 
-        /// <summary>
-        /// Set only after a confirmation for sync, so that OnViewDisappearing leaves the chosen
-        /// path alone.
-        /// </summary>
-        private bool confirmTapped = false;
-        
         public System.Windows.Input.ICommand CancelTapped
         {
             get
@@ -133,7 +128,6 @@ namespace ALDEFEN.Mobile.Clients.SDS
 								 Helpers.Settings.EnableUploadSync = true;
 								 Helpers.Settings.UploadNodeId = _parentItem.Id;
 
-								 confirmTapped = true;
 								 // The breadcrumb built while browsing becomes the saved sync path
 								 // only on confirmation.
 								 Helpers.Settings.SyncFolderpath = Helpers.Settings.TmpSyncFolderpath;
@@ -176,30 +170,15 @@ namespace ALDEFEN.Mobile.Clients.SDS
             //load subnodes
             LoadNodes.Execute(_parentItem);
 
-            // Each appearance appends this level's name with "->" between names, e.g. "Rooms" then
-            // "Rooms->Docs". Showing the same page a second time appends the name again.
-            if (_parentItem != null)
-            {
-                if(!string.IsNullOrWhiteSpace(Helpers.Settings.TmpSyncFolderpath))
-                {
-                    Helpers.Settings.TmpSyncFolderpath += "->";
-                }
-                Helpers.Settings.TmpSyncFolderpath += _parentItem.Name;
-            }
+            // The path names the levels from the top down to this one with "->" between names,
+            // e.g. "Rooms" then "Rooms->Docs"; coming back to a level cuts the deeper names off.
+            var levels = _navigation.NavigationStack.Select(page => page.BindingContext as FolderSelectionPageViewModel).ToList();
+            Helpers.Settings.TmpSyncFolderpath = string.Join("->", levels.Take(levels.IndexOf(this) + 1)
+                .Where(level => level?._parentItem != null).Select(level => level._parentItem.Name));
 
             NavigatedToFolderOrRoom = false;
 
             Log.Track("End OnViewAppearing FolderSelectionPage");
-        }
-
-        public override void OnViewDisappearing()
-        {
-            // When leaving without confirming, this level's name is stripped from the saved path.
-            // Replace removes every match, so a name that also appears elsewhere in the path is
-            // removed there too. A null parent item at the root would throw here.
-            if(!confirmTapped)
-            Helpers.Settings.SyncFolderpath = Helpers.Settings.SyncFolderpath.Replace("->" + _parentItem.Name, string.Empty).Replace(_parentItem.Name, string.Empty);
-
         }
 
 

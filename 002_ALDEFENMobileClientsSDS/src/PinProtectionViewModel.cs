@@ -590,11 +590,12 @@ namespace ALDEFEN.Mobile.Clients.SDS
 		private void loadStoredData()
 		{
 			EnablePinProtection = Settings.EnablePinProtectionSettings;
+			// The "Lock after" choice is kept whether protection is on or off.
+			TimerValue = GetPinValidityOptions()[Settings.PinExpirationTimerSettings];
 
 			if (EnablePinProtection)
 			{
 				AlwaysRequirePin = Settings.AlwaysRequirePinSettings;
-				TimerValue = GetPinValidityOptions()[Settings.PinExpirationTimerSettings];
 				StepperText = GetFormattedPinValidity(TimerValue);
 				LastAppActivityUtc = new DateTime(Convert.ToInt64(Settings.LastAppActivityTicks));
 			}

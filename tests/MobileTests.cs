@@ -117,7 +117,7 @@ namespace ALDEFEN.Tests
             Assert.Equal(plain, await crypto.DecryptFile(encrypted, 7, "Secret1!", 3));
         }
 
-        static string Pem(object value)
+        internal static string Pem(object value)
         {
             var text = new StringWriter();
             var writer = new PemWriter(text);

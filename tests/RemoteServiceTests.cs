@@ -21,7 +21,7 @@ namespace ALDEFEN.Tests
     [Collection("server")]
     public class RemoteServiceTests
     {
-        class Culture : ICultureService
+        internal class Culture : ICultureService
         {
             public CultureInfo GetCurrentCulture() => new CultureInfo("en");
         }

@@ -185,7 +185,7 @@ namespace ALDEFEN.Mobile
 
 
 					offset += (int)currentChunkSize;
-					progress.Report(100 / (fileStream.Length / offset));
+					progress?.Report(100f * offset / fileStream.Length);
 				}
 			});
 

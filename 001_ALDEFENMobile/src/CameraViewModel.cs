@@ -502,13 +502,13 @@ namespace ALDEFEN.Mobile
             }
             else if (this.ulKey != null)
             {
-                fileData = await cameraHelper.UploadFile(file, this.ulKey).ConfigureAwait(false);
+                fileData = await cameraHelper.UploadFile(file, this.ulKey, progress).ConfigureAwait(false);
             }
             else
             {
                 // The folder upload passes the folder, which also tells whether its room is
                 // encrypted.
-                fileData = await cameraHelper.UploadFile(file, folder).ConfigureAwait(false);
+                fileData = await cameraHelper.UploadFile(file, folder, progress).ConfigureAwait(false);
             }
 
             if (fileData != null)

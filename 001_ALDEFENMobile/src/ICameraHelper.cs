@@ -18,14 +18,15 @@ namespace ALDEFEN.Mobile
         DateTime GetCreationDate(string path);
 
         /// <summary>
-        /// Uploads the picked photo or video with an upload key; null when it failed.
+        /// Uploads the picked photo or video with an upload key, reporting to progress; null when
+        /// it failed.
         /// </summary>
-        Task<FileData> UploadFile(MediaFile file, string ulKey);
+        Task<FileData> UploadFile(MediaFile file, string ulKey, IProgress<float> progress);
 
         /// <summary>
-        /// Uploads the picked photo or video into the folder, encrypted when its room is; null
-        /// when it failed.
+        /// Uploads the picked photo or video into the folder, encrypted when its room is,
+        /// reporting to progress; null when it failed.
         /// </summary>
-        Task<FileData> UploadFile(MediaFile file, Item folder);
+        Task<FileData> UploadFile(MediaFile file, Item folder, IProgress<float> progress);
     }
 }

@@ -45,28 +45,28 @@ namespace ALDEFEN.Mobile.Clients.SDS.Droid
             return File.GetCreationTime(path);
         }
 
-        public async Task<FileData> UploadFile(MediaFile file, string ulKey)
+        public async Task<FileData> UploadFile(MediaFile file, string ulKey, IProgress<float> progress)
         {
             var bytes = File.ReadAllBytes(file.Path);
-            return await DependencyService.Get<IRemoteService>().UploadToInbox(Path.GetFileName(file.Path), ulKey, bytes, null, null, bytes.Length).ConfigureAwait(false);
+            return await DependencyService.Get<IRemoteService>().UploadToInbox(Path.GetFileName(file.Path), ulKey, bytes, progress, null, bytes.Length).ConfigureAwait(false);
         }
 
         /// <summary>
         /// In an encrypted room the file is encrypted on the phone before it is uploaded.
         /// </summary>
-        public async Task<FileData> UploadFile(MediaFile file, Item folder)
+        public async Task<FileData> UploadFile(MediaFile file, Item folder, IProgress<float> progress)
         {
             var fileName = Path.GetFileName(file.Path);
             if (folder.ParentRoomIsEncrypted || (folder as DataRoomItem)?.IsEncrypted == true)
             {
                 using (var stream = file.Source)
                 {
-                    return await DependencyService.Get<ITripleCrypt>().EncryptFile(stream, folder.Id, folder is DataRoomItem ? folder.Id : folder.ParentRoomId, fileName, null).ConfigureAwait(false);
+                    return await DependencyService.Get<ITripleCrypt>().EncryptFile(stream, folder.Id, folder is DataRoomItem ? folder.Id : folder.ParentRoomId, fileName, progress).ConfigureAwait(false);
                 }
             }
 
             var bytes = File.ReadAllBytes(file.Path);
-            return await DependencyService.Get<IRemoteService>().UploadFile(folder.Id, fileName, (int)Classification.Confidential, bytes, null, null, bytes.Length, null, null).ConfigureAwait(false);
+            return await DependencyService.Get<IRemoteService>().UploadFile(folder.Id, fileName, (int)Classification.Confidential, bytes, progress, null, bytes.Length, null, null).ConfigureAwait(false);
         }
     }
 }

@@ -95,14 +95,16 @@ namespace ALDEFEN.SecureDataSpace.Client.Internals.Services
 
         /// <summary>
         /// Posts the first count bytes (all without a count) as the raw body; the range goes out
-        /// as "Content-Range: bytes Offset-Limit/Total".
+        /// as "Content-Range: bytes Offset-Limit/Total", or "bytes Offset-Limit/*" without a total.
         /// </summary>
         public Task PostAsByteArrayAsync(Uri host, string path, string token, byte[] bytes, Range range, int? count = null)
         {
             var content = new ByteArrayContent(bytes, 0, count ?? bytes.Length);
             content.Headers.ContentType = new MediaTypeHeaderValue("application/octet-stream");
             if (range != null)
-                content.Headers.ContentRange = new ContentRangeHeaderValue(range.Offset ?? 0, range.Limit ?? 0, range.Total ?? 0);
+                content.Headers.ContentRange = range.Total.HasValue
+                    ? new ContentRangeHeaderValue(range.Offset ?? 0, range.Limit ?? 0, range.Total.Value)
+                    : new ContentRangeHeaderValue(range.Offset ?? 0, range.Limit ?? 0);
             return SendAsync(HttpMethod.Post, host, path, token, content);
         }
 

@@ -1,0 +1,137 @@
+using System;
+using System.Collections.Concurrent;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Http;
+using System.Runtime.CompilerServices;
+using System.Threading.Tasks;
+using ALDEFEN.Mobile;
+using ALDEFEN.Mobile.Clients.SDS;
+using ALDEFEN.Mobile.Clients.SDS.Droid;
+using ALDEFEN.Mobile.Contracts.Data;
+using ALDEFEN.Mobile.Data;
+using ALDEFEN.Mobile.Helpers;
+using ALDEFEN.SecureDataSpace.Client.Models;
+using ALDEFEN.SecureDataSpace.Client.Services;
+using Org.BouncyCastle.Crypto;
+using Org.BouncyCastle.Crypto.Generators;
+using Org.BouncyCastle.OpenSsl;
+using Org.BouncyCastle.Security;
+using Splat;
+using Xamarin.Forms;
+using XLabs.Platform.Services.Media;
+using Xunit;
+
+namespace ALDEFEN.Tests
+{
+    /// <summary>
+    /// J13 open, J14 encrypted upload and J12 share link, through the app's services registered as
+    /// MainActivity and App register them, against the server stand-in. Alice's key pair and the
+    /// room's encryption are set up with the client library's calls, as the web client would.
+    /// </summary>
+    [Collection("Phone")]
+    public class OpenUploadShareTests : IClassFixture<ServerFixture>, IDisposable
+    {
+        const string CryptoPassword = "Crypto1!";
+        private readonly ServerFixture _server;
+        private readonly IRemoteService _appRemoteService;
+        private readonly IRemoteService _remote;
+        private readonly TextWriter _console = Console.Out;
+        private readonly StringWriter _screen = new StringWriter();
+
+        public OpenUploadShareTests(ServerFixture server)
+        {
+            _server = server;
+            RuntimeHelpers.RunClassConstructor(typeof(MobileTests).TypeHandle);
+            MobileTests.NewDatabase().Wait();
+            _appRemoteService = DependencyService.Get<IRemoteService>();
+            Forms.Init(new Android.App.Activity(), null);
+            DependencyService.RegisterSingleton<IFileStorage>(new DefaultFileStorage());
+            DependencyService.RegisterSingleton<IUserRepository>(new UserRepository());
+            DependencyService.RegisterSingleton<ICultureService>(new RemoteServiceTests.Culture());
+            DependencyService.Register<TripleCryptService>();
+            DependencyService.Register<ICameraHelper, CameraHelper>();
+            Locator.CurrentMutable.Register(() => new OpenIn_Droid(), typeof(IOpenIn));
+            Settings.HostUriSettings = server.HostUri;
+            Settings.TokenSettings = string.Empty;
+            App.PinViewModel = new PinProtectionViewModel();
+            DependencyService.RegisterSingleton(_remote = new DefaultRemoteService());
+            Console.SetOut(_screen);
+        }
+
+        public void Dispose()
+        {
+            Console.SetOut(_console);
+            Settings.TokenSettings = string.Empty;
+            DependencyService.RegisterSingleton(_appRemoteService);
+        }
+
+        /// <summary>
+        /// Runs the test off the main thread, as the app's awaits run, while the main thread is
+        /// pumped as the launcher pumps it.
+        /// </summary>
+        private static void Run(Func<Task> test)
+        {
+            var task = Task.Run(test);
+            for (var until = DateTime.UtcNow.AddSeconds(60); !task.IsCompleted && DateTime.UtcNow < until;)
+                Headless.MainThread.Pump(20);
+            Assert.True(task.IsCompleted, "timed out");
+            task.GetAwaiter().GetResult();
+        }
+
+        /// <summary>Logs alice in, gives her a new key pair and makes an encrypted room with a folder.</summary>
+        private async Task<(DataRoomItem Room, FolderItem Folder)> EncryptedRoom()
+        {
+            var token = await _remote.GetAuthenticationTokenAsync("alice", "secret", null);
+            var generator = new RsaKeyPairGenerator();
+            generator.Init(new KeyGenerationParameters(new SecureRandom(), 2048));
+            var pair = generator.GenerateKeyPair();
+            var pkcs8 = new Pkcs8Generator(pair.Private, Pkcs8Generator.PbeSha1_3DES) { Password = CryptoPassword.ToCharArray(), IterationCount = 1000 };
+            var publicKey = MobileTests.Pem(pair.Public);
+            new ALDEFEN.SecureDataSpace.Client.Services.User(new Uri(_server.HostUri)).SetUserKeys(token, new UserKeyPairContainer
+            {
+                PrivateKeyContainer = new PrivateKeyContainer { Key = MobileTests.Pem(pkcs8), Version = "A" },
+                PublicKeyContainer = new PublicKeyContainer { Key = publicKey, Version = "A" },
+            });
+            // SetUserKeys does not wait for the server.
+            for (var i = 0; i < 100 && (await _remote.GetUserKeys())?.PublicKeyContainer.Key != publicKey; i++)
+                await Task.Delay(50);
+            var name = "Secret " + Guid.NewGuid().ToString("N");
+            Assert.True(await _remote.CreateNode(null, name, false));
+            var roomId = (await _remote.GetAllNodes(0)).Single(i => i.Name == name).Id;
+            await new NodesRooms(new Uri(_server.HostUri)).EncryptRoom(token, roomId, true);
+            Assert.True(await _remote.CreateNode(roomId, "Sub", false));
+            var room = (DataRoomItem)(await _remote.GetAllNodes(0)).Single(i => i.Id == roomId);
+            var folder = (FolderItem)(await _remote.GetNode(roomId)).Single();
+            // As MainPage marks a folder it lists in an encrypted room.
+            folder.ParentRoomIsEncrypted = room.IsEncrypted;
+            folder.ParentRoomId = roomId;
+            return (room, folder);
+        }
+
+        private static string NewFile(string name, int length)
+        {
+            var path = Path.Combine(Directory.CreateTempSubdirectory().FullName, name);
+            File.WriteAllBytes(path, Enumerable.Range(0, length).Select(i => (byte)(i * 31 + i / 997)).ToArray());
+            return path;
+        }
+
+        [Fact]
+        public void ACameraPhotoInAnEncryptedFolderIsStoredEncryptedAndDecryptsToTheOriginal() => Run(async () =>
+        {
+            var (_, folder) = await EncryptedRoom();
+            var photo = NewFile("IMG_0001.jpg", 1200000);
+            var reported = new ConcurrentQueue<float>();
+
+            var uploaded = await DependencyService.Get<ICameraHelper>().UploadFile(new MediaFile(photo), folder, new Progress<float>(reported.Enqueue));
+
+            Assert.Equal(folder.Id, uploaded.ParentId);
+            var stored = await new NodesFiles(new Uri(_server.HostUri)).DownloadFile(Settings.TokenSettings, uploaded.Id.Value);
+            Assert.NotEqual(File.ReadAllBytes(photo), stored);
+            Assert.Equal(File.ReadAllBytes(photo), await DependencyService.Get<ITripleCrypt>().DecryptFile(stored, uploaded.Id.Value, CryptoPassword, folder.ParentRoomId));
+            // Three chunks of at most 500,000 bytes, each reported in percent.
+            Assert.Equal(new[] { 100f * 500000 / 1200000, 100f * 1000000 / 1200000, 100f }, reported.OrderBy(v => v));
+        });
+    }
+}

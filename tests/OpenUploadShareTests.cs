@@ -133,5 +133,30 @@ namespace ALDEFEN.Tests
             // Three chunks of at most 500,000 bytes, each reported in percent.
             Assert.Equal(new[] { 100f * 500000 / 1200000, 100f * 1000000 / 1200000, 100f }, reported.OrderBy(v => v));
         });
+
+        [Fact]
+        public void TappingAnEncryptedFileHandsItsDecryptedCopyToTheViewerWithoutAnAlert() => Run(async () =>
+        {
+            var (room, _) = await EncryptedRoom();
+            var report = NewFile("report.pdf", 70000);
+            await DependencyService.Get<ICameraHelper>().UploadFile(new MediaFile(report), room, null);
+            var file = (await _remote.GetNode(room.Id)).OfType<FileItem>().Single();
+            // As MainPage prepares a file of an encrypted room for opening.
+            file.IsEncrypted = true;
+            file.ParentRoomId = room.Id;
+            file.EncryptionPassword = CryptoPassword;
+            Android.Content.Intent viewer = null;
+            Headless.Phone.ActivityStarted += intent => viewer = intent.Target ?? intent;
+            _screen.GetStringBuilder().Clear();
+
+            Headless.MainThread.Post(() => new MainPageViewModel(new NodeViewModel(), null, room).OpenFileAndroid.Execute(file));
+            for (var i = 0; i < 500 && viewer == null; i++)
+                await Task.Delay(20);
+
+            Assert.Equal(Android.Content.Intent.ActionView, viewer?.Action);
+            Assert.Equal("application/pdf", viewer.MimeType);
+            Assert.Equal(File.ReadAllBytes(report), File.ReadAllBytes(new Uri(viewer.Data.ToString()).LocalPath));
+            Assert.DoesNotContain("[alert]", _screen.ToString());
+        });
     }
 }

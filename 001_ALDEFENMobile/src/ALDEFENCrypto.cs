@@ -344,7 +344,7 @@ namespace ALDEFEN.Mobile
 			// last failure, for logging only.
 			try
 			{
-				var fileKeyResult = await _remoteService.GetDataRoomFileKey(fileId).ConfigureAwait(false);
+				var fileKeyResult = await _remoteService.GetDataRoomFileKey(fileId, rethrow: true).ConfigureAwait(false);
 				fileKey = fileKeyResult;
 				userKeyPair = await _remoteService.GetRescueKeyPair(roomId).ConfigureAwait(false);
 			}

@@ -244,13 +244,13 @@ namespace ALDEFEN.Mobile.Clients.SDS
                                         });
                                     }
                                 } else {
-                                    // On non-iOS platforms the page is popped before an encrypted
-                                    // file is handed to another app.
-                                    if (_fileNode.IsEncrypted) {
+                                    // On non-iOS platforms the page, where there is one, is popped
+                                    // before an encrypted file is handed to another app.
+                                    if (_fileNode.IsEncrypted && _navigation != null) {
                                         await _navigation.PopAsync();
                                     }
 
-                                    await _openIn.OpenActivity(path, _fileNode.Name, string.Empty, false);
+                                    await _openIn.OpenActivity(path, _fileNode.Name, string.Empty, this._share);
                                 }
                             }
                             catch (Exception) {
@@ -439,6 +439,8 @@ namespace ALDEFEN.Mobile.Clients.SDS
                         } else {
                             OpenInCommand.Execute(null);
                         }
+                    } else {
+                        OpenInCommand.Execute(null);
                     }
                 }
 

@@ -158,5 +158,26 @@ namespace ALDEFEN.Tests
             Assert.Equal(File.ReadAllBytes(report), File.ReadAllBytes(new Uri(viewer.Data.ToString()).LocalPath));
             Assert.DoesNotContain("[alert]", _screen.ToString());
         });
+
+        [Fact]
+        public void AShareLinkOpenedInABrowserGivesTheFileAfterItsPassword() => Run(async () =>
+        {
+            await _remote.GetAuthenticationTokenAsync("alice", "secret", null);
+            var name = "Shared " + Guid.NewGuid().ToString("N");
+            Assert.True(await _remote.CreateNode(null, name, false));
+            var bytes = File.ReadAllBytes(NewFile("notes.txt", 5000));
+            var file = await _remote.UploadFile((await _remote.GetAllNodes(0)).Single(i => i.Name == name).Id, "notes.txt", (int)Classification.Internal, bytes, null, null, bytes.Length, null, null);
+            var link = (await _remote.Share(file.Id.Value, false, false, null, null, "Pw1")).ShareLink;
+
+            // What the page at the link does: it posts the key from the fragment, with the
+            // password once the first answer asks for it, and goes to the download named.
+            var browser = new HttpClient { BaseAddress = new Uri(link.Split('#')[0]) };
+            Assert.Contains("\"api/v3/public/shares/downloads/\" + key", await browser.GetStringAsync(""));
+            var post = "api/v3/public/shares/downloads/" + link.Split("/public/shares-downloads/")[1];
+            Assert.Equal(HttpStatusCode.Unauthorized, (await browser.PostAsync(post, new StringContent("{}"))).StatusCode);
+            var answer = await browser.PostAsync(post, new StringContent("{\"password\":\"Pw1\"}"));
+            var token = System.Text.Json.JsonDocument.Parse(await answer.Content.ReadAsStringAsync()).RootElement.GetProperty("token").GetString();
+            Assert.Equal(bytes, await browser.GetByteArrayAsync("api/v3/downloads/" + token));
+        });
     }
 }

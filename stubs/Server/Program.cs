@@ -44,7 +44,7 @@ public class ServerApp
         public Dictionary<string, JsonNode> Keys = [];
     }
 
-    record Share(int Id, bool Up, int Creator, int Node, JsonObject Json);
+    record Share(int Id, bool Up, int Creator, int Node, JsonObject Json, string Password = null);
     record Upload(Item File, MemoryStream Data);
 
     static async Task<JsonObject> Body(HttpRequest r)
@@ -563,10 +563,33 @@ public class ServerApp
                         ["id"] = id, ["nodeId"] = n.Id, ["name"] = n.Name, ["accessKey"] = Rnd(), ["notes"] = (string)b["notes"],
                         ["expireAt"] = Exp(b["expiration"]),
                     };
-                shares[id] = new Share(id, up, me.Id, n.Id, j);
+                shares[id] = new Share(id, up, me.Id, n.Id, j, (string)b["password"]);
                 return Results.Json(j);
             });
         }
+        // A download share's link, {host}/#/public/shares-downloads/{accessKey}, opens the page at /: it
+        // posts the key from the fragment (and the password, asked for when the share has one) and
+        // goes to the download that the answer's token names, as a browser would.
+        app.MapGet("/", () => Results.Content("""
+            <!DOCTYPE html><title>Download share</title><p id="m"></p><script>
+            async function get(password) {
+              const key = location.hash.split("/public/shares-downloads/")[1];
+              const r = await fetch("api/v3/public/shares/downloads/" + key, { method: "POST", body: JSON.stringify({ password }) });
+              const b = await r.json();
+              if (r.status == 401 && (password = prompt(b.message + ". Password:")) != null) return get(password);
+              if (r.ok) location.href = "api/v3/downloads/" + b.token; else m.textContent = b.message;
+            }
+            get();
+            </script>
+            """, "text/html"));
+        api.MapPost("public/shares/downloads/{key}", async (HttpRequest r, string key) =>
+        {
+            if (shares.Values.FirstOrDefault(s => !s.Up && (string)s.Json["accessKey"] == key) is not { } s) return Err(404, "Share not found");
+            if (s.Password != null && (string)(await Body(r))["password"] != s.Password) return Err(401, "Wrong or missing password");
+            var t = Rnd();
+            downloads[t] = (items[s.Node].Type != "file", [s.Node]);
+            return Results.Json(new { token = t });
+        });
 
         // Inbox settings and online-customer registration
         auth.MapGet("cb2gonlinecustomer/settings", (HttpContext c) =>

@@ -40,6 +40,32 @@ namespace Headless
                 Environment.SetEnvironmentVariable("ALDEFEN_APP_DATA", files);
         }
 
+        /// <summary>The content providers created at process start, by authority.</summary>
+        public static readonly Dictionary<string, global::Android.Content.ContentProvider> Providers = new Dictionary<string, global::Android.Content.ContentProvider>();
+
+        /// <summary>
+        /// As Android starts the app's process, on the calling (main) thread and before any activity:
+        /// each [ContentProvider] class in the loaded assemblies is created and its OnCreate called. Once a process.
+        /// </summary>
+        public static void StartProcess()
+        {
+            Boot();
+            if (Providers.Count > 0) return;
+            foreach (var assembly in AppDomain.CurrentDomain.GetAssemblies())
+            {
+                Type[] types;
+                try { types = assembly.GetTypes(); } catch (System.Reflection.ReflectionTypeLoadException e) { types = e.Types; }
+                foreach (var type in types)
+                {
+                    var attribute = type == null ? null : (global::Android.Content.ContentProviderAttribute)Attribute.GetCustomAttribute(type, typeof(global::Android.Content.ContentProviderAttribute));
+                    if (attribute == null) continue;
+                    var provider = (global::Android.Content.ContentProvider)Activator.CreateInstance(type);
+                    provider.OnCreate();
+                    foreach (var authority in attribute.Authorities) Providers[authority] = provider;
+                }
+            }
+        }
+
         /// <summary>The application given to FormsApplicationActivity.LoadApplication.</summary>
         public static Xamarin.Forms.Application Application { get; internal set; }
 

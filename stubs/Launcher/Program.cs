@@ -146,6 +146,7 @@ namespace ALDEFEN.Launcher
         public Activity Start(Type activityType)
         {
             MainThread.Attach();
+            Phone.StartProcess();
             MessagingCenter.Subscribe<Page, AlertArguments>(this, Page.AlertSignalName, (page, a) => Alert(a));
             MessagingCenter.Subscribe<Page, ActionSheetArguments>(this, Page.ActionSheetSignalName, (page, a) => ActionSheet(a));
             MessagingCenter.Subscribe<Page, PromptArguments>(this, Page.PromptSignalName, (page, a) => Prompt(a));
@@ -204,6 +205,7 @@ namespace ALDEFEN.Launcher
                     flyout.IsPresented = true;
                     break;
                 case "back": Back(); break;
+                case "files": return FilesApp.Do(line);
                 case "tap": case "type": case "toggle": return "no such view for " + parts[0];
                 default: return "commands: tap N, type N text, toggle N, menu, back, home, open, quit";
             }

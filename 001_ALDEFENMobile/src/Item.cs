@@ -102,7 +102,10 @@ namespace ALDEFEN.Mobile
         /// </summary>
         public string IdString => Id.ToString();
 
-        public bool IsContainer => IsFolder;
+        /// <summary>
+        /// Rooms and folders hold other items, the document provider's root room included.
+        /// </summary>
+        public bool IsContainer => IsFolder || Type == "room" || Type == "folder";
 
         public string ThumbnailPath { get; set; }
 

@@ -274,6 +274,9 @@ namespace ALDEFEN.Mobile.Clients.SDS
 								}
 
 								item.Id = node.Id.Value;
+								// The parent node (where a file written back is uploaded) and its room's encryption.
+								item.ParentRoomId = node.ParentId ?? 0;
+								item.ParentRoomIsEncrypted = node.IsEncrypted == true;
 								item.Name = node.Name;
 								item.Type = node.Type;
 								item.Size = node.Size;
@@ -657,7 +660,9 @@ namespace ALDEFEN.Mobile.Clients.SDS
 				{
 						try
 						{
-								var nodes = await GetNodesAsync(id);
+								// The whole tree (depth -1, the document provider's search) reaches the server;
+								// any other depth lists the direct children, as the app's own list expects.
+								var nodes = await GetNodesAsync(id, Math.Min(depth, 0));
 
 								return await Task.WhenAll(nodes.Select(async n => await GetParsedItem(n, false, ignoreBanner)));
 						}

@@ -186,6 +186,8 @@ namespace ALDEFEN.Mobile.Clients.SDS.ViewModel
                 }
 
                 Settings.TokenSettings = token;
+                // The system's file pickers query the document provider's roots again, now with the user.
+                DependencyService.Get<IDocumentProviderService>()?.NotifyChange();
                 Settings.RememberUsernameSettings = RememberUsername;
                 Settings.RememberUsernameAndPasswordSettings = RememberUsernameAndPassword;
                 Settings.UsernameSettings = Username;

@@ -38,16 +38,17 @@ namespace ALDEFEN.Mobile.Clients.SDS.Droid
                 Settings.HostUriSettings = Settings.HostUriDefault;
             }
 
-            // Both the scheme prefix and the API path are stripped first, so a stored setting with
-            // or without them resolves to the same host.
-            HostUri =new Uri(LoginViewModel.GetValidHostUrl(Settings.HostUriSettings.Replace(protocolName, string.Empty).Replace(apiEndpoint, string.Empty)));
-
             DefaultRemoteService.SetupFileTypeIconList();
             storage = new DefaultFileStorage();
         }
 
 
-        public Uri HostUri { get; set; }
+        /// <summary>
+        /// Read live from the settings, as the token is, so a later login to another host is
+        /// followed. Both the scheme prefix and the API path are stripped first, so a stored
+        /// setting with or without them resolves to the same host.
+        /// </summary>
+        public Uri HostUri { get { return new Uri(LoginViewModel.GetValidHostUrl(Settings.HostUriSettings.Replace(protocolName, string.Empty).Replace(apiEndpoint, string.Empty))); } }
 
         public string Token { get { return Settings.TokenSettings; } }
 
@@ -116,6 +117,8 @@ namespace ALDEFEN.Mobile.Clients.SDS.Droid
             DateTime? expireAt,
             string notes = null)
         {
+            // A failed start leaves no session, so no chunk goes to an earlier upload.
+            _fileUploadResponse = null;
             try
             {
                 var service = new NodesFiles(HostUri);
@@ -188,6 +191,9 @@ namespace ALDEFEN.Mobile.Clients.SDS.Droid
             try
             {
                 var item = (FileItem)file;
+                // No one can be asked here: an encrypted room's file is decrypted with the crypto
+                // password the app stored, as the app's own list does when one is stored.
+                item.EncryptionPassword = Settings.StoredEncryptionPassword;
 
                 // The whole body is buffered in memory before it is saved to local storage.
                 var bytes = await DependencyService.Get<IRemoteService>().DownloadFile(item, null).ConfigureAwait(false);

@@ -441,9 +441,9 @@ namespace ALDEFEN.Mobile.Clients.SDS.Droid
             Item file = GetFileForDocId(documentId);
             try
             {
-                // Start() is used without awaiting, so the deletion outcome is not known when this
-                // method returns.
-                remoteService.DeleteNode(file).Start();
+                // The returned task is already running; waiting for it, as CreateDocument does, lets
+                // the deletion finish before this method returns.
+                remoteService.DeleteNode(file).Wait();
             }
             catch (System.Exception e)
             {

@@ -1,10 +1,14 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Runtime.CompilerServices;
 using ALDEFEN.Launcher;
 using ALDEFEN.Mobile;
 using ALDEFEN.Mobile.Clients.SDS;
 using ALDEFEN.Mobile.Clients.SDS.Droid;
+using ALDEFEN.Mobile.Contracts.Data;
+using ALDEFEN.Mobile.Data;
+using Refractored.Xam.Settings;
 using Xamarin.Forms;
 using Xunit;
 
@@ -14,6 +18,42 @@ namespace ALDEFEN.Tests
     [CollectionDefinition("Phone", DisableParallelization = true)]
     public class PhoneCollection
     {
+    }
+
+    /// <summary>
+    /// The app as after a fresh install, started by the launcher: empty settings, database and
+    /// device folder, and the app's own services where other tests registered theirs (put back on
+    /// Dispose).
+    /// </summary>
+    public sealed class FreshPhone : IDisposable
+    {
+        private readonly IRemoteService _otherTestsRemoteService;
+
+        public HomeScreen Launcher { get; } = new HomeScreen(new StringWriter()) { QuietMs = 300 };
+
+        public FreshPhone()
+        {
+            RuntimeHelpers.RunClassConstructor(typeof(MobileTests).TypeHandle);
+            MobileTests.NewDatabase().Wait();
+            CrossSettings.Current.Clear();
+            Headless.Phone.Folder = Directory.CreateTempSubdirectory("aldefen-device").FullName;
+            _otherTestsRemoteService = DependencyService.Get<IRemoteService>();
+            DependencyService.RegisterSingleton<IFileStorage>(new DefaultFileStorage());
+            DependencyService.RegisterSingleton<IUserRepository>(new UserRepository());
+            DependencyService.RegisterSingleton<IRemoteService>(new DefaultRemoteService());
+            Launcher.Start(HomeScreen.FindMainActivity());
+        }
+
+        /// <summary>Types host, user and password into the login page and taps its button.</summary>
+        public void LogIn(string hostUri, string user, string password)
+        {
+            foreach (var command in new[] { "type 1 " + hostUri, "type 2 " + user, "type 3 " + password })
+                Launcher.Do(command);
+            Launcher.Views.First(v => v.Element is Button).Tap();
+            Launcher.Settle();
+        }
+
+        public void Dispose() => DependencyService.RegisterSingleton(_otherTestsRemoteService);
     }
 
     /// <summary>J0: the launcher starts the app as the home screen does.</summary>

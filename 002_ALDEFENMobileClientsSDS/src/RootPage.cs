@@ -57,7 +57,8 @@ namespace ALDEFEN.Mobile.Clients.SDS
 					}
 				};
 				Master = menuPage;
-				NavigateTo(((System.Collections.IEnumerable)menuPage.Menu.ItemsSource).Cast<MenuItem>().First());
+				// Selecting the first row navigates to it once, through the handler above.
+				menuPage.Menu.SelectedItem = ((System.Collections.IEnumerable)menuPage.Menu.ItemsSource).Cast<MenuItem>().First();
 			}
 		}
 

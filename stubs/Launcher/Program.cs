@@ -484,9 +484,9 @@ namespace ALDEFEN.Launcher
         static void TypeInto(InputView input, string text)
         {
             var controller = (IElementController)input;
-            controller.SetValueFromRenderer(VisualElement.IsFocusedProperty, true);
+            controller.SetValueFromRenderer(VisualElement.IsFocusedPropertyKey, true);
             input.Text = text;
-            controller.SetValueFromRenderer(VisualElement.IsFocusedProperty, false);
+            controller.SetValueFromRenderer(VisualElement.IsFocusedPropertyKey, false);
             (input as Entry)?.SendCompleted();
         }
 

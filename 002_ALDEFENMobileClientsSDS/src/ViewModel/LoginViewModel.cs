@@ -133,6 +133,8 @@ namespace ALDEFEN.Mobile.Clients.SDS.ViewModel
                     : authType.Value);
             }
             SelectedAuthTypeIndex = Math.Max(0, _authTypes.IndexOf(Settings.AuthenticationType));
+            // Clearing the items took the picker's row; it shows the selected one again.
+            SDSLoginPage.authenticationMethods.SelectedIndex = SelectedAuthTypeIndex;
         }));
 
         public ICommand ForgotPasswordCommand => _forgotPasswordCommand ?? (_forgotPasswordCommand = new Command(async () =>

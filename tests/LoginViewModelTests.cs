@@ -20,7 +20,7 @@ namespace ALDEFEN.Tests
     /// and the app's remote layer (DefaultRemoteService) behind it.
     /// </summary>
     [Collection("Phone")]
-    public class LoginViewModelTests : IClassFixture<ServerFixture>, IDisposable
+    public partial class LoginViewModelTests : IClassFixture<ServerFixture>, IDisposable
     {
         class Culture : ICultureService
         {

@@ -114,8 +114,8 @@ namespace ALDEFEN.Mobile.Clients.SDS.ViewModel
         /// </summary>
         public ICommand LoadAuthMethods => _loadAuthMethods ?? (_loadAuthMethods = new Command(async () =>
         {
-            Uri hostUri;
-            if (string.IsNullOrWhiteSpace(HostUrl) || !Uri.TryCreate(GetValidHostUrl(HostUrl), UriKind.Absolute, out hostUri))
+            var hostUri = ChooseHost();
+            if (hostUri == null)
                 return;
 
             var resources = await _remoteService.GetAuthenticationResources(hostUri);
@@ -139,6 +139,7 @@ namespace ALDEFEN.Mobile.Clients.SDS.ViewModel
 
         public ICommand ForgotPasswordCommand => _forgotPasswordCommand ?? (_forgotPasswordCommand = new Command(async () =>
         {
+            ChooseHost();
             await _navigation.PushAsync(new ResetPasswordNewScreenPage());
         }));
 
@@ -234,6 +235,21 @@ namespace ALDEFEN.Mobile.Clients.SDS.ViewModel
 
             Log.Track("Exit Authenticate");
         }));
+
+        /// <summary>
+        /// The API base of the typed host, kept and handed on to the remote service as the login
+        /// does, so a reset or a registration before any login reaches the server the user chose;
+        /// null when it is no URL.
+        /// </summary>
+        private Uri ChooseHost()
+        {
+            Uri hostUri;
+            if (string.IsNullOrWhiteSpace(HostUrl) || !Uri.TryCreate(GetValidHostUrl(HostUrl), UriKind.Absolute, out hostUri))
+                return null;
+            Settings.HostUriSettings = hostUri.ToString();
+            _remoteService.Initialize(hostUri);
+            return hostUri;
+        }
 
         private static void Alert(string message, string title)
         {

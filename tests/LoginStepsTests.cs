@@ -1,0 +1,57 @@
+using System;
+using System.IO;
+using System.Linq;
+using ALDEFEN.Mobile;
+using ALDEFEN.Mobile.Clients.SDS;
+using ALDEFEN.Mobile.Clients.SDS.Pages;
+using ALDEFEN.Mobile.Clients.SDS.ViewModel;
+using ALDEFEN.Mobile.Helpers;
+using InboxSettings = ALDEFEN.SecureDataSpace.Client.InboxSettings;
+using ALDEFEN.SecureDataSpace.Client.Services;
+using Microsoft.AspNetCore.Builder;
+using Xunit;
+
+namespace ALDEFEN.Tests
+{
+    /// <summary>
+    /// J3, J4, J5: what the login page leads to besides the login, through the app's view models
+    /// against the server stand-in, on a device that has no host yet.
+    /// </summary>
+    public partial class LoginViewModelTests
+    {
+        /// <summary>
+        /// A server stand-in with an account that must accept the EULA and set a new password and
+        /// user name, and one whose login is a mail address; the login page is typed its address.
+        /// </summary>
+        private LoginViewModel OpenLoginAtOwnServer(out WebApplication server)
+        {
+            server = ServerApp.Build(new[] { "--urls", "http://127.0.0.1:0", "--user", "carol:start:eula,password,username", "--user", "dora@example.org:dorapw" });
+            server.StartAsync().Wait();
+            var viewModel = OpenLogin();
+            viewModel.HostUrl = server.Urls.First();
+            return viewModel;
+        }
+
+        [Fact]
+        public void J3_AResetRequestReachesTheTypedHostAndAnUnknownMailGivesTheAlert()
+        {
+            var viewModel = OpenLoginAtOwnServer(out var server);
+            using (server)
+            {
+                viewModel.ForgotPasswordCommand.Execute(null);
+                Pump(() => App.LoginPage.CurrentPage is ResetPasswordNewScreenPage);
+                var reset = (ResetPasswordNewScreenViewModel)App.LoginPage.CurrentPage.BindingContext;
+
+                reset.Username = "nobody@example.org";
+                reset.ActionButton.Execute(null);
+                Pump(() => Alerts.Count > 0);
+                reset.Username = "dora@example.org";
+                reset.ActionButton.Execute(null);
+                Pump(() => App.LoginPage.CurrentPage is SDSLoginPage);
+
+                Assert.Equal($"[alert] {Branding.Texts.AlertTextErrorTitle}: {Branding.Texts.ResetPasswordErrorText} [{Branding.Texts.ButtonTextOK}]", Assert.Single(Alerts));
+                Assert.Contains("Password reset token for dora@example.org: ", _screen.ToString());
+            }
+        }
+    }
+}

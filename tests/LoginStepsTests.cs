@@ -53,5 +53,35 @@ namespace ALDEFEN.Tests
                 Assert.Contains("Password reset token for dora@example.org: ", _screen.ToString());
             }
         }
+
+        [Fact]
+        public void J4_AFirstLoginAcceptsTheEulaSetsPasswordAndUserNameThenTheNewOnesLogIn()
+        {
+            var viewModel = OpenLoginAtOwnServer(out var server);
+            using (server)
+            {
+                viewModel.Username = "carol";
+                viewModel.Password = "start";
+                viewModel.AuthenticateCommand.Execute(null);
+                Pump(() => App.LoginPage.CurrentPage is AcceptEULAPage);
+                var eula = (AcceptEULAViewModel)App.LoginPage.CurrentPage.BindingContext;
+                eula.AcceptEULACommand.Execute(null);
+                Pump(() => App.LoginPage.CurrentPage is SetNewPasswordPage);
+                var password = (SetNewPasswordViewModel)App.LoginPage.CurrentPage.BindingContext;
+                password.Password = password.ConfirmPassword = "newpass";
+                password.ChangePasswordCommand.Execute(null);
+                Pump(() => App.LoginPage.CurrentPage is SetNewUsernamePage);
+                var username = (SetNewUsernameViewModel)App.LoginPage.CurrentPage.BindingContext;
+                username.Username = username.ConfirmUsername = "carol@example.org";
+                username.AgreeEULA = true;
+                username.NextCommand.Execute(null);
+                Pump(() => !_root.Navigation.ModalStack.Contains(App.LoginPage));
+
+                Assert.Empty(Alerts);
+                Assert.DoesNotContain(App.LoginPage, _root.Navigation.ModalStack);
+                var authentication = new Authentication(server.Urls.First() + "/api/v3/");
+                Assert.False(string.IsNullOrEmpty(authentication.GetAuthenticationToken("carol@example.org", "newpass", "en").Result));
+            }
+        }
     }
 }

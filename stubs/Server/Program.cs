@@ -4,7 +4,9 @@
 // Command line:
 //   --urls http://127.0.0.1:5080   address to listen on (port 0 picks a free port)
 //   --user name:password           creates an account (repeatable); every account gets an upload key
-//                                  and an "Inbox" room
+//                                  and an "Inbox" room; a third field, any of eula,password,username
+//                                  (e.g. --user carol:start:eula,password,username), makes it an account
+//                                  that must accept the EULA, set a new password, choose a new user name
 //   --branding DIR                 folder holding the branding bundle: the file named "bundle" or the
 //                                  first zip by name if there is one, otherwise the folder's files
 //                                  zipped; the newest write time in Unix milliseconds is the
@@ -28,7 +30,7 @@ public class ServerApp
     {
         public int Id, Inbox, MaxFiles, MaxSizeMB;
         public string Login, Password, FirstName, LastName, Title, Salutation, Email, UploadKey;
-        public bool NeedsEula, NeedsPassword, Locked;
+        public bool NeedsEula, NeedsPassword, NeedsUserName, Locked;
         public JsonNode KeyPair, AuthMethods;
     }
 
@@ -141,7 +143,7 @@ public class ServerApp
         {
             id = a.Id, login = a.Login, title = a.Title, salutation = a.Salutation, firstName = a.FirstName,
             lastName = a.LastName, email = a.Email, authMethods = a.AuthMethods, needsToAcceptEULA = a.NeedsEula,
-            needsToChangePassword = a.NeedsPassword, needsToChangeUserName = false,
+            needsToChangePassword = a.NeedsPassword, needsToChangeUserName = a.NeedsUserName,
         };
 
         // Sibling with the same name; at the root only rooms the account can see count.
@@ -181,7 +183,13 @@ public class ServerApp
         }
 
         for (var i = 0; i < args.Length - 1; i++)
-            if (args[i] == "--user") { var p = args[i + 1].Split(':', 2); AddAccount(p[0], p.Length > 1 ? p[1] : ""); }
+            if (args[i] == "--user")
+            {
+                var p = args[i + 1].Split(':', 3);
+                var a = AddAccount(p[0], p.Length > 1 ? p[1] : "");
+                var needs = p.Length > 2 ? p[2].Split(',') : [];
+                (a.NeedsEula, a.NeedsPassword, a.NeedsUserName) = (needs.Contains("eula"), needs.Contains("password"), needs.Contains("username"));
+            }
 
         // One request at a time; a body that doesn't parse becomes a 400.
         app.Use(async (c, nxt) =>
@@ -251,6 +259,8 @@ public class ServerApp
             var a = Me(c);
             a.AuthMethods = b["authMethods"]?.DeepClone() ?? a.AuthMethods;
             a.Email = (string)b["email"] ?? a.Email;
+            // The app sends the new user name as the e-mail: while one is due, another name becomes the login.
+            if (a.NeedsUserName && !a.Email.Equals(a.Login, cmp)) (a.Login, a.NeedsUserName) = (a.Email, false);
             a.Title = (string)b["title"] ?? a.Title;
             a.Salutation = (string)b["salutation"] ?? a.Salutation;
             a.FirstName = (string)b["firstName"] ?? a.FirstName;

@@ -22,12 +22,14 @@ namespace ALDEFEN.Tests
 
     /// <summary>
     /// The app as after a fresh install, started by the launcher: empty settings, database and
-    /// device folder, and the app's own services where other tests registered theirs (put back on
-    /// Dispose).
+    /// device folder, and the app's own services where other tests registered theirs. Dispose puts
+    /// back their services and the branding texts that a customer's bundle changed.
     /// </summary>
     public sealed class FreshPhone : IDisposable
     {
         private readonly IRemoteService _otherTestsRemoteService;
+        private readonly System.Collections.Generic.Dictionary<System.Reflection.FieldInfo, object> _texts =
+            typeof(Branding.Texts).GetFields().ToDictionary(f => f, f => f.GetValue(null));
 
         public HomeScreen Launcher { get; } = new HomeScreen(new StringWriter()) { QuietMs = 300 };
 
@@ -53,7 +55,11 @@ namespace ALDEFEN.Tests
             Launcher.Settle();
         }
 
-        public void Dispose() => DependencyService.RegisterSingleton(_otherTestsRemoteService);
+        public void Dispose()
+        {
+            DependencyService.RegisterSingleton(_otherTestsRemoteService);
+            foreach (var text in _texts) text.Key.SetValue(null, text.Value);
+        }
     }
 
     /// <summary>J0: the launcher starts the app as the home screen does.</summary>

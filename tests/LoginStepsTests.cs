@@ -83,5 +83,44 @@ namespace ALDEFEN.Tests
                 Assert.False(string.IsNullOrEmpty(authentication.GetAuthenticationToken("carol@example.org", "newpass", "en").Result));
             }
         }
+
+        [Fact]
+        public void J5_ARegistrationWithAnUploadKeyReachesTheChosenHostAndItsAccountLogsIn()
+        {
+            var alice = new Authentication(_server.HostUri).GetAuthenticationToken("alice", "secret", "en").Result;
+            var uploadKey = new InboxSettings(_server.HostUri).GetSettings(alice).Result.Identity.UploadKey;
+            var viewModel = OpenLogin();
+            // The typed host loses the focus: the server is chosen.
+            viewModel.LoadAuthMethods.Execute(null);
+            Pump(() => SDSLoginPage.authenticationMethods.Items.Count > 0);
+            var registration = new RegistrationViewModel(App.LoginPage.Navigation);
+            void Register(string key)
+            {
+                Console.SetIn(new StringReader(key + Environment.NewLine));
+                registration.EnterQRCodeAsync.Execute(null);
+                registration.Mail = "erin@example.org";
+                registration.FirstName = "Erin";
+                registration.LastName = "Example";
+                registration.Password = "erinpw";
+                registration.ValidateCredentialsCommand.Execute(null);
+                Pump(() => App.LoginPage.CurrentPage is RegistrationPublishPage);
+                registration.SendRegistrationCommand.Execute(null);
+                // Back at the login page, or at the code page that a key error's alert leads to.
+                Pump(() => App.LoginPage.CurrentPage is SDSLoginPage || App.LoginPage.CurrentPage is RegistrationCodePage);
+            }
+
+            Register("wrong");
+            Assert.Contains($"[alert] {Branding.Texts.RemoteErrorRegistrationInvalidUploadKeyTitle}: {Branding.Texts.RemoteErrorRegistrationInvalidUploadKeyMessage} [", _screen.ToString());
+            Register(uploadKey);
+            LogIn(viewModel, "erin@example.org", "erinpw");
+
+            Assert.DoesNotContain(App.LoginPage, _root.Navigation.ModalStack);
+            Assert.Equal("erin@example.org", Settings.UsernameSettings);
+            // With registration switched on, as by a customer's bundle, the login opens on the quick links.
+            Branding.Texts.FeatureRegistration = "true";
+            App.OpenLoginPageCommand.Execute(true);
+            Branding.Texts.FeatureRegistration = "false";
+            Assert.IsType<QuicklinksPage>(App.LoginPage.RootPage);
+        }
     }
 }

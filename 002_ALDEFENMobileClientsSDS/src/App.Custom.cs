@@ -165,7 +165,9 @@ namespace ALDEFEN.Mobile.Clients.SDS
                            {
                                if (bool.Parse(Branding.Texts.FeatureSDS))
                                {
-                                   loginPage = new StyledNavigationPage(new SDSLoginPage());
+                                   // With registration on, the quick links stand before the login page: their
+                                   // Login item opens it, "No account?" the registration.
+                                   loginPage = new StyledNavigationPage(bool.Parse(Branding.Texts.FeatureRegistration) ? (Page)new Pages.QuicklinksPage() : new SDSLoginPage());
                                }
                                else
                                {

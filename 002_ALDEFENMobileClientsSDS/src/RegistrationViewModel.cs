@@ -322,21 +322,21 @@ namespace ALDEFEN.Mobile.Clients.SDS
         {
             if (string.IsNullOrEmpty(FirstName) || string.IsNullOrEmpty(LastName) || string.IsNullOrEmpty(Mail))
             {
-                Acr.UserDialogs.UserDialogs.Instance.Alert(Texts.RegistrationInvalidCredentialsTitle, Texts.RegistrationInvalidCredentialsMessage, Texts.ButtonTextOK);
+                Acr.UserDialogs.UserDialogs.Instance.Alert(Texts.RegistrationInvalidCredentialsMessage, Texts.RegistrationInvalidCredentialsTitle, Texts.ButtonTextOK);
                 Insights.Track(Texts.RegistrationInvalidCredentialsMessage);
                 return false;
             }
 
             if (!EmailExtension.IsMail(Mail))
             {
-                Acr.UserDialogs.UserDialogs.Instance.Alert(Texts.RegistrationInvalidMailTitle, Texts.RegistrationInvalidMailMessage, Texts.ButtonTextOK);
+                Acr.UserDialogs.UserDialogs.Instance.Alert(Texts.RegistrationInvalidMailMessage, Texts.RegistrationInvalidMailTitle, Texts.ButtonTextOK);
                 Insights.Track(Texts.RegistrationInvalidMailMessage);
                 return false;
             }
 
             if (string.IsNullOrWhiteSpace(Password))
             {
-                Acr.UserDialogs.UserDialogs.Instance.Alert(Texts.RegistrationInvalidPasswordTitle, Texts.RegistrationInvalidPasswordMessage, Texts.ButtonTextOK);
+                Acr.UserDialogs.UserDialogs.Instance.Alert(Texts.RegistrationInvalidPasswordMessage, Texts.RegistrationInvalidPasswordTitle, Texts.ButtonTextOK);
                 Insights.Track(Texts.RegistrationInvalidPasswordMessage);
                 return false;
             }
@@ -422,7 +422,7 @@ namespace ALDEFEN.Mobile.Clients.SDS
                     else
                     {
                         Insights.Track("No code scanned");
-                        UserDialogs.Instance.Alert(Texts.RegistrationCantReadQRTitle, Texts.RegistrationCantReadQRMessage, Texts.ButtonTextOK);
+                        UserDialogs.Instance.Alert(Texts.RegistrationCantReadQRMessage, Texts.RegistrationCantReadQRTitle, Texts.ButtonTextOK);
                     }
                     Insights.Track("Exit ReadQRCodeAsync");
                 }));

@@ -69,7 +69,7 @@ namespace ALDEFEN.Mobile.Clients.SDS
 		public void ShowBrandedFeatures()
 		{
 			menuPage.LoadItems();
-			NavigateTo(((System.Collections.IEnumerable)menuPage.Menu.ItemsSource).Cast<MenuItem>().First());
+			menuPage.Menu.SelectedItem = ((System.Collections.IEnumerable)menuPage.Menu.ItemsSource).Cast<MenuItem>().First();
 		}
 
 		ICommand _downloadAndApplyCustomerBranding;

@@ -30,6 +30,9 @@ namespace ALDEFEN.Tests
 
             Assert.Equal("true", Branding.Texts.FeatureRegistration);
             Assert.Contains("[row] " + Branding.Texts.MenuUploadKeyText, launcher.Render());
+            launcher.Do("back");
+            // The start page is built again with the footer that the bundle turns on.
+            Assert.Contains("[image] " + Branding.Images.UlKeyRegistration_Inactive, launcher.Render());
         }
     }
 }

@@ -69,7 +69,7 @@ namespace ALDEFEN.Mobile.Clients.SDS
 		public void ShowBrandedFeatures()
 		{
 			menuPage.LoadItems();
-			menuPage.Menu.SelectedItem = ((System.Collections.IEnumerable)menuPage.Menu.ItemsSource).Cast<MenuItem>().First();
+			NavigateTo(((System.Collections.IEnumerable)menuPage.Menu.ItemsSource).Cast<MenuItem>().First());
 		}
 
 		ICommand _downloadAndApplyCustomerBranding;

@@ -475,6 +475,9 @@ namespace ALDEFEN.Mobile.Clients.SDS
 								// A file can have two different name (FileKey=real name on HDD; FileName= file name the user see after upload e.g. both must not be equal)
 								// Create File
 								var resultCreateFile = await InitFileUpload(parentId, fileName, (Classification) classification, fileSize, expireAt, notes);
+								// InitFileUpload has already told the user why it failed.
+								if (resultCreateFile == null)
+										return null;
 
 								if (cancellationToken.IsCancellationRequested) {
 										Insights.Track ("UploadCancelled", new Dictionary<string, string>{{"uploadKey", "upload cancelled" + resultCreateFile.UploadId}});

@@ -23,10 +23,20 @@ namespace ALDEFEN.Mobile
 
         public IProgress<float> Progress { get; set; }
 
+        private float percentage;
+
         /// <summary>
-        /// From 0 to 1.
+        /// From 0 to 1; the upload page shows each change.
         /// </summary>
-        public float Percentage { get; set; }
+        public float Percentage
+        {
+            get { return percentage; }
+            set
+            {
+                percentage = value;
+                OnPropertyChanged();
+            }
+        }
 
         public string ProgressInPercentage { get; set; }
 

@@ -108,8 +108,9 @@ namespace Android.Content
         public Java.IO.File CacheDir => new Java.IO.File(Directory.CreateDirectory(Path.Combine(Phone.DataFolder, "cache")).FullName);
 
         public const string ClipboardService = "clipboard";
+        public const string BatteryService = "batterymanager";
 
-        public object GetSystemService(string name) => name == ClipboardService ? ClipboardManager.Instance : null;
+        public object GetSystemService(string name) => name == ClipboardService ? ClipboardManager.Instance : name == BatteryService ? new BatteryManager() : null;
 
         /// <summary>Another app's activity: the host (the launcher) is told; no app of this process starts.</summary>
         public void StartActivity(Intent intent) => Phone.StartActivity(intent);
@@ -290,6 +291,12 @@ namespace Android.OS
     }
 
     public interface IBinder { }
+
+    /// <summary>The battery: charging unless ALDEFEN_CHARGING is "false".</summary>
+    public class BatteryManager
+    {
+        public bool IsCharging => System.Environment.GetEnvironmentVariable("ALDEFEN_CHARGING") != "false";
+    }
 
     public class CancellationSignal { }
 

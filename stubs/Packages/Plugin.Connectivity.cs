@@ -1,7 +1,8 @@
 // Stand-in for the Xam.Plugin.Connectivity package (CrossConnectivity: is the phone online, and
 // an event when that changes). Connected unless told otherwise: a host sets IsConnected, which
-// raises ConnectivityChanged when the value changes.
+// raises ConnectivityChanged when the value changes, and ConnectionTypes.
 using System;
+using System.Collections.Generic;
 using Plugin.Connectivity.Abstractions;
 
 namespace Plugin.Connectivity.Abstractions
@@ -10,6 +11,8 @@ namespace Plugin.Connectivity.Abstractions
     {
         public bool IsConnected { get; set; }
     }
+
+    public enum ConnectionType { Cellular, WiFi }
 }
 
 namespace Plugin.Connectivity
@@ -24,6 +27,10 @@ namespace Plugin.Connectivity
         bool isConnected = true;
 
         public event EventHandler<ConnectivityChangedEventArgs> ConnectivityChanged;
+
+        /// <summary>The kinds of the connection: ALDEFEN_CONNECTION (Cellular or WiFi), else WiFi.</summary>
+        public IEnumerable<ConnectionType> ConnectionTypes { get; set; } =
+            new[] { (ConnectionType)Enum.Parse(typeof(ConnectionType), Environment.GetEnvironmentVariable("ALDEFEN_CONNECTION") ?? "WiFi", true) };
 
         public bool IsConnected
         {

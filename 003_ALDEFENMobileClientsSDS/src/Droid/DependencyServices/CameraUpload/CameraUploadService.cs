@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 
@@ -15,6 +16,8 @@ using ALDEFEN.Mobile.Contracts;
 using ALDEFEN.Mobile.Contracts.Data;
 using ALDEFEN.Mobile.Helpers;
 
+using Plugin.Connectivity;
+using Plugin.Connectivity.Abstractions;
 using Xamarin.Forms;
 
 using System.Timers;
@@ -47,9 +50,9 @@ namespace ALDEFEN.Mobile.Clients.SDS.Droid.DependencyServices.CameraUpload
             try
             {
                 _remoteService = DependencyService.Get<IRemoteService>(DependencyFetchTarget.GlobalInstance);
-                // With 0.1 the interval is 0.1 * 60000 = 6000 ms, so the timer fires every six
-                // seconds.
-                currentSyncPeriod = 0.1;
+                _cts = new CancellationTokenSource();
+                // The period in minutes that the settings picker chose, e.g. 5 gives 300000 ms.
+                currentSyncPeriod = GetSyncPeriod();
                 Android.Util.Log.Debug("ALDEFEN", "OnCreate GetSyncPeriod: " + currentSyncPeriod);
                 // 9999 is the "disable upload" value from GetSyncPeriod; in that case no timer is
                 // created and OnStartCommand has nothing to start.
@@ -89,12 +92,42 @@ namespace ALDEFEN.Mobile.Clients.SDS.Droid.DependencyServices.CameraUpload
         public static object _lock = new object();
         public static bool isUploadingRunning = false;
 
+        /// <summary>
+        /// One pass at a time: a tick while a pass runs, also one of a restarted service, is
+        /// skipped.
+        /// </summary>
         async private void TimerElapsed(object sender, ElapsedEventArgs e)
         {
+            lock (_lock)
+            {
+                if (isUploadingRunning)
+                {
+                    return;
+                }
+                isUploadingRunning = true;
+            }
+            try
+            {
+                await UploadActionAsync().ConfigureAwait(false);
+            }
+            finally
+            {
+                isUploadingRunning = false;
+            }
         }
 
+        /// <summary>
+        /// Uploads nothing while sync is off, or while the settings ask for WLAN or charging and
+        /// the phone has none.
+        /// </summary>
         public async Task<bool> UploadActionAsync()
         {
+            if (!Settings.EnableUploadSync
+                || Settings.SyncOnWlanOnly && !CrossConnectivity.Current.ConnectionTypes.Contains(ConnectionType.WiFi)
+                || Settings.SyncOnIfChargingOnly && !((BatteryManager)GetSystemService(BatteryService)).IsCharging)
+            {
+                return false;
+            }
             var uploader = new Uploader();
 
             return await uploader.UploadFilesAsync(_cts).ConfigureAwait(false);

@@ -15,6 +15,7 @@ using Android.Graphics;
 using maincore;
 using Android.Media;
 using Android.Database;
+using ALDEFEN.Mobile.Helpers;
 
 namespace ALDEFEN.Mobile.Clients.SDS.Droid.DependencyServices.CameraUpload
 {
@@ -130,27 +131,40 @@ namespace ALDEFEN.Mobile.Clients.SDS.Droid.DependencyServices.CameraUpload
 
         /// <summary>
         /// Returns true once any single upload succeeds, not only when all do; an exception stops
-        /// the loop and returns the flag so far.
+        /// the loop and returns the flag so far. A photo already uploaded (same path, same
+        /// content) is skipped; the others are queued on the upload page first, then uploaded.
         /// </summary>
         async Task<bool> GetFilesAsync(List<string> paths)
         {
             bool allUploadsSuccess = false;
             try
             {
-
+                var queue = new List<UploadQueItem>();
                 for (var i = 0; i < paths.Count; i++)
                 {
                     var item = await CreateMd5HashFromFileAsync(paths[i], i).ConfigureAwait(false);
 
-                    if(item != null)
+                    if(item != null && !await _cameraUploadRepository.ExistsAsync(item.Path, item.CloudHash).ConfigureAwait(false))
                     {
+                        queue.Add(item);
+                        Device.BeginInvokeOnMainThread(() => App.UploadPageViewModel.AddItemIfNotInList(item));
+                    }
+                }
+
+                foreach (var item in queue)
+                {
                         var result = await UploadFileAsync(item).ConfigureAwait(false);
 
                             if (result)
                             {
                                 allUploadsSuccess = true;
+                                await _cameraUploadRepository.CreateCameraUploadItemAsync(item.Path, item.CloudHash).ConfigureAwait(false);
+                                Device.BeginInvokeOnMainThread(() => App.UploadPageViewModel.ReloadData(item.Name, 1f));
                             }
-                    }
+                            else
+                            {
+                                Device.BeginInvokeOnMainThread(() => App.UploadPageViewModel.UploadFailed(item.Name));
+                            }
                 }
             }
             catch
@@ -161,14 +175,14 @@ namespace ALDEFEN.Mobile.Clients.SDS.Droid.DependencyServices.CameraUpload
         }
 
         /// <summary>
-        /// The name is built from the current time to the second, so two photos handled within the
-        /// same second get the same upload name.
+        /// The name is built from the current time to the second and the photo's index i, so two
+        /// photos handled within the same second get different upload names.
         /// </summary>
         async Task<UploadQueItem> CreateMd5HashFromFileAsync(string path, int i)
         {
             try
             {
-                 string uploadFileName = "Image_" + DateTime.Now.ToString("dd_MM_yyyy_HH_mm_ss") + ".Jpeg";
+                 string uploadFileName = "Image_" + DateTime.Now.ToString("dd_MM_yyyy_HH_mm_ss") + "_" + i + ".Jpeg";
 
                 // The hash is taken over the 1024x1024-bounded resized stream, not the original
                 // file bytes.
@@ -188,7 +202,7 @@ namespace ALDEFEN.Mobile.Clients.SDS.Droid.DependencyServices.CameraUpload
                                         ModifiedDate = DateTime.Now,
                                         ProgressInPercentage = "0",
                                         ServerExists = false,
-                                        ParentId = 26,
+                                        ParentId = Settings.UploadNodeId,
                                         Extension = string.Empty,
                                         OriginalName = uploadFileName,
                                         UserId = 0,
@@ -218,11 +232,11 @@ namespace ALDEFEN.Mobile.Clients.SDS.Droid.DependencyServices.CameraUpload
                 {
                     ALDEFEN.SecureDataSpace.Client.Models.FileData uploadedFile = null;
 
-                    // The progress handler is empty, so progress reports are received and
-                    // discarded.
+                    // Progress goes to the upload page, on the UI thread after the queued item.
                     var progress = new Progress<float>();
                     progress.ProgressChanged += (sender, e) =>
                     {
+                        Device.BeginInvokeOnMainThread(() => App.UploadPageViewModel.ReloadData(file.Name, e));
                     };
 
                     string fileName = GetValidFileName(file.Name);
@@ -232,7 +246,11 @@ namespace ALDEFEN.Mobile.Clients.SDS.Droid.DependencyServices.CameraUpload
                     var resultData = myService.RotateIfNeeded2(file.Path);
                     try
                     {
-                        uploadedFile = await _remoteService.UploadFile(
+                        // A folder in an encrypted room gets the photo encrypted on the phone, as
+                        // the app's other uploads into such rooms do.
+                        uploadedFile = Settings.SyncFolderIsEncrypted
+                            ? await DependencyService.Get<ITripleCrypt>().EncryptFile(new MemoryStream(resultData), file.ParentId, file.ParentId, fileName, progress).ConfigureAwait(false)
+                            : await _remoteService.UploadFile(
                             parentId: file.ParentId,
                             fileName: fileName,
                             classification: (int)ALDEFEN.SecureDataSpace.Client.Models.Classification.Confidential,

@@ -24,61 +24,47 @@ namespace ALDEFEN.Tests
         {
             await using var server = ServerApp.Build(new[] { "--urls", "http://127.0.0.1:0", "--user", "alice:secret" });
             await server.StartAsync();
-            Headless.Phone.Folder = Directory.CreateTempSubdirectory("aldefen-device").FullName;
+            using var phone = new FreshPhone();
+            var launcher = phone.Launcher;
             var camera = Directory.CreateDirectory(Path.Combine(Headless.Phone.Dcim, "Camera")).FullName;
             File.WriteAllBytes(Path.Combine(camera, "IMG_1.jpg"), Photo(1));
             File.WriteAllBytes(Path.Combine(camera, "IMG_2.jpg"), Photo(2));
-            var launcher = new HomeScreen(new StringWriter()) { QuietMs = 300 };
             T Run<T>(Func<Task<T>> job)
             {
                 var task = Task.Run(job);
                 while (!task.IsCompleted) launcher.Settle();
                 return task.Result;
             }
-            launcher.Start(HomeScreen.FindMainActivity());
-            // Other tests leave their own remote service registered; the app's is DefaultRemoteService.
-            var registered = DependencyService.Get<IRemoteService>();
-            Settings.HostUriSettings = server.Urls.First() + "/api/v3/";
-            var remote = new DefaultRemoteService();
-            DependencyService.RegisterSingleton<IRemoteService>(remote);
-            try
-            {
-                Run(() => remote.GetAuthenticationTokenAsync("alice", "secret", null));
-                var inbox = Run(() => remote.GetAllNodes(0)).Single(i => i.Name == "Inbox").Id;
-                string[] Uploaded() => Run(() => remote.GetAllNodes(inbox)).Select(i => i.Name).ToArray();
-                var service = Headless.Phone.Services.OfType<ICameraUploadService>().Single();
-                var listed = new List<string>();
-                App.UploadPageViewModel.Items.CollectionChanged += (s, e) => listed.AddRange(e.NewItems?.Cast<UploadQueItem>().Select(i => i.Name) ?? new string[0]);
+            phone.LogIn(server.Urls.First() + "/api/v3/", "alice", "secret");
+            var remote = DependencyService.Get<IRemoteService>();
+            var inbox = Run(() => remote.GetAllNodes(0)).Single(i => i.Name == "Inbox").Id;
+            string[] Uploaded() => Run(() => remote.GetAllNodes(inbox)).Select(i => i.Name).ToArray();
+            var service = Headless.Phone.Services.OfType<ICameraUploadService>().Single();
+            var listed = new List<string>();
+            App.UploadPageViewModel.Items.CollectionChanged += (s, e) => listed.AddRange(e.NewItems?.Cast<UploadQueItem>().Select(i => i.Name) ?? new string[0]);
 
-                Settings.EnableUploadSync = false;
-                Run(() => service.UploadActionAsync());
-                Assert.Empty(Uploaded());
+            Settings.EnableUploadSync = false;
+            Run(() => service.UploadActionAsync());
+            Assert.Empty(Uploaded());
 
-                Settings.EnableUploadSync = true;
-                Settings.UploadNodeId = inbox;
-                Settings.SyncOnWlanOnly = true;
-                CrossConnectivity.Current.ConnectionTypes = new[] { ConnectionType.Cellular };
-                Run(() => service.UploadActionAsync());
-                Assert.Empty(Uploaded());
+            Settings.EnableUploadSync = true;
+            Settings.UploadNodeId = inbox;
+            Settings.SyncOnWlanOnly = true;
+            CrossConnectivity.Current.ConnectionTypes = new[] { ConnectionType.Cellular };
+            Run(() => service.UploadActionAsync());
+            Assert.Empty(Uploaded());
 
-                CrossConnectivity.Current.ConnectionTypes = new[] { ConnectionType.WiFi };
-                Run(() => service.UploadActionAsync());
-                Run(() => service.UploadActionAsync());
-                Assert.Equal(2, Uploaded().Length);
+            CrossConnectivity.Current.ConnectionTypes = new[] { ConnectionType.WiFi };
+            Run(() => service.UploadActionAsync());
+            Run(() => service.UploadActionAsync());
+            Assert.Equal(2, Uploaded().Length);
 
-                File.WriteAllBytes(Path.Combine(camera, "IMG_3.jpg"), Photo(3));
-                Run(() => service.UploadActionAsync());
-                Run(() => service.UploadActionAsync());
-                Assert.Equal(3, Uploaded().Length);
-                Assert.All(Uploaded(), name => Assert.Matches(@"^Image_.*\.Jpeg$", name));
-                Assert.Equal(3, listed.Count);
-            }
-            finally
-            {
-                Settings.EnableUploadSync = false;
-                Settings.SyncOnWlanOnly = false;
-                DependencyService.RegisterSingleton(registered);
-            }
+            File.WriteAllBytes(Path.Combine(camera, "IMG_3.jpg"), Photo(3));
+            Run(() => service.UploadActionAsync());
+            Run(() => service.UploadActionAsync());
+            Assert.Equal(3, Uploaded().Length);
+            Assert.All(Uploaded(), name => Assert.Matches(@"^Image_.*\.Jpeg$", name));
+            Assert.Equal(3, listed.Count);
         }
 
         /// <summary>A small JPEG photo, different for each seed.</summary>

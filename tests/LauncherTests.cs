@@ -28,8 +28,7 @@ namespace ALDEFEN.Tests
     public sealed class FreshPhone : IDisposable
     {
         private readonly IRemoteService _otherTestsRemoteService;
-        private readonly System.Collections.Generic.Dictionary<System.Reflection.FieldInfo, object> _texts =
-            typeof(Branding.Texts).GetFields().ToDictionary(f => f, f => f.GetValue(null));
+        private readonly System.Collections.Generic.Dictionary<System.Reflection.FieldInfo, object> _texts;
 
         public HomeScreen Launcher { get; } = new HomeScreen(new StringWriter()) { QuietMs = 300 };
 
@@ -44,15 +43,18 @@ namespace ALDEFEN.Tests
             DependencyService.RegisterSingleton<IUserRepository>(new UserRepository());
             DependencyService.RegisterSingleton<IRemoteService>(new DefaultRemoteService());
             Launcher.Start(HomeScreen.FindMainActivity());
+            _texts = typeof(Branding.Texts).GetFields().ToDictionary(f => f, f => f.GetValue(null));
         }
 
-        /// <summary>Types host, user and password into the login page and taps its button.</summary>
+        /// <summary>Types host, user and password into the login page, taps its button and waits until it closes.</summary>
         public void LogIn(string hostUri, string user, string password)
         {
             foreach (var command in new[] { "type 1 " + hostUri, "type 2 " + user, "type 3 " + password })
                 Launcher.Do(command);
             Launcher.Views.First(v => v.Element is Button).Tap();
-            Launcher.Settle();
+            // The login's requests run off the main thread; the page closes when they are done.
+            for (var i = 0; i < 40 && Launcher.TopPage is SDSLoginPage; i++)
+                Launcher.Settle();
         }
 
         public void Dispose()

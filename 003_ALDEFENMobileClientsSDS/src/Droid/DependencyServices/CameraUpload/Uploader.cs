@@ -247,9 +247,10 @@ namespace ALDEFEN.Mobile.Clients.SDS.Droid.DependencyServices.CameraUpload
                     try
                     {
                         // A folder in an encrypted room gets the photo encrypted on the phone, as
-                        // the app's other uploads into such rooms do.
+                        // the app's other uploads into such rooms do; the encryption counts in
+                        // percent, the page in fractions.
                         uploadedFile = Settings.SyncFolderIsEncrypted
-                            ? await DependencyService.Get<ITripleCrypt>().EncryptFile(new MemoryStream(resultData), file.ParentId, file.ParentId, fileName, progress).ConfigureAwait(false)
+                            ? await DependencyService.Get<ITripleCrypt>().EncryptFile(new MemoryStream(resultData), file.ParentId, file.ParentId, fileName, new Progress<float>(p => ((IProgress<float>)progress).Report(p / 100))).ConfigureAwait(false)
                             : await _remoteService.UploadFile(
                             parentId: file.ParentId,
                             fileName: fileName,

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Collections.Specialized;
 using System.Linq;
 using static ALDEFEN.Mobile.Branding;
 using Xamarin;
@@ -21,9 +22,9 @@ namespace ALDEFEN.Mobile.Clients.SDS
             HeightRequest = 25;
             this.SetBinding (Entry.TextProperty, (MainPageViewModel vm) => vm.SearchText);
 
-            // The handler captures the items parameter itself. Reassigning it below therefore
-            // changes what later events filter and what is restored when the text is cleared.
-            TextChanged += (sender, e) => 
+            // The filter runs when the text changes and, while there is one, when the items change,
+            // so the list follows the items; cleared text gives the items themselves back.
+            EventHandler<TextChangedEventArgs> filter = (sender, e) => 
             {
                 Insights.Track("Enter SearchBar TextChanged");
 
@@ -40,21 +41,21 @@ namespace ALDEFEN.Mobile.Clients.SDS
                     if (items != null) 
                     {
                         // Keeps only instances of subclasses of Item and drops plain Item objects.
-                        // After the first non-empty search, items holds only these.
-                        items = items.Where (t =>
+                        var shown = items.Where (t =>
                             !(t.GetType () == typeof(Item)));
 
-                        if (items != null && items.Any ()) 
+                        if (shown.Any ()) 
                         {
                             // The match is a case-insensitive substring on Name. For example,
                             // "doc" matches "MyDocs". A null Name would throw here.
-                            searchableListView.ItemsSource = items
+                            searchableListView.ItemsSource = shown
                                 .Where (t => (t.Name.ToLower ()
                                     .Contains (searchText.ToLower ())));
                             Insights.Track("SearchBar items filtered");
                         } 
                         else 
                         {                        
+                            searchableListView.ItemsSource = shown;
                             Insights.Track("SearchBar list is empty"); 
                         }
                     }
@@ -65,12 +66,14 @@ namespace ALDEFEN.Mobile.Clients.SDS
                 } 
                 else 
                 {
-                    // Empty or whitespace text restores the captured list, which may already be
-                    // reduced to subclass items.
+                    // Empty or whitespace text restores the list as it was given.
                     searchableListView.ItemsSource = items;
                 }
                 Insights.Track("Exit SearchBar TextChanged");
             };    
+            TextChanged += filter;
+            if (items is INotifyCollectionChanged changes)
+                changes.CollectionChanged += (sender, e) => { if (!string.IsNullOrWhiteSpace (Text)) filter (this, null); };
         }
     }
 }

@@ -53,8 +53,7 @@ namespace ALDEFEN.Mobile
                 }
 
                 var filecount = string.Empty;
-                // A count of zero or below adds no count text, and the count is no longer shown at
-                // all.
+                // A count of zero or below adds no count text.
                 if (this.FilesCount > 1)
                 {
                     filecount = string.Format(Branding.Texts.NodeListSecondDetailFileCountTextPlural, this.FilesCount);

@@ -281,6 +281,7 @@ namespace ALDEFEN.Mobile.Clients.SDS
 								item.Type = node.Type;
 								item.Size = node.Size;
 								item.Comment = node.Notes;
+								((DefaultItem)item).FilesCount = node.AmountOfChildren ?? 0;
 								return item;
 						}
 						catch (Exception ex)

@@ -3,12 +3,14 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Runtime.CompilerServices;
+using System.Threading.Tasks;
 using ALDEFEN.Launcher;
 using ALDEFEN.Mobile;
 using ALDEFEN.Mobile.Clients.SDS;
 using ALDEFEN.Mobile.Contracts.Data;
 using ALDEFEN.Mobile.Data;
 using ALDEFEN.Mobile.Helpers;
+using ALDEFEN.SecureDataSpace.Client.Models;
 using Xamarin.Forms;
 using Xunit;
 
@@ -69,6 +71,47 @@ namespace ALDEFEN.Tests
             launcher.Settle();
 
             Assert.Contains("[row] Reports", launcher.Render());
+        }
+
+        [Fact]
+        public void AFolderSwitchedOfflineHasItsFilesInTheAppsStorage()
+        {
+            Settings.HostUriSettings = _server.HostUri;
+            App.PinViewModel = new PinProtectionViewModel();
+            var remote = new DefaultRemoteService();
+            DependencyService.RegisterSingleton<IRemoteService>(remote);
+            var bytes = Enumerable.Range(0, 5000).Select(i => (byte)i).ToArray();
+            var room = Task.Run(async () =>
+            {
+                await remote.GetAuthenticationTokenAsync("alice", "secret", null);
+                await remote.CreateNode(null, "Offline", false);
+                var roomId = (await remote.GetAllNodes(0)).Single(i => i.Name == "Offline").Id;
+                foreach (var name in new[] { "a.pdf", "b.pdf", "c.pdf" })
+                    await remote.UploadFile(roomId, name, (int)Classification.Internal, bytes, null, null, bytes.Length, null, null);
+                return (await remote.GetAllNodes(0)).Single(i => i.Id == roomId);
+            }).Result;
+            Assert.EndsWith(string.Format(Branding.Texts.NodeListSecondDetailFileCountTextPlural, 3), room.Details);
+
+            Forms.Init(null, null);
+            var viewModel = new MainPageViewModel(new NodeViewModel(), null, room);
+            viewModel.LoadNodesCommand.Execute(null);
+            Pump(() => viewModel.HasFiles);
+            Assert.True(viewModel.HasFiles);
+            viewModel.OfflineIsToggled = true;
+            Assert.True(viewModel.FolderDownloadRunning);
+            Pump(() => !viewModel.FolderDownloadRunning);
+
+            Assert.Equal(3, viewModel.Items.OfType<FileItem>().Count(f => f.Downloaded));
+            foreach (var file in viewModel.Items.OfType<FileItem>())
+                Assert.Equal(bytes, File.ReadAllBytes(_storage.GetFilePath(file).Result));
+            Assert.Contains($"'{room.Id}'", Settings.OfflineFolders);
+        }
+
+        private static void Pump(Func<bool> done)
+        {
+            var until = DateTime.UtcNow.AddSeconds(20);
+            while (!done() && DateTime.UtcNow < until)
+                Headless.MainThread.Pump(20);
         }
     }
 }

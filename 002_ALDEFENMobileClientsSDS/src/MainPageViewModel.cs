@@ -105,8 +105,8 @@ namespace ALDEFEN.Mobile.Clients.SDS
         ICommand _startDownloadQueue;
         /// <summary>
         /// Downloads the files of this folder not yet downloaded, one after another;
-        /// FolderDownloadProgress runs from 0 to 1. CancelDownloadQueue empties the queue, so the
-        /// file being fetched is the last one.
+        /// FolderDownloadProgress runs from 0 to 1. CancelDownloadQueue empties the queue and
+        /// cancels the file being fetched.
         /// </summary>
         public ICommand StartDownloadQueue =>
             _startDownloadQueue ?? (_startDownloadQueue = new Command(async o =>
@@ -116,12 +116,14 @@ namespace ALDEFEN.Mobile.Clients.SDS
                     _downloadQueue.Enqueue(file);
                 var total = _downloadQueue.Count;
                 downloaded = 0;
+                FolderDownloadRunning = true;
                 while (_downloadQueue.Count > 0)
                 {
                     var file = _downloadQueue.Dequeue();
                     file.Downloaded = await _remoteService.Download(file, null, null, _downloadCts.Token);
                     FolderDownloadProgress = (double)++downloaded / total;
                 }
+                FolderDownloadRunning = false;
             }));
 
         double _folderDownloadProgress;
@@ -131,12 +133,11 @@ namespace ALDEFEN.Mobile.Clients.SDS
         public ICommand CancelDownloadQueue =>
             _cancelDownloadQueue ?? (_cancelDownloadQueue = new Command(o =>
             {
-                // This cancels cts, the token source also used by cancelDownload, not
-                // _downloadCts.
-                if (cts != null)
+                // This cancels _downloadCts, the token source of the running folder download.
+                if (_downloadCts != null)
                 {
-                    if (cts.Token.CanBeCanceled)
-                        cts.Cancel();
+                    if (_downloadCts.Token.CanBeCanceled)
+                        _downloadCts.Cancel();
                 }
 
                 // Clearing the queue drops pending files, so a later start begins from an empty
@@ -659,6 +660,7 @@ namespace ALDEFEN.Mobile.Clients.SDS
                         Items.Remove(item); //remove old local item
                 }
             }
+            HasFiles = Items.OfType<FileItem>().Any();
             if (Device.OS == TargetPlatform.Android) {
                 IsRefreshing = false;
             }

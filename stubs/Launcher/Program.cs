@@ -364,6 +364,9 @@ namespace ALDEFEN.Launcher
                 case ActivityIndicator busy:
                     if (busy.IsRunning) text.Add("     (busy)");
                     return;
+                case ProgressBar bar:
+                    text.Add($"     [progress] {bar.Progress:P0}");
+                    return;
                 case Image image when tap != null:
                     Number(text, image, $"[image] {Describe(image.Source)}{mark}", tap);
                     return;

@@ -54,16 +54,13 @@ namespace ALDEFEN.Tests
         [Fact]
         public void ARoomCreatedAfterASearchWasClearedShowsInTheList()
         {
-            Headless.Phone.Folder = Directory.CreateTempSubdirectory("aldefen-device").FullName;
-            Settings.TokenSettings = string.Empty;
-            var launcher = new HomeScreen(new StringWriter()) { QuietMs = 300 };
-            launcher.Start(HomeScreen.FindMainActivity());
-            foreach (var command in new[] { "type 1 " + _server.HostUri, "type 2 alice", "type 3 secret", "tap 6", "type 1 x", "type 1" })
+            using var phone = new FreshPhone();
+            phone.LogIn(_server.HostUri, "alice", "secret");
+            var launcher = phone.Launcher;
+            foreach (var command in new[] { "type 1 x", "type 1" })
             {
                 launcher.Do(command);
-                // The login waits for the server; the rooms page follows it.
-                for (var i = 0; i < 20 && (i == 0 || command == "tap 6" && !(launcher.TopPage is MainPage)); i++)
-                    launcher.Settle();
+                launcher.Settle();
             }
 
             Console.SetIn(new StringReader("Reports\n"));

@@ -27,7 +27,7 @@ namespace Android.Graphics
         internal Bitmap(SKBitmap sk) { Sk = sk; }
 
         public enum Config { Argb8888 }
-        public enum CompressFormat { Jpeg }
+        public enum CompressFormat { Jpeg, Png }
 
         public int Width => Sk.Width;
         public int Height => Sk.Height;
@@ -52,11 +52,24 @@ namespace Android.Graphics
         public static Bitmap CreateScaledBitmap(Bitmap src, int dstWidth, int dstHeight, bool filter) =>
             new Bitmap(src.Sk.Resize(new SKImageInfo(dstWidth, dstHeight), filter ? SKFilterQuality.Medium : SKFilterQuality.None));
 
+        /// <summary>A bitmap of the given ARGB colours, row by row.</summary>
+        public static Bitmap CreateBitmap(int[] colors, int width, int height, Config config) =>
+            new Bitmap(new SKBitmap(width, height) { Pixels = Array.ConvertAll(colors, c => new SKColor((uint)c)) });
+
+        /// <summary>The ARGB colours of the (x, y, width, height) part, row by row at pixels[offset + row * stride].</summary>
+        public void GetPixels(int[] pixels, int offset, int stride, int x, int y, int width, int height)
+        {
+            var all = Sk.Pixels;
+            for (int row = 0; row < height; row++)
+                for (int column = 0; column < width; column++)
+                    pixels[offset + row * stride + column] = (int)(uint)all[(y + row) * Width + x + column];
+        }
+
         public Bitmap Copy(Config config, bool isMutable) => new Bitmap(Sk.Copy(SKColorType.Rgba8888));
 
         public bool Compress(CompressFormat format, int quality, Stream stream)
         {
-            using (var data = Sk.Encode(SKEncodedImageFormat.Jpeg, quality))
+            using (var data = Sk.Encode(format == CompressFormat.Png ? SKEncodedImageFormat.Png : SKEncodedImageFormat.Jpeg, quality))
             {
                 data?.SaveTo(stream);
                 return data != null;

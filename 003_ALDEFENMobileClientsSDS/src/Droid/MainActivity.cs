@@ -121,6 +121,8 @@ namespace ALDEFEN.Mobile.Clients.SDS.Droid
 			DependencyService.Register<IThumbnailService, ThumbnailService>();
 			DependencyService.Register<INavigationService, NavigationService>();
 			DependencyService.Register<IDocumentProviderService, DocumentProviderService>();
+			DependencyService.Register<IBarCodeWriter, BarCodeWriter_Droid>();
+			DependencyService.Register<ALDEFEN.Mobile.DependencyServices.IBarCodeScanner, BarCodeScanner_Droid>();
 		}
 
 		protected override void OnResume ()

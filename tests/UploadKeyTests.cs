@@ -3,7 +3,6 @@ using System.IO;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
-using ALDEFEN.Launcher;
 using ALDEFEN.Mobile;
 using ALDEFEN.Mobile.Clients.SDS;
 using ALDEFEN.Mobile.Clients.SDS.ViewModels;
@@ -22,10 +21,9 @@ namespace ALDEFEN.Tests
         {
             await using var server = ServerApp.Build(new[] { "--urls", "http://127.0.0.1:0", "--user", "alice:secret", "--user", "bob:hunter2" });
             await server.StartAsync();
-            Headless.Phone.Folder = Directory.CreateTempSubdirectory("aldefen-device").FullName;
             // The launcher makes this thread the phone's main thread; the test then goes on as before.
             var context = SynchronizationContext.Current;
-            new HomeScreen(new StringWriter()).Start(HomeScreen.FindMainActivity());
+            using var phone = new FreshPhone();
             SynchronizationContext.SetSynchronizationContext(context);
             Settings.HostUriSettings = server.Urls.First() + "/api/v3/";
             var remote = new DefaultRemoteService();

@@ -1,8 +1,6 @@
 using System;
-using System.Globalization;
 using System.IO;
 using System.Linq;
-using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
 using ALDEFEN.Launcher;
 using ALDEFEN.Mobile;
@@ -20,24 +18,14 @@ namespace ALDEFEN.Tests
     [Collection("Phone")]
     public class BrowsingTests : IClassFixture<ServerFixture>, IDisposable
     {
-        class Culture : ICultureService
-        {
-            public CultureInfo GetCurrentCulture() => new CultureInfo("en");
-        }
-
         private readonly ServerFixture _server;
         private readonly IRemoteService _registered;
         private readonly TextReader _keyboard = Console.In;
-        private readonly DefaultFileStorage _storage = new DefaultFileStorage();
+        private readonly DefaultFileStorage _storage = MobileTests.RegisterAppServices();
 
         public BrowsingTests(ServerFixture server)
         {
             _server = server;
-            RuntimeHelpers.RunClassConstructor(typeof(MobileTests).TypeHandle);
-            MobileTests.NewDatabase().Wait();
-            DependencyService.RegisterSingleton<IFileStorage>(_storage);
-            DependencyService.RegisterSingleton<IUserRepository>(new UserRepository());
-            DependencyService.RegisterSingleton<ICultureService>(new Culture());
             _registered = DependencyService.Get<IRemoteService>();
             DependencyService.RegisterSingleton<IRemoteService>(new DefaultRemoteService());
         }

@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Runtime.CompilerServices;
 using ALDEFEN.Launcher;
 using ALDEFEN.Mobile;
 using ALDEFEN.Mobile.Clients.SDS;
@@ -34,13 +33,10 @@ namespace ALDEFEN.Tests
 
         public FreshPhone()
         {
-            RuntimeHelpers.RunClassConstructor(typeof(MobileTests).TypeHandle);
-            MobileTests.NewDatabase().Wait();
+            MobileTests.RegisterAppServices();
             CrossSettings.Current.Clear();
             Headless.Phone.Folder = Directory.CreateTempSubdirectory("aldefen-device").FullName;
             _otherTestsRemoteService = DependencyService.Get<IRemoteService>();
-            DependencyService.RegisterSingleton<IFileStorage>(new DefaultFileStorage());
-            DependencyService.RegisterSingleton<IUserRepository>(new UserRepository());
             DependencyService.RegisterSingleton<IRemoteService>(new DefaultRemoteService());
             Launcher.Start(HomeScreen.FindMainActivity());
             _texts = typeof(Branding.Texts).GetFields().ToDictionary(f => f, f => f.GetValue(null));

@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
-using System.Globalization;
 using System.IO;
 using System.Linq;
-using System.Runtime.CompilerServices;
 using ALDEFEN.Mobile;
 using ALDEFEN.Mobile.Clients.SDS;
 using ALDEFEN.Mobile.Clients.SDS.ViewModel;
@@ -22,11 +20,6 @@ namespace ALDEFEN.Tests
     [Collection("Phone")]
     public partial class LoginViewModelTests : IClassFixture<ServerFixture>, IDisposable
     {
-        class Culture : ICultureService
-        {
-            public CultureInfo GetCurrentCulture() => new CultureInfo("en");
-        }
-
         private readonly ServerFixture _server;
         private readonly IRemoteService _appRemoteService;
         private readonly TextWriter _console = Console.Out;
@@ -36,12 +29,8 @@ namespace ALDEFEN.Tests
         public LoginViewModelTests(ServerFixture server)
         {
             _server = server;
-            RuntimeHelpers.RunClassConstructor(typeof(MobileTests).TypeHandle);
-            MobileTests.NewDatabase().Wait();
+            MobileTests.RegisterAppServices();
             _appRemoteService = DependencyService.Get<IRemoteService>();
-            DependencyService.RegisterSingleton<IFileStorage>(new DefaultFileStorage());
-            DependencyService.RegisterSingleton<IUserRepository>(new UserRepository());
-            DependencyService.RegisterSingleton<ICultureService>(new Culture());
             Settings.TokenSettings = string.Empty;
             Settings.HostUriSettings = string.Empty;
             Console.SetOut(_screen);

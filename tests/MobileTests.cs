@@ -76,6 +76,25 @@ namespace ALDEFEN.Tests
             public SQLiteAsyncConnection GetDbAsyncConnection() => new SQLiteAsyncConnection(Path);
         }
 
+        internal class Culture : ICultureService
+        {
+            public System.Globalization.CultureInfo GetCurrentCulture() => new System.Globalization.CultureInfo("en");
+        }
+
+        /// <summary>
+        /// A fresh database and the services that App.startIoc registers, as singletons that win
+        /// over other tests' registrations; the phone's culture is English.
+        /// </summary>
+        internal static DefaultFileStorage RegisterAppServices()
+        {
+            NewDatabase().Wait();
+            var storage = new DefaultFileStorage();
+            DependencyService.RegisterSingleton<IFileStorage>(storage);
+            DependencyService.RegisterSingleton<IUserRepository>(new UserRepository());
+            DependencyService.RegisterSingleton<ICultureService>(new Culture());
+            return storage;
+        }
+
         internal static async Task NewDatabase()
         {
             Database.Path = Path.Combine(Directory.CreateTempSubdirectory().FullName, "DataSpace.db3");

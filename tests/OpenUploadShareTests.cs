@@ -4,7 +4,6 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Http;
-using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
 using ALDEFEN.Mobile;
 using ALDEFEN.Mobile.Clients.SDS;
@@ -43,13 +42,9 @@ namespace ALDEFEN.Tests
         public OpenUploadShareTests(ServerFixture server)
         {
             _server = server;
-            RuntimeHelpers.RunClassConstructor(typeof(MobileTests).TypeHandle);
-            MobileTests.NewDatabase().Wait();
+            MobileTests.RegisterAppServices();
             _appRemoteService = DependencyService.Get<IRemoteService>();
             Forms.Init(new Android.App.Activity(), null);
-            DependencyService.RegisterSingleton<IFileStorage>(new DefaultFileStorage());
-            DependencyService.RegisterSingleton<IUserRepository>(new UserRepository());
-            DependencyService.RegisterSingleton<ICultureService>(new RemoteServiceTests.Culture());
             DependencyService.Register<TripleCryptService>();
             DependencyService.Register<ICameraHelper, CameraHelper>();
             Locator.CurrentMutable.Register(() => new OpenIn_Droid(), typeof(IOpenIn));

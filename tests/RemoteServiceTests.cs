@@ -1,7 +1,5 @@
 using System;
-using System.Globalization;
 using System.Linq;
-using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
 using ALDEFEN.Mobile;
 using ALDEFEN.Mobile.Clients.SDS;
@@ -21,20 +19,11 @@ namespace ALDEFEN.Tests
     [Collection("server")]
     public class RemoteServiceTests
     {
-        internal class Culture : ICultureService
-        {
-            public CultureInfo GetCurrentCulture() => new CultureInfo("en");
-        }
-
         private readonly IRemoteService _remote;
 
         public RemoteServiceTests(ServerFixture server)
         {
-            RuntimeHelpers.RunClassConstructor(typeof(MobileTests).TypeHandle);
-            MobileTests.NewDatabase().Wait();
-            DependencyService.RegisterSingleton<IFileStorage>(new DefaultFileStorage());
-            DependencyService.RegisterSingleton<IUserRepository>(new UserRepository());
-            DependencyService.RegisterSingleton<ICultureService>(new Culture());
+            MobileTests.RegisterAppServices();
             Settings.HostUriSettings = server.HostUri;
             Settings.TokenSettings = string.Empty;
             App.PinViewModel = new PinProtectionViewModel();

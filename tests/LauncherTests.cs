@@ -31,15 +31,17 @@ namespace ALDEFEN.Tests
 
         public HomeScreen Launcher { get; } = new HomeScreen(new StringWriter()) { QuietMs = 300 };
 
-        public FreshPhone()
+        /// <param name="hostUri">The host a login on this phone stored before, if any.</param>
+        public FreshPhone(string hostUri = null)
         {
             MobileTests.RegisterAppServices();
             CrossSettings.Current.Clear();
+            if (hostUri != null) ALDEFEN.Mobile.Helpers.Settings.HostUriSettings = hostUri;
             Headless.Phone.Folder = Directory.CreateTempSubdirectory("aldefen-device").FullName;
             _otherTestsRemoteService = DependencyService.Get<IRemoteService>();
             DependencyService.RegisterSingleton<IRemoteService>(new DefaultRemoteService());
-            Launcher.Start(HomeScreen.FindMainActivity());
             _texts = typeof(Branding.Texts).GetFields().ToDictionary(f => f, f => f.GetValue(null));
+            Launcher.Start(HomeScreen.FindMainActivity());
         }
 
         /// <summary>Types host, user and password into the login page, taps its button and waits until it closes.</summary>
@@ -55,6 +57,9 @@ namespace ALDEFEN.Tests
 
         public void Dispose()
         {
+            // The phone's app ends with it: its start page leaves sight and hears no more messages.
+            if (Application.Current?.MainPage is MasterDetailPage root && root.Detail is NavigationPage detail)
+                detail.CurrentPage.SendDisappearing();
             DependencyService.RegisterSingleton(_otherTestsRemoteService);
             foreach (var text in _texts) text.Key.SetValue(null, text.Value);
         }

@@ -23,6 +23,9 @@ namespace ALDEFEN.Mobile.Clients.SDS
         public App()
         {
             Init();
+            // The branding is applied once a start; the root page starts it while it is built.
+            Settings.BaseBrandingLoaded = false;
+            Settings.BrandingLoaded = false;
             RootPage = new ALDEFEN.Mobile.Clients.SDS.RootPage();
             Navigation = RootPage.Navigation;
 
@@ -285,9 +288,6 @@ namespace ALDEFEN.Mobile.Clients.SDS
             Log.Track("Start OnStart");
             var dbTest = new DatabaseSchema();
             var result = await dbTest.CreateSchemaAsync().ConfigureAwait(false);
-
-            Settings.BaseBrandingLoaded = false;
-            Settings.BrandingLoaded = false;
 
             LoadBanners = true;
             

@@ -500,15 +500,8 @@ namespace ALDEFEN.Mobile.Clients.SDS
         ICommand _downloadAndApplyCustomBranding;
         public ICommand DownloadAndApplyCustomBranding => _downloadAndApplyCustomBranding ?? (_downloadAndApplyCustomBranding = new Command(async o =>
         {
-            // The branding bundle is applied only once. The flag is set while the download runs
-            // and cleared when it fails, so a failed download is tried again next time.
-            if (Settings.BrandingLoaded)
-                return;
-
-            Settings.BrandingLoaded = true;
-            Settings.BrandingLoaded = await _brandingHelper.DownloadAndApplyBrandingBundle();
-            if (Settings.BrandingLoaded && BrandingHelpers.CustomerFolders.Any())
-                Device.BeginInvokeOnMainThread(App.RootPage.ShowBrandedFeatures);
+            // The branding bundle is applied only once a start, as the root page does it.
+            await App.RootPage.DownloadAndApplyCustomBrandingAsync();
         }));
 
         ICommand _openLoginPage;

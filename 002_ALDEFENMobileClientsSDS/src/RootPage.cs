@@ -1,4 +1,5 @@
 using System;
+using System.Threading.Tasks;
 using System.Windows.Input;
 using Acr.DeviceInfo;
 using Acr.UserDialogs;
@@ -34,6 +35,10 @@ namespace ALDEFEN.Mobile.Clients.SDS
 					// EVRARIX StandAlone
 					App.SetEVRARIXFeatures();
 				} 
+				// With a stored host the customer's branding is fetched too; the login that the start
+				// opens is built again once it is applied.
+				if (!string.IsNullOrWhiteSpace(Settings.HostUriSettings))
+					DownloadAndApplyCustomBranding.Execute(null);
 
 				// Next we try to load the configurations
 				if(App.Started){
@@ -66,10 +71,18 @@ namespace ALDEFEN.Mobile.Clients.SDS
 		/// Rebuilds the menu and the start page once a customer's branding has been applied, so the
 		/// features that its switches turn on show.
 		/// </summary>
-		public void ShowBrandedFeatures()
+		public async Task ShowBrandedFeatures()
 		{
+			var loginShown = App.ShowingLoginPage && App.Navigation.ModalStack.Count > 0;
 			menuPage.LoadItems();
 			NavigateTo(((System.Collections.IEnumerable)menuPage.Menu.ItemsSource).Cast<MenuItem>().First());
+			// A login that was on screen before is built again, so it offers what the branding turns on.
+			if (loginShown)
+			{
+				await App.Navigation.PopModalAsync(false);
+				App.ShowingLoginPage = false;
+				App.OpenLoginPageCommand.Execute(true);
+			}
 		}
 
 		ICommand _downloadAndApplyCustomerBranding;
@@ -78,16 +91,23 @@ namespace ALDEFEN.Mobile.Clients.SDS
 			get
 			{
 				return _downloadAndApplyCustomerBranding ?? 
-					(_downloadAndApplyCustomerBranding = new Command(async () =>
-						{
-							if (!Settings.BrandingLoaded)
-							{
-								await new BrandingHelpers(global::ALDEFEN.Mobile.Clients.SDS.App.ClientAssembly).DownloadAndApplyBrandingBundle();
+					(_downloadAndApplyCustomerBranding = new Command(async () => await DownloadAndApplyCustomBrandingAsync()));
+			}
+		}
 
-								Settings.BrandingLoaded = true;
-							}						
-						})
-					);
+		/// <summary>
+		/// Downloads and applies the customer's branding once per start. The flag is set while the
+		/// download runs and cleared when it fails, so a failed download is tried again next time;
+		/// a customer's bundle, once applied, shows its features.
+		/// </summary>
+		public async Task DownloadAndApplyCustomBrandingAsync()
+		{
+			if (!Settings.BrandingLoaded)
+			{
+				Settings.BrandingLoaded = true;
+				Settings.BrandingLoaded = await new BrandingHelpers(global::ALDEFEN.Mobile.Clients.SDS.App.ClientAssembly).DownloadAndApplyBrandingBundle();
+				if (Settings.BrandingLoaded && BrandingHelpers.CustomerFolders.Any())
+					await ShowBrandedFeatures();
 			}
 		}
 

@@ -118,6 +118,8 @@ namespace ALDEFEN.Mobile.Clients.SDS.ViewModel
             if (hostUri == null)
                 return;
 
+            // The host's customer branding decides what the login offers (reset link, quick links).
+            App.RootPage?.DownloadAndApplyCustomBranding.Execute(null);
             var resources = await _remoteService.GetAuthenticationResources(hostUri);
             if (resources == null || resources.AuthTypes == null)
                 return;

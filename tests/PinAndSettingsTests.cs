@@ -59,6 +59,43 @@ namespace ALDEFEN.Tests
         }
 
         [Fact]
+        public void ResetPinOpensALoginWithoutTheTypedCredentialsThatRefusesAnEmptyLogin()
+        {
+            using var server = ServerApp.Build(new[] { "--urls", "http://127.0.0.1:0", "--user", "alice:secret" });
+            server.StartAsync().Wait();
+            var host = server.Urls.First() + "/api/v3/";
+            // The class set this thread up as Forms' main thread; the launcher starts the phone afresh.
+            System.Threading.SynchronizationContext.SetSynchronizationContext(null);
+            using var phone = new FreshPhone();
+            var launcher = phone.Launcher;
+            phone.LogIn(host, "alice", "secret");
+            // The PIN is on and the time it allows has passed: the app asks for it.
+            Settings.AppPinSettings = "1234";
+            Settings.EnablePinProtectionSettings = true;
+            App.HandleAppPinValidityTimeoutCallback();
+            launcher.Settle();
+            var (keyboard, screen, alerts) = (Console.In, Console.Out, new StringWriter());
+            Console.SetIn(new StringReader("Yes\n"));
+            launcher.Render();
+            launcher.Views.First(v => (v.Element as Button)?.Text == Branding.Texts.ValidationPinPageTextReset).Tap();
+            launcher.Settle();
+            launcher.Render();
+            var entries = launcher.Views.Select(v => v.Element).OfType<Entry>().Select(e => e.Text ?? "").ToArray();
+            Console.SetOut(alerts);
+            launcher.Views.First(v => v.Element is Button).Tap();
+            launcher.Settle();
+            Console.SetIn(keyboard);
+            Console.SetOut(screen);
+
+            Assert.IsType<SDSLoginPage>(launcher.TopPage);
+            Assert.Equal(new[] { "", "", "" }, entries);
+            Assert.Contains($"[alert] {Branding.Texts.AlertTitleInvalidUrl}: {Branding.Texts.AlertTextInvalidUrl}", alerts.ToString());
+            phone.LogIn(host, "alice", "secret");
+            Assert.IsType<MainPage>(((NavigationPage)((MasterDetailPage)Application.Current.MainPage).Detail).CurrentPage);
+            Assert.Empty(Application.Current.MainPage.Navigation.ModalStack);
+        }
+
+        [Fact]
         public void AfterARestartSettingsShowTheStoredLockAfterAndClearCacheRemovesTheCachedFiles()
         {
             Settings.PinExpirationTimerSettings = 2;

@@ -124,7 +124,8 @@ namespace ALDEFEN.Mobile.Clients.SDS
 					Settings.DisplayPinOnNextStartup = false;
 					Settings.ShowLoginScreenAterResetPin = true;
 					await Navigation.PopModalAsync ();
-					App.OpenLoginPageCommand.Execute (false);
+					// A new login page, built from the cleared settings: nothing typed before stays.
+					App.OpenLoginPageCommand.Execute (true);
 				}
 			};
 

@@ -35,15 +35,12 @@ namespace ALDEFEN.Mobile.Clients.SDS
         private Command _refreshCommand;
         private string _searchText;
         private string _title;
-        private BrandingHelpers _brandingHelper;
 
         public MainPageViewModel(NodeViewModel nodeViewModel, INavigation navigation, Item parentItem = null)
         {
             _navigation = navigation;
             NodeViewModel = nodeViewModel;
             ParentItem = parentItem;
-
-            _brandingHelper = new BrandingHelpers(App.ClientAssembly);
 
             Log.Track("Enter DataRoomViewModel");
             _remoteService = DependencyService.Get<IRemoteService>();

@@ -316,7 +316,7 @@ namespace ALDEFEN.Mobile
                 if (!mediaPicker.IsPhotosSupported)
                 {
                     Log.Track("Gallery - Photo Gallery is unavailable");
-                    UserDialogs.Instance.Alert(Texts.CameraViewModelTextGalleryTitle, Texts.CameraViewModelTextPhotoGalleryError, Texts.ButtonTextOK);
+                    UserDialogs.Instance.Alert(Texts.CameraViewModelTextPhotoGalleryError, Texts.CameraViewModelTextGalleryTitle, Texts.ButtonTextOK);
                     return;
                 }
 
@@ -341,7 +341,7 @@ namespace ALDEFEN.Mobile
             {
                 Insights.Report(ex, Insights.Severity.Warning);
                 Insights.Track("Gallery - Photo Gallery is unavailable");
-                UserDialogs.Instance.Alert(Texts.CameraViewModelTextGalleryTitle, Texts.CameraViewModelTextPhotoGalleryError, Texts.ButtonTextOK);
+                UserDialogs.Instance.Alert(Texts.CameraViewModelTextPhotoGalleryError, Texts.CameraViewModelTextGalleryTitle, Texts.ButtonTextOK);
             }
         }
 
@@ -357,7 +357,7 @@ namespace ALDEFEN.Mobile
                 if (!mediaPicker.IsVideosSupported)
                 {
                     Insights.Track("Gallery - Video Gallery is unavailable");
-                    UserDialogs.Instance.Alert(Texts.CameraViewModelTextGalleryTitle, Texts.CameraViewModelTextVideoGalleryError, Texts.ButtonTextOK);
+                    UserDialogs.Instance.Alert(Texts.CameraViewModelTextVideoGalleryError, Texts.CameraViewModelTextGalleryTitle, Texts.ButtonTextOK);
                     return;
                 }
 
@@ -379,7 +379,7 @@ namespace ALDEFEN.Mobile
             {
                 Insights.Report(ex, Insights.Severity.Warning);
                 Insights.Track("Gallery - Video Gallery is unavailable");
-                UserDialogs.Instance.Alert(Texts.CameraViewModelTextGalleryTitle, Texts.CameraViewModelTextVideoGalleryError, Texts.ButtonTextOK);
+                UserDialogs.Instance.Alert(Texts.CameraViewModelTextVideoGalleryError, Texts.CameraViewModelTextGalleryTitle, Texts.ButtonTextOK);
             }
         }
 

@@ -42,7 +42,8 @@ namespace ALDEFEN.Tests
             Assert.Equal(key, scanned);
 
             await remote.GetAuthenticationTokenAsync("bob", "hunter2", null);
-            var bytes = Enumerable.Range(0, 3000).Select(i => (byte)i).ToArray();
+            // 1561 bytes go in chunks of 157 bytes; the tenth holds the last 148.
+            var bytes = Enumerable.Range(0, 1561).Select(i => (byte)i).ToArray();
             var uploaded = await remote.UploadToInbox("photo.jpg", scanned, bytes, new Progress<float>(), null, bytes.Length);
 
             await remote.GetAuthenticationTokenAsync("alice", "secret", null);

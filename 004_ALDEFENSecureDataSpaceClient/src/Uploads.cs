@@ -222,7 +222,7 @@ namespace ALDEFEN.SecureDataSpace.Client
 
                                 var url = string.Format(ApiRequestUri.Uploads.UploadFile, uploadToken);
 
-                                await this.HttpClientEx.PostAsByteArrayAsync(this.HostUri, url, uploadToken, chunk, rangeHeader).ConfigureAwait(false);
+                                await this.HttpClientEx.PostAsByteArrayAsync(this.HostUri, url, uploadToken, chunk, rangeHeader, len).ConfigureAwait(false);
 
                                 // Progress runs from above 0 to exactly 100 and is reported after
                                 // each chunk is posted. For example, after the first 15 of 105

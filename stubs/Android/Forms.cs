@@ -1,6 +1,6 @@
 // Stand-in for Xamarin.Forms.Platform.Android (Forms.Init, the Forms activity, renderers), which
 // cannot be had here: only the members the Android head calls. Forms.Init runs Xamarin.Forms
-// headless: main-thread queue, real timers, no drawing.
+// headless: main-thread queue (also ReactiveUI's main-thread scheduler), real timers, no drawing.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -29,6 +29,10 @@ namespace Xamarin.Forms
         {
             Context = activity;
             MainThread.Attach();
+            // As ReactiveUI's Android platform does: command results and property changes observed
+            // on the main thread run on its queue (not under a unit test runner).
+            if (!Splat.ModeDetector.InUnitTestRunner())
+                ReactiveUI.RxApp.MainThreadScheduler = new System.Reactive.Concurrency.SynchronizationContextScheduler(MainThread.Context);
             Device.PlatformServices = new HeadlessPlatformServices();
             Device.Info = new PhoneInfo();
             Device.SetIdiom(TargetIdiom.Phone);

@@ -114,5 +114,17 @@ namespace ALDEFEN.Tests
             Assert.Equal(App.PinViewModel.GetFormattedPinValidity(TimeSpan.FromMinutes(5)), settings.SelectedTimerText);
             Assert.False(File.Exists(cached));
         }
+
+        [Fact]
+        public void AStartRemovesTheDecryptedCopiesThatTheLastRunLeft()
+        {
+            var decrypted = Path.Combine(FileSystem.Current.LocalStorage.Path, "sspdata", "dec", "6", "notes.txt");
+            Directory.CreateDirectory(Path.GetDirectoryName(decrypted));
+            File.WriteAllText(decrypted, "plain");
+            System.Threading.SynchronizationContext.SetSynchronizationContext(null);
+
+            using (new FreshPhone())
+                Assert.False(File.Exists(decrypted));
+        }
     }
 }

@@ -164,8 +164,8 @@ namespace ALDEFEN.Mobile
         }
 
         /// <summary>
-        /// Empties the decrypted-copy area by recreating "dec" with ReplaceExisting. It does
-        /// nothing if Init has not run yet, and any failure is swallowed.
+        /// Empties the decrypted-copy area by recreating "dec" with ReplaceExisting. Any failure
+        /// is swallowed.
         /// </summary>
         public async Task DeleteDecFiles(CancellationToken cancellationToken = default(CancellationToken))
         {
@@ -173,6 +173,9 @@ namespace ALDEFEN.Mobile
 
             try
             {
+                if (cacheFolder == null)
+                    await Init().ConfigureAwait(false);
+
                 if(cacheFolder!=null)
                     await cacheFolder.CreateFolderAsync(folderName, CreationCollisionOption.ReplaceExisting, cancellationToken).ConfigureAwait(false);
             }

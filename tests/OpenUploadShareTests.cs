@@ -133,8 +133,9 @@ namespace ALDEFEN.Tests
         public void TappingAnEncryptedFileHandsItsDecryptedCopyToTheViewerWithoutAnAlert() => Run(async () =>
         {
             var (room, _) = await EncryptedRoom();
-            var report = NewFile("report.pdf", 70000);
-            await DependencyService.Get<ICameraHelper>().UploadFile(new MediaFile(report), room, null);
+            // A video as well: the server holds it encrypted, so it must not stream from there.
+            var clip = NewFile("clip.mp4", 70000);
+            await DependencyService.Get<ICameraHelper>().UploadFile(new MediaFile(clip), room, null);
             var file = (await _remote.GetNode(room.Id)).OfType<FileItem>().Single();
             // As MainPage prepares a file of an encrypted room for opening.
             file.IsEncrypted = true;
@@ -149,8 +150,8 @@ namespace ALDEFEN.Tests
                 await Task.Delay(20);
 
             Assert.Equal(Android.Content.Intent.ActionView, viewer?.Action);
-            Assert.Equal("application/pdf", viewer.MimeType);
-            Assert.Equal(File.ReadAllBytes(report), File.ReadAllBytes(new Uri(viewer.Data.ToString()).LocalPath));
+            Assert.Equal("video/mp4", viewer.MimeType);
+            Assert.Equal(File.ReadAllBytes(clip), File.ReadAllBytes(new Uri(viewer.Data.ToString()).LocalPath));
             Assert.DoesNotContain("[alert]", _screen.ToString());
         });
 

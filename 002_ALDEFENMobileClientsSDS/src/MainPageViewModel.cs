@@ -353,9 +353,9 @@ namespace ALDEFEN.Mobile.Clients.SDS
             _openFileAndroid ?? (_openFileAndroid = new Command(async o =>
             {
                 var item = (FileItem)o;
-                // Android videos stream from a download URL into the player instead of opening
-                // through FileViewModel.
-                if (Device.OS == TargetPlatform.Android && item.FileType == FileType.Video) {
+                // Plain Android videos stream from a download URL into the player instead of
+                // opening through FileViewModel; the server holds encrypted ones still encrypted.
+                if (Device.OS == TargetPlatform.Android && item.FileType == FileType.Video && !item.IsEncrypted) {
                     var url = await _remoteService.GetDownloadUrl(item.Id);
                     DependencyService.Get<INavigationService>().NavigateToVideoPlayer(new VideoItem(url, VideoItem.ContentType.Other, item));
                     return;

@@ -92,6 +92,21 @@ namespace ALDEFEN.Tests
             Assert.Contains($"'{room.Id}'", Settings.OfflineFolders);
         }
 
+        [Fact]
+        public void AFolderKeptOfflineOpensWithItsSwitchOnAndSwitchingItOffForgetsIt()
+        {
+            Settings.OfflineFolders = "'14'";
+
+            var offline = new MainPageViewModel(new NodeViewModel(), null, new FolderItem { Id = 14 });
+            var other = new MainPageViewModel(new NodeViewModel(), null, new FolderItem { Id = 1 });
+
+            Assert.True(offline.OfflineIsToggled);
+            Assert.False(offline.FolderDownloadRunning);
+            Assert.False(other.OfflineIsToggled);
+            offline.OfflineIsToggled = false;
+            Assert.Equal(string.Empty, Settings.OfflineFolders);
+        }
+
         private static void Pump(Func<bool> done)
         {
             var until = DateTime.UtcNow.AddSeconds(20);

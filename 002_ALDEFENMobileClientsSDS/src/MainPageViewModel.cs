@@ -41,6 +41,8 @@ namespace ALDEFEN.Mobile.Clients.SDS
             _navigation = navigation;
             NodeViewModel = nodeViewModel;
             ParentItem = parentItem;
+            // A folder kept offline opens with its switch on; the field is set, so no download starts.
+            _offlineIsToggled = parentItem != null && (Settings.OfflineFolders ?? string.Empty).Contains($"'{parentItem.Id}'");
 
             Log.Track("Enter DataRoomViewModel");
             _remoteService = DependencyService.Get<IRemoteService>();

@@ -171,16 +171,21 @@ namespace ALDEFEN.Mobile
 					}
 					else
 					{
-						total += encryptedChunk.Length;
+						// Without DoFinal the output is outputLen bytes; the tag room at the end stays
+						// unsent.
+						var encryptedBytes = new byte[outputLen];
+						Array.Copy(encryptedChunk, encryptedBytes, outputLen);
+						total += encryptedBytes.Length;
 						var range = new Range { Offset = offset, Limit = offset + currentChunkSize - 1 };
 						Log.Track("UploadFile", new Dictionary<string, string>() { { "Offset", offset.ToString() }, { "Limit", range.Limit.ToString() } });
-						success = await _remoteService.UpdateFileUpload(encryptedChunk, range).ConfigureAwait(false);
+						success = await _remoteService.UpdateFileUpload(encryptedBytes, range).ConfigureAwait(false);
 
 					}
 
 					if (!success)
 					{
 						await _remoteService.CancelFileUpload().ConfigureAwait(false);
+						return;
 					}
 
 
@@ -189,9 +194,18 @@ namespace ALDEFEN.Mobile
 				}
 			});
 
+			if (!success)
+				return null;
+
 			// This copy of the key is wrapped with the uploading user's own public key and travels
 			// with the finalize call. Copies for other users follow once the file has an id.
 			var encryptedPlainKey = await GetEncryptedFileKey(plainKey).ConfigureAwait(false);
+
+			if (encryptedPlainKey == null)
+			{
+				await _remoteService.CancelFileUpload().ConfigureAwait(false);
+				return null;
+			}
 
 			FileKey fileKey = new FileKey()
 			{

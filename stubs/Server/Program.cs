@@ -482,8 +482,8 @@ public class ServerApp
             return Results.Json(new { token = t });
         });
 
-        // Uploads: a channel collects chunks (Content-Range "bytes a-b/total" puts one at offset a,
-        // no header appends); completing it makes the file.
+        // Uploads: a channel collects chunks (Content-Range "bytes a-b/total" puts one of b-a+1 bytes
+        // at offset a, no header appends); completing it makes the file.
         IResult Open(Item file)
         {
             var k = Rnd();
@@ -515,8 +515,12 @@ public class ServerApp
         {
             if (!uploads.TryGetValue(k, out var u)) return Err(404, "Upload not found");
             var cr = r.Headers.ContentRange.ToString();
-            u.Data.Position = cr.StartsWith("bytes ") ? long.Parse(cr[6..cr.IndexOf('-')]) : u.Data.Length;
-            await r.Body.CopyToAsync(u.Data);
+            var range = cr.StartsWith("bytes ") ? cr[6..].Split('/')[0].Split('-').Select(long.Parse).ToArray() : null;
+            var body = new MemoryStream();
+            await r.Body.CopyToAsync(body);
+            if (range != null && body.Length != range[1] - range[0] + 1) return Err(400, "Content-Range does not match the body");
+            u.Data.Position = range?[0] ?? u.Data.Length;
+            body.WriteTo(u.Data);
             return Results.Ok();
         }
         async Task<IResult> Finish(HttpRequest r, string k)

@@ -130,6 +130,23 @@ namespace ALDEFEN.Tests
         });
 
         [Fact]
+        public void ACameraClosedWithoutAPhotoTurnsTheStartPageOnStopBackOn() => Run(async () =>
+        {
+            var keyboard = Console.In;
+            Console.SetIn(new StringReader("\n"));
+            Locator.CurrentMutable.Register(() => new MediaPicker(), typeof(IMediaPicker));
+            CameraViewModel camera = null;
+
+            Headless.MainThread.Post(() => (camera = new CameraViewModel(new FolderItem())).TakePictureCommand.Execute(null));
+            for (var i = 0; i < 500 && camera?.Status != "Canceled"; i++)
+                await Task.Delay(20);
+            Console.SetIn(keyboard);
+
+            Assert.Equal("Canceled", camera.Status);
+            Assert.True(Settings.OpenStartPageOnStopSettings);
+        });
+
+        [Fact]
         public void TappingAnEncryptedFileHandsItsDecryptedCopyToTheViewerWithoutAnAlert() => Run(async () =>
         {
             var (room, _) = await EncryptedRoom();

@@ -207,8 +207,8 @@ namespace ALDEFEN.Mobile
                 return;
             }
 
-            // Cleared while the external picker is in front. OnMediaFileReceived and uploadFile
-            // set it back to true.
+            // Cleared while the external picker is in front. The continuation sets it back to true
+            // once the picker returns, whatever its result.
             Mobile.Helpers.Settings.OpenStartPageOnStopSettings = false;
 
             // ContinueWith with an async lambda yields a Task<Task>. Awaiting it waits only until
@@ -219,6 +219,7 @@ namespace ALDEFEN.Mobile
                 // so after the user hits cancel, wait for the task to complete (and then ignore the result)
                 .ContinueWith(async t =>
                 {
+                    Mobile.Helpers.Settings.OpenStartPageOnStopSettings = true;
                     if (t.IsFaulted)
                     {
                         // The AggregateException wraps the picker's failure. Only the first inner
@@ -277,6 +278,7 @@ namespace ALDEFEN.Mobile
                 // so after the user hits cancel, wait for the task to complete (and then ignore the result)
                 .ContinueWith(async t =>
                 {
+                    Mobile.Helpers.Settings.OpenStartPageOnStopSettings = true;
                     if (t.IsFaulted)
                     {
                         var baseException = t.Exception.InnerException;
@@ -336,9 +338,11 @@ namespace ALDEFEN.Mobile
             {
                 // apparently there is no way to cancel a picture in progress
                 // so after the user hits cancel, wait for the task to complete (and then ignore the result)
+                Mobile.Helpers.Settings.OpenStartPageOnStopSettings = true;
             }
             catch (Exception ex)
             {
+                Mobile.Helpers.Settings.OpenStartPageOnStopSettings = true;
                 Insights.Report(ex, Insights.Severity.Warning);
                 Insights.Track("Gallery - Photo Gallery is unavailable");
                 UserDialogs.Instance.Alert(Texts.CameraViewModelTextPhotoGalleryError, Texts.CameraViewModelTextGalleryTitle, Texts.ButtonTextOK);
@@ -374,9 +378,11 @@ namespace ALDEFEN.Mobile
             {
                 // apparently there is no way to cancel a picture in progress
                 // so after the user hits cancel, wait for the task to complete (and then ignore the result)
+                Mobile.Helpers.Settings.OpenStartPageOnStopSettings = true;
             }
             catch (Exception ex)
             {
+                Mobile.Helpers.Settings.OpenStartPageOnStopSettings = true;
                 Insights.Report(ex, Insights.Severity.Warning);
                 Insights.Track("Gallery - Video Gallery is unavailable");
                 UserDialogs.Instance.Alert(Texts.CameraViewModelTextVideoGalleryError, Texts.CameraViewModelTextGalleryTitle, Texts.ButtonTextOK);
@@ -410,21 +416,20 @@ namespace ALDEFEN.Mobile
             this.progressDialog = UserDialogs.Instance.Progress(new ProgressDialogConfig
             {
                 AutoShow = true,
-                CancelText = Texts.ButtonTextCancel,
                 IsDeterministic = true,
-                OnCancel = this.cancelUpload,
                 Title = Texts.CameraViewModelProgressUploadingText
             });
             if (file != null)
             {
                 // An empty stream is tracked with its path and reported as an error, and nothing
-                // is uploaded. This return skips the dialog disposal at the end.
+                // is uploaded.
                 if (file.Source.Length <= 0)
                 {
                     var properties = new Dictionary<string, string>();
                     properties.Add("File Path", file.Path);
                     Insights.Track("OnMediaFileReceived", properties);
                     Insights.Report(new ArgumentOutOfRangeException("File Stream"), Insights.Severity.Error);
+                    this.progressDialog.Dispose();
                     return;
                 }
                 this.ImageSource = ImageSource.FromFile(file.Path);
@@ -447,6 +452,7 @@ namespace ALDEFEN.Mobile
                 }
                 catch (Exception)
                 {
+                    UserDialogs.Instance.Alert(Texts.RemoteErrorUploadFailedTextMessage, Texts.RemoteErrorUploadFailedTextTitle, Texts.ButtonTextOK);
                 }
             }
 

@@ -167,6 +167,11 @@ namespace ALDEFEN.Tests
             Assert.True(file.IsDownloaded);
             Assert.Equal(new[] { "Photos" }, (await repository.GetNodesByReturnNodesAsync(5, "hot")).Select(n => n.Name));
             Assert.Empty(await repository.GetNodesByAsync(0));
+
+            // Moved on the server: the folder is listed under its new parent alone.
+            await repository.CreateOrUpdateNodesAsync(new[] { photos }, 6);
+            Assert.Equal(12L, (await repository.GetNodesByAsync(6)).Single().Id);
+            Assert.Equal(new[] { 11L }, (await repository.GetNodesByAsync(5)).Select(n => n.Id));
         }
 
         [Fact]

@@ -44,7 +44,7 @@ namespace ALDEFEN.Mobile.Data
             int parentNodeId)
         {
             // Loads the parent's children once before the loop; nodes created during this loop are
-            // not added to this list, so a duplicate Id within the input is inserted twice.
+            // not added to this list, so a duplicate Id within the input replaces the row again.
             List<NodeListItemViewModel> existingNodesInDb =
                 await GetNodesByAsync(parentNodeId).ConfigureAwait(false);
             foreach (Node node in nodes)
@@ -60,7 +60,7 @@ namespace ALDEFEN.Mobile.Data
                                 n.Id.Equals((long)node.Id) &&
                                 n.ParentId.Equals(parentNodeId));
                     // Matches on both Id and parentNodeId, so a node already stored under a
-                    // different parent is not found here and gets inserted again as a new row.
+                    // different parent is not found here; its row is replaced below.
                     existingNode.Name = node.Name;
                     existingNode.Size = (long) node.Size;
                     existingNode.FileType = node.FileType;
@@ -77,7 +77,7 @@ namespace ALDEFEN.Mobile.Data
                 else
                 {
                     var newNode = NodeToNodeListItemViewModel(node, parentNodeId);
-                    await CreateAsync(newNode).ConfigureAwait(false);
+                    await _connection.InsertOrReplaceAsync(newNode).ConfigureAwait(false);
                 }
             }
 
@@ -107,8 +107,9 @@ namespace ALDEFEN.Mobile.Data
         }
 
         /// <summary>
-        /// Upserts local rows, matching each by Id under its own ParentId. Rows not found are
-        /// inserted as given, keeping their IsDownloaded value.
+        /// Upserts local rows, matching each by Id under its own ParentId. Rows not found there are
+        /// inserted as given, keeping their IsDownloaded value, and replace a row of the same Id
+        /// under another parent.
         /// </summary>
         [Logging]
         public async Task<bool> CreateOrUpdateNodesAsync(
@@ -147,7 +148,7 @@ namespace ALDEFEN.Mobile.Data
                 }
                 else
                 {
-                    await CreateAsync(node).ConfigureAwait(false);
+                    await _connection.InsertOrReplaceAsync(node).ConfigureAwait(false);
                 }
             }
 

@@ -40,6 +40,19 @@ namespace ALDEFEN.Tests
         }
 
         [Fact]
+        public void AReusedRowShowsOnlyTheActionsOfItsNewItem()
+        {
+            Forms.Init(null, null);
+            var cell = new NodeItemCell();
+            cell.BindingContext = new FolderItem();
+            cell.BindingContext = new FolderItem();
+            Assert.Equal(new[] { Branding.Texts.MainPageTextActionMoreTitle, Branding.Texts.MainPageTextActionDeleteTitle }, cell.ContextActions.Select(a => a.Text));
+
+            cell.BindingContext = new FolderItem { CanHaveContextActions = false };
+            Assert.Empty(cell.ContextActions);
+        }
+
+        [Fact]
         public void ARoomCreatedAfterASearchWasClearedShowsInTheList()
         {
             using var phone = new FreshPhone();

@@ -79,7 +79,9 @@ namespace ALDEFEN.Mobile
                 detailRowLabel.SetBinding(Label.TextProperty, new Binding("Details"));
 
                 var item = (BindingContext as Item);
-                // More and delete actions are added only for items that allow context actions.
+                // More and delete actions are added only for items that allow context actions. A
+                // reused cell drops the actions built for its previous item first.
+                ContextActions.Clear();
                 if (item.CanHaveContextActions)
                 {
                     var moreAction = new MenuItem { Text = Branding.Texts.MainPageTextActionMoreTitle };

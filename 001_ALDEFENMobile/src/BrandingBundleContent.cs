@@ -598,7 +598,7 @@ namespace ALDEFEN.Mobile
 
         public static readonly string DefaultResetPasswordPagePasswordForgotten = "Forgotten your Password?";
 
-        public static readonly string DefaultResetPasswordPageResetPasswordDescription = "Please enter you mail address or your phone number in the following format 43660xxx, if not actived yet./nThe password will be reset afterwards and you will receive an email or text message with the new password ahortly.";
+        public static readonly string DefaultResetPasswordPageResetPasswordDescription = "Please enter you mail address or your phone number in the following format 43660xxx, if not actived yet.\nThe password will be reset afterwards and you will receive an email or text message with the new password ahortly.";
 
         public static readonly string DefaultResetPasswordErrorText = "Please enter correct e-mail address or phone number.";
 

@@ -53,21 +53,25 @@ namespace ALDEFEN.Mobile
         /// </summary>
         private async Task Init()
         {
+            // Fills the map only once, and before cacheFolder is set, so calls that start together
+            // neither add duplicate keys, which Dictionary.Add would reject with an exception, nor
+            // find the folder set and the map still empty.
+            lock (folders)
+            {
+                if ((folders != null) && (folders.Count <= 0))
+                {
+                    folders.Add(typeof(FileItem), "files");
+                    // Queued and uploaded items share one folder, so an Id used by both resolves
+                    // to the same subfolder.
+                    folders.Add(typeof(UploadQueItem), "tmp");
+                    folders.Add(typeof(UploadedItem), "tmp");
+                }
+            }
+
             rootFolder = FileSystem.Current.LocalStorage;
             cacheFolder = await rootFolder
                 .CreateFolderAsync("sspdata", CreationCollisionOption.OpenIfExists)
                 .ConfigureAwait(false);
-
-            // Fills the map only once, so repeated calls do not add duplicate keys, which
-            // Dictionary.Add would reject with an exception.
-            if ((folders != null) && (folders.Count <= 0))
-            {
-                folders.Add(typeof(FileItem), "files");
-                // Queued and uploaded items share one folder, so an Id used by both resolves to
-                // the same subfolder.
-                folders.Add(typeof(UploadQueItem), "tmp");
-                folders.Add(typeof(UploadedItem), "tmp");
-            }
         }
 
         /// <summary>

@@ -53,6 +53,7 @@ namespace ALDEFEN.Mobile
             set
             {
                 _placeholder = value;
+                this._entry.Placeholder = value;
                 this.draw();
             }
         }

@@ -8,7 +8,7 @@ namespace ALDEFEN.Mobile
         /// The value is held as a bindable property so that Source can be set through bindings.
         /// </summary>
         public static readonly BindableProperty SourceProperty =
-        BindableProperty.Create((Button w) => w.Image, default(ImageSource), BindingMode.OneWay, propertyChanged: (bindable, oldvalue, newvalue) =>
+        BindableProperty.Create(nameof(Source), typeof(ImageSource), typeof(RoundedEntryBox), default(ImageSource), BindingMode.OneWay, propertyChanged: (bindable, oldvalue, newvalue) =>
         {
             (bindable as RoundedEntryBox).ToString();
         });

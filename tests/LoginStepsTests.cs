@@ -9,6 +9,7 @@ using ALDEFEN.Mobile.Helpers;
 using InboxSettings = ALDEFEN.SecureDataSpace.Client.InboxSettings;
 using ALDEFEN.SecureDataSpace.Client.Services;
 using Microsoft.AspNetCore.Builder;
+using Xamarin.Forms;
 using Xunit;
 
 namespace ALDEFEN.Tests
@@ -42,14 +43,22 @@ namespace ALDEFEN.Tests
                 Pump(() => App.LoginPage.CurrentPage is ResetPasswordNewScreenPage);
                 var reset = (ResetPasswordNewScreenViewModel)App.LoginPage.CurrentPage.BindingContext;
 
-                reset.Username = "nobody@example.org";
+                // Offline nothing is sent: the form stays with the alert.
+                Plugin.Connectivity.CrossConnectivity.Current.IsConnected = false;
+                reset.Username = "dora@example.org";
                 reset.ActionButton.Execute(null);
                 Pump(() => Alerts.Count > 0);
+                Plugin.Connectivity.CrossConnectivity.Current.IsConnected = true;
+                Assert.IsType<ResetPasswordNewScreenPage>(App.LoginPage.CurrentPage);
+                reset.Username = "nobody@example.org";
+                reset.ActionButton.Execute(null);
+                Pump(() => Alerts.Count > 1);
                 reset.Username = "dora@example.org";
                 reset.ActionButton.Execute(null);
                 Pump(() => App.LoginPage.CurrentPage is SDSLoginPage);
 
-                Assert.Equal($"[alert] {Branding.Texts.AlertTextErrorTitle}: {Branding.Texts.ResetPasswordErrorText} [{Branding.Texts.ButtonTextOK}]", Assert.Single(Alerts));
+                Assert.All(Alerts, alert => Assert.Equal($"[alert] {Branding.Texts.AlertTextErrorTitle}: {Branding.Texts.ResetPasswordErrorText} [{Branding.Texts.ButtonTextOK}]", alert));
+                Assert.Equal(2, Alerts.Count);
                 Assert.Contains("Password reset token for dora@example.org: ", _screen.ToString());
             }
         }
@@ -65,7 +74,16 @@ namespace ALDEFEN.Tests
                 viewModel.AuthenticateCommand.Execute(null);
                 Pump(() => App.LoginPage.CurrentPage is AcceptEULAPage);
                 var eula = (AcceptEULAViewModel)App.LoginPage.CurrentPage.BindingContext;
+                var accept = new Button { Command = eula.AcceptEULACommand };
+                // Offline the account can't be read: the page stays, ready for another tap.
+                Plugin.Connectivity.CrossConnectivity.Current.IsConnected = false;
                 eula.AcceptEULACommand.Execute(null);
+                Pump(() => !eula.IsBusy);
+                Plugin.Connectivity.CrossConnectivity.Current.IsConnected = true;
+                Assert.IsType<AcceptEULAPage>(App.LoginPage.CurrentPage);
+                ((IButtonController)accept).SendClicked();
+                // While the acceptance is sent, the button takes no second tap.
+                Assert.False(accept.IsEnabled);
                 Pump(() => App.LoginPage.CurrentPage is SetNewPasswordPage);
                 var password = (SetNewPasswordViewModel)App.LoginPage.CurrentPage.BindingContext;
                 password.Password = password.ConfirmPassword = "newpass";

@@ -44,6 +44,7 @@ namespace ALDEFEN.Tests
         public void Dispose()
         {
             Console.SetOut(_console);
+            Plugin.Connectivity.CrossConnectivity.Current.IsConnected = true;
             Settings.TokenSettings = string.Empty;
             Settings.HostUriSettings = string.Empty;
             Settings.UsernameSettings = string.Empty;

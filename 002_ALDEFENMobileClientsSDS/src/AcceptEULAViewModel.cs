@@ -19,6 +19,8 @@ namespace ALDEFEN.Mobile.Clients.SDS
         public AcceptEULAViewModel(INavigation navigation)
         {
             this.navigation = navigation;
+            // The accept button follows IsBusy, so a second tap waits for the first.
+            PropertyChanged += (sender, e) => { if (e.PropertyName == nameof(IsBusy)) ((Command)AcceptEULACommand).ChangeCanExecute(); };
         }
 
         /// <summary>
@@ -56,10 +58,20 @@ namespace ALDEFEN.Mobile.Clients.SDS
 
                             var userAccount = await remoteService.GetUserAccount();
                             // The account is fetched, changed and stored back before navigating,
-                            // so accepting is persisted before any follow-up page.
+                            // so accepting is persisted before any follow-up page. If either
+                            // fails, the user stays on this page and can accept again.
+                            if (userAccount == null)
+                            {
+                                IsBusy = false;
+                                return;
+                            }
                             userAccount.NeedsToAcceptEULA = false;
                             
-                            await remoteService.SetUserAccount(userAccount);
+                            if (!await remoteService.SetUserAccount(userAccount))
+                            {
+                                IsBusy = false;
+                                return;
+                            }
                             
                             // A password change takes precedence over a user-name change. A null
                             // NeedsToChangeUserName counts as false.

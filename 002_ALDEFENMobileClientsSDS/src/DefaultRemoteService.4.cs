@@ -96,13 +96,17 @@ namespace ALDEFEN.Mobile.Clients.SDS
 
 			try
 			{
-                // When offline, nothing is sent but true is still returned.
+                // When offline, nothing is sent and false is returned.
                 if (CrossConnectivity.Current.IsConnected)
                 {
                     var us = new ALDEFEN.SecureDataSpace.Client.Services.User(this.HostUri);
                     var token = await this.GetTokenAsync();
                     userAccount = await us.SetUserAccount(token, userAccount).ConfigureAwait(false);
                     Log.Track("Exit SetUserAccount");
+                }
+                else
+                {
+                    return false;
                 }
             }
             catch (Exception ex)
@@ -134,7 +138,7 @@ namespace ALDEFEN.Mobile.Clients.SDS
 
 			try
 			{
-                // As with SetUserAccount, being offline returns true without changing the
+                // As with SetUserAccount, being offline returns false without changing the
                 // password.
                 if (CrossConnectivity.Current.IsConnected)
                 {
@@ -142,6 +146,10 @@ namespace ALDEFEN.Mobile.Clients.SDS
                     var token = await this.GetTokenAsync();
                     await us.SetPassword(token, oldPassword, newPassword);
                     Log.Track("Exit SetPassword");
+                }
+                else
+                {
+                    return false;
                 }
 			}
 			catch (Exception ex)
@@ -169,7 +177,8 @@ namespace ALDEFEN.Mobile.Clients.SDS
 
             try
             {
-              // Offline also returns true here, and no error is shown for a failed request.
+              // Offline returns false here too, as nothing was sent, and no error is shown for a
+              // failed request.
               if (CrossConnectivity.Current.IsConnected)
               {
                     // The reset mail is requested in the device's current two-letter language.
@@ -177,6 +186,10 @@ namespace ALDEFEN.Mobile.Clients.SDS
 
                     var authService = new Authentication(this.HostUri);
                     await authService.RequestPasswordReset(username, userlanguage);
+              }
+              else
+              {
+                    return false;
               }
             }
             catch (Exception ex)

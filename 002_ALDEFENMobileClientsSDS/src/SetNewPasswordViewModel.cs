@@ -88,6 +88,13 @@ namespace ALDEFEN.Mobile.Clients.SDS
 							isChangeButtonEnabled = false;
 							var remote_service = DependencyService.Get<IRemoteService>();
 							UserAccount userAccount = await remote_service.GetUserAccount();
+							// Without the account nothing is changed; the user can try again.
+							if (userAccount == null)
+							{
+								isChangeButtonEnabled = true;
+								IsBusy = false;
+								return;
+							}
 
 							if(LoginViewModel.MobileFirstFlow){
 								//Set Username as EMail and Login
@@ -101,10 +108,12 @@ namespace ALDEFEN.Mobile.Clients.SDS
 								userAccount.EMail =SetNewUsernameViewModel.StoredUsername;
 								userAccount.Login =SetNewUsernameViewModel.StoredUsername;
 								if (await remote_service.SetUserAccount (userAccount)) {
-									SetNewUsernameViewModel.StoredUsername= null;
 									// The password change is attempted only after the account
 									// update succeeds, and uses the password kept from sign-in.
+									// The chosen username is kept until both succeeded, so a
+									// retry sends it again.
 									if (await remote_service.SetPassword (LoginViewModel.StoredPassword, password)) {
+										SetNewUsernameViewModel.StoredUsername= null;
 										if (Device.OS == TargetPlatform.Android)
 										{
 											// The load_nodes message is sent only on Android.

@@ -120,6 +120,13 @@ namespace ALDEFEN.Mobile.Clients.SDS
 								var remote_service = DependencyService.Get<IRemoteService>();
 
 								UserAccount userAccount = await remote_service.GetUserAccount();
+								// Without the account nothing is changed; the user can try again.
+								if (userAccount == null)
+								{
+									IsNextButtonEnabled = true;
+									IsBusy = false;
+									return;
+								}
 								// A pending licence flag is cleared to false; any other state is
 								// sent as null.
 								if (userAccount.NeedsToAcceptEULA.HasValue && userAccount.NeedsToAcceptEULA.Value) {

@@ -71,6 +71,48 @@ namespace ALDEFEN.Tests
             Assert.Contains("[row] Reports", launcher.Render());
         }
 
+        /// <summary>J9: details saved from a room's and a file's row.</summary>
+        [Fact]
+        public void SavedDetailsKeepADotInARoomNameAndARefusedFileNameLeavesOneExtension()
+        {
+            // A server of its own: the rooms of the other tests stay as they are.
+            using var server = ServerApp.Build(new[] { "--urls", "http://127.0.0.1:0", "--user", "alice:secret" });
+            server.StartAsync().Wait();
+            using var phone = new FreshPhone();
+            phone.LogIn(server.Urls.First() + "/api/v3/", "alice", "secret");
+            var launcher = phone.Launcher;
+            var remote = DependencyService.Get<IRemoteService>();
+            Task.Run(async () =>
+            {
+                await remote.CreateNode(null, "Trip 1.2", false);
+                var roomId = (await remote.GetAllNodes(0)).Single(i => i.Name == "Trip 1.2").Id;
+                foreach (var name in new[] { "a.txt", "b.txt" })
+                    await remote.UploadFile(roomId, name, (int)Classification.Internal, new byte[3], null, null, 3, null, null);
+            }).Wait();
+            launcher.Settle();
+            void Tap(Func<string, bool> view, Func<bool> until, int below = 0)
+            {
+                launcher.Render();
+                launcher.Do("tap " + (launcher.Views.ToList().FindIndex(v => view(v.Text)) + 1 + below));
+                for (var i = 0; i < 40 && !until(); i++)
+                    launcher.Settle();
+            }
+            bool Details() => launcher.TopPage is DetailPage;
+            Console.SetIn(new StringReader("Detail\nDetail\n"));
+
+            Tap(text => text.StartsWith("[row] Trip 1.2"), Details, below: 1);
+            Tap(text => text.StartsWith("[button] "), () => !Details());
+            Assert.Contains("[row] Trip 1.2", launcher.Render());
+            Tap(text => text.StartsWith("[row] Trip 1.2"), () => launcher.Render().Contains("[row] a.txt"));
+            Tap(text => text.StartsWith("[row] a.txt"), Details, below: 1);
+            launcher.Do("type 1 b");
+            Tap(text => text.StartsWith("[button] "), () => !launcher.Render().Contains("Name : \"b\""));
+            Tap(text => text.StartsWith("[button] "), () => !Details());
+
+            Assert.Contains("[row] a.txt |", launcher.Render());
+            Assert.DoesNotContain("a.txt.txt", launcher.Render());
+        }
+
         [Fact]
         public void AFolderSwitchedOfflineHasItsFilesInTheAppsStorage()
         {

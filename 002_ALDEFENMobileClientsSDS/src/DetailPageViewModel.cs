@@ -34,9 +34,10 @@ namespace ALDEFEN.Mobile.Clients.SDS
 			}
 
 			this.item = item;
-			// Name holds the name without extension, while OldName keeps the full name, so for
-			// files Name != OldName even before any edit.
-			Name = System.IO.Path.GetFileNameWithoutExtension(item.Name);
+			// For files Name holds the name without extension, while OldName keeps the full name, so
+			// for files Name != OldName even before any edit. Other nodes have no extension: a dot
+			// in a folder's name stays.
+			Name = item is FileItem ? System.IO.Path.GetFileNameWithoutExtension(item.Name) : item.Name;
 			OldName = item.Name;
 			Actions = item.Actions;
 			DescriptionText = item.Comment;
@@ -198,9 +199,9 @@ namespace ALDEFEN.Mobile.Clients.SDS
 						}
 						else
 						{
-							// On failure the name is rolled back to the full old name, which for
-							// files includes the extension.
-							Name = OldName;
+							// On failure the item gets its full old name back, and the edited name
+							// its old form: for files without the extension, as at the start.
+							Name = item is FileItem ? System.IO.Path.GetFileNameWithoutExtension(OldName) : OldName;
 							item.Name = OldName;
 						}
 						IsBusy = false;
@@ -223,8 +224,11 @@ namespace ALDEFEN.Mobile.Clients.SDS
 					bool discard = true;
 
 					// Because && binds tighter than ||, a changed description prompts even when
-					// OldName is blank.
-					if (!string.IsNullOrWhiteSpace(OldName) && Name != OldName || DescriptionText != item.Comment)
+					// OldName is blank. The setter keeps item.Comment in step with the text, so the
+					// text is compared with the description it started from; the placeholder
+					// stands for none.
+					var description = DescriptionText == Branding.Texts.DetailPageTextDescriptionPlaceholder ? string.Empty : DescriptionText;
+					if (!string.IsNullOrWhiteSpace(OldName) && Name != OldName || description != (OldDescriptionText ?? string.Empty))
 					{
 						discard = await UserDialogs.Instance.ConfirmAsync(Branding.Texts.AlertDiscardChangesMessage, Branding.Texts.AlertClosePageTitle, Branding.Texts.ButtonTextYes, Branding.Texts.ButtonTextNo);
 					}

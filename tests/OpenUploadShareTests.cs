@@ -172,6 +172,25 @@ namespace ALDEFEN.Tests
             Assert.DoesNotContain("[alert]", _screen.ToString());
         });
 
+        /// <summary>J11: a plain room's file pasted into an encrypted room.</summary>
+        [Fact]
+        public void AFileCopiedIntoAnEncryptedRoomIsRefusedWithTheEncryptedRoomsAlert() => Run(async () =>
+        {
+            var (room, _) = await EncryptedRoom();
+            var name = "Plain " + Guid.NewGuid().ToString("N");
+            await _remote.CreateNode(null, name, false);
+            var plain = (await _remote.GetAllNodes(0)).Single(i => i.Name == name);
+            await DependencyService.Get<ICameraHelper>().UploadFile(new MediaFile(NewFile("a.txt", 10)), plain, null);
+            _screen.GetStringBuilder().Clear();
+
+            await _remote.CopyNode((await _remote.GetNode(plain.Id)).Single(), room);
+            for (var i = 0; i < 100 && !_screen.ToString().Contains("[alert]"); i++)
+                await Task.Delay(20);
+
+            Assert.Contains($"[alert] {Branding.Texts.RemoteErrorCanNotCopyToEncryptedRoomBecauseOfEncryptionTextTitle}: {Branding.Texts.RemoteErrorCanNotCopyToEncryptedRoomBecauseOfEncryptionTextMessage}", _screen.ToString());
+            Assert.Empty((await _remote.GetNode(room.Id)).OfType<FileItem>());
+        });
+
         [Fact]
         public void AShareLinkOpenedInABrowserGivesTheFileAfterItsPassword() => Run(async () =>
         {

@@ -393,7 +393,9 @@ namespace ALDEFEN.Mobile.Clients.SDS
 
                 if (!checkedExceptionResult && baseEx != null)
                 {
-                    if (HandleConflictException(baseEx))
+                    // The encrypted-room codes come with status 400, which HandleConflictException
+                    // would take as a conflict, so they skip it.
+                    if (baseEx.ErrorCode != "-40001" && baseEx.ErrorCode != "-40002" && HandleConflictException(baseEx))
                     {
                         checkedExceptionResult = true;
                     }

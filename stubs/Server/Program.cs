@@ -424,6 +424,9 @@ public class ServerApp
             {
                 if (Get(c, (int)it["id"]) is not { } s) return Err(404, "Node not found");
                 if (Under(target, s.Id)) return Err(400, "A node can't be placed inside itself");
+                // A file's key belongs to its room's encryption: nothing crosses between an encrypted and a plain room.
+                if (s.Type != "room" && Room(s)?.Encrypted != Room(target)?.Encrypted)
+                    return Err(400, "Nodes can't cross between encrypted and plain rooms", Room(s)?.Encrypted == true ? -40001 : -40002);
                 var name = Place(id, s.Name, (string)b["resolutionStrategy"], Me(c), s.Type == "file", move ? s.Id : 0);
                 if (name == null) return Err(409, "A node with this name already exists");
                 Item r = s;

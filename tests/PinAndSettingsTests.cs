@@ -116,6 +116,18 @@ namespace ALDEFEN.Tests
         }
 
         [Fact]
+        public void ADoubleTapOnTheUploadFolderOpensOnePicker()
+        {
+            var settings = new SettingsViewModel(_root.Navigation);
+
+            settings.OpenChoseUploadFolderPage.Execute(null);
+            settings.OpenChoseUploadFolderPage.Execute(null);
+            Pump(() => _root.Navigation.ModalStack.Count > 0);
+
+            Assert.Single(_root.Navigation.ModalStack);
+        }
+
+        [Fact]
         public void AStartRemovesTheDecryptedCopiesThatTheLastRunLeft()
         {
             var decrypted = Path.Combine(FileSystem.Current.LocalStorage.Path, "sspdata", "dec", "6", "notes.txt");

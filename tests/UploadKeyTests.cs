@@ -36,10 +36,14 @@ namespace ALDEFEN.Tests
             using (var file = File.Create(picture))
                 image.CopyTo(file);
             var console = Console.In;
-            Console.SetIn(new StringReader(picture + "\n"));
+            Console.SetIn(new StringReader(picture + "\n" + key + "\n"));
             var scanned = await new QuicklinksPageViewModel().ScanUlKey();
+            // Or typed into the quick links' prompt.
+            var typed = new QuicklinksPageViewModel();
+            typed.PromptEnterUlKeyDialog.Execute(null);
             Console.SetIn(console);
             Assert.Equal(key, scanned);
+            Assert.Equal(key, typed.ULKey);
 
             await remote.GetAuthenticationTokenAsync("bob", "hunter2", null);
             // 1561 bytes go in chunks of 157 bytes; the tenth holds the last 148.

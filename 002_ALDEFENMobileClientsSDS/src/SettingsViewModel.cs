@@ -427,8 +427,8 @@ namespace ALDEFEN.Mobile.Clients.SDS
 						_folderSelectionPage = new FolderSelectionPage(null, new Action(folderPageOnViewDisappearing), new System.Action(folderPageOnViewAppearing));
 					}
 					// The check guards against pushing the same picker twice, for example on a
-					// double tap.
-					if (!_navigation.ModalStack.Contains(_folderSelectionPage))
+					// double tap. The modal stack holds the navigation page around the picker.
+					if (!_navigation.ModalStack.Any(page => (page as NavigationPage)?.RootPage == _folderSelectionPage))
                     {
 						await _navigation.PushModalAsync(new NavigationPage(_folderSelectionPage) { BarBackgroundColor = Branding.Colors.NavigationBarColor.ColorFromHexColor(), BarTextColor = Branding.Colors.NavigationBarTextColor.ColorFromHexColor() });
                     }

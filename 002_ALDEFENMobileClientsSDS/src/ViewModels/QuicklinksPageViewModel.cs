@@ -75,8 +75,10 @@ namespace ALDEFEN.Mobile.Clients.SDS.ViewModels
                             {
                                 ULKey = promptResult.Text;
                             }
-
-                            ULKey = string.Empty;
+                            else
+                            {
+                                ULKey = string.Empty;
+                            }
                         }));
             }
         }

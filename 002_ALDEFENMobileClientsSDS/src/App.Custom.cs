@@ -373,7 +373,8 @@ namespace ALDEFEN.Mobile.Clients.SDS
             CheckHostIsSet();
 
             var fileStorage = DependencyService.Get<IFileStorage>();
-            await fileStorage.DeleteDecFiles(new System.Threading.CancellationToken()).ConfigureAwait(false);
+            // Awaited on the main thread, so the import alert below is shown from there.
+            await fileStorage.DeleteDecFiles(new System.Threading.CancellationToken());
 
             //found pending file import
             if (FileImportService != null && FileImportService.HasPendingFileImport)

@@ -157,7 +157,8 @@ namespace ALDEFEN.Mobile.Clients.SDS
             {
                 SelectedIndex = 0;
             }
-            this.CurrentItem = this.getItemById(allItems.First().Id);
+            // With no images there is no banner to show.
+            this.CurrentItem = allItems.Any() ? this.getItemById(allItems.First().Id) : null;
 
             if (CurrentBannerImage == null || CurrentBannerImage.IsEmpty)
             {

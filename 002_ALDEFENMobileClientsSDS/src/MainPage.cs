@@ -228,9 +228,10 @@ namespace ALDEFEN.Mobile.Clients.SDS
                     //Not opening files if offline
                     if (!CrossConnectivity.Current.IsConnected && !file.Downloaded)
                     {
-                        // The selection is reset here because this early return skips the reset at
-                        // the end of the handler.
+                        // The selection and busy state are reset here because this early return
+                        // skips the resets after it.
                         listView.SelectedItem = null;
+                        this.viewModel.IsBusy = false;
                         Acr.UserDialogs.UserDialogs.Instance.InfoToast("offline");
                         return;
                     }

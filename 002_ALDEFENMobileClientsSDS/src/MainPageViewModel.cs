@@ -552,10 +552,13 @@ namespace ALDEFEN.Mobile.Clients.SDS
                 App.Test = false;
             }
 
-            // With no stored token there is nothing to load. The method returns while IsRefreshing
-            // is still true.
+            // With no stored token there is nothing to load, and the refresh ends here.
             if (string.IsNullOrWhiteSpace(Settings.TokenSettings))
+            {
+                IsRefreshing = false;
+                IsBusy = false;
                 return;
+            }
 
             // An automatic refresh keeps the items already shown. Only a user reload, or an empty
             // list, fetches again.

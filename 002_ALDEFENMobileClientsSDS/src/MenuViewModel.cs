@@ -88,9 +88,9 @@ namespace ALDEFEN.Mobile.Clients.SDS
 				} else {
 					var user = await _remoteService.GetUser ().ConfigureAwait (false);
 					// A null reply keeps the user already shown, so a blank remote result does not
-					// wipe the labels.
+					// wipe the labels. The bound labels change on the main thread.
 					if (user != null) {
-						CurrentUser = new User { Username = user.Username, LastName = user.LastName, Name = user.Name };
+						Device.BeginInvokeOnMainThread (() => CurrentUser = new User { Username = user.Username, LastName = user.LastName, Name = user.Name });
 					}
 				}
 			} catch (Exception e) {

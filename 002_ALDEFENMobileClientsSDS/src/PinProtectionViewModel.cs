@@ -266,11 +266,6 @@ namespace ALDEFEN.Mobile.Clients.SDS
 						MessagingCenter.Send<BaseViewModel>(this, "Update_Timer");
 						bool shouldUpdateView = false;
 
-						if (PinActivationChanged)
-						{
-							Settings.EnablePinProtectionSettings = EnablePinProtection;
-						}
-
 						if (!EnablePinProtection)
 						{
 							removePinProtection();
@@ -382,6 +377,13 @@ namespace ALDEFEN.Mobile.Clients.SDS
 							}
 						}
 						//update pin and timer to new settings
+
+						// Protection is stored as switched on only once a valid PIN passed the checks
+						// above; switching it off is stored by removePinProtection.
+						if (PinActivationChanged)
+						{
+							Settings.EnablePinProtectionSettings = EnablePinProtection;
+						}
 
 						if (PinTimerChanged)
 						{

@@ -225,6 +225,8 @@ namespace ALDEFEN.Mobile.Clients.SDS
 			}
 			else if (item.GetType() == typeof(FavoritesPageItem))
 			{
+				// No page of its own: the detail stays as it is.
+				return null;
 			}
 			else if (item.GetType() == typeof(ALDEFEN.Mobile.Clients.SDS.Models.Menu.SettingsPageItem))
 			{
@@ -245,6 +247,7 @@ namespace ALDEFEN.Mobile.Clients.SDS
 			}
 			else if(item.GetType() == typeof(SharesPageItem))
 			{
+				return null;
 			}
 
 			else if (item.GetType() == typeof(ValidatePinPageItem))

@@ -12,7 +12,7 @@ namespace ALDEFEN.Mobile.Clients.SDS
         RoundedCornersButton _loginButton;
         /// <summary>
         /// Static, so every SDSLoginPage shares this one picker; its title and bindings carry over
-        /// between page instances.
+        /// between page instances, and the newest page holds it.
         /// </summary>
         public static Picker authenticationMethods = new Picker { StyleId = "AuthenticationMethodPicker" };
 
@@ -142,6 +142,8 @@ namespace ALDEFEN.Mobile.Clients.SDS
                 Constraint.RelativeToView(_loginButton, (arg1, arg2) => arg2.Width - 50),
                 Constraint.RelativeToView(_loginButton, (parent, view) => view.Height / 2 - activityIndicator.Height / 2));
 
+            // The shared picker leaves the page before, so it never stands in two layouts.
+            (authenticationMethods.Parent as StackLayout)?.Children.Remove(authenticationMethods);
             var content = new StackLayout { Padding = new Thickness(10, 20, 15, 5), HorizontalOptions = LayoutOptions.Center, VerticalOptions = LayoutOptions.Center, Children =
             { 
                 hostEntry, 

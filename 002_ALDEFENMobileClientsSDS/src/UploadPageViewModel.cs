@@ -154,12 +154,15 @@ namespace ALDEFEN.Mobile.Clients.SDS
                     {
                         await Task.Delay(3000);
 
-                        // This removal runs off the UI thread.
-                        Items.Remove(item);
-                        if (!Items.Any())
+                        // The bound list changes on the UI thread.
+                        Device.BeginInvokeOnMainThread(() =>
                         {
-                            HasNoItems = true;
-                        }
+                            Items.Remove(item);
+                            if (!Items.Any())
+                            {
+                                HasNoItems = true;
+                            }
+                        });
                     };
                     Task.Run(removeFromList);
                 }

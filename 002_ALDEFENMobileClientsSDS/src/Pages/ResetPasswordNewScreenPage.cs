@@ -180,7 +180,7 @@ public class ResetPasswordNewScreenPage : ContentPage
             if (widthOld > heightOld) {
                 // The gap between screen and layout size, for example the bars above the page; in
                 // landscape the screen dimensions from App are compared swapped.
-                return App.ScreenWidth - parent.Width;
+                return App.ScreenWidth - parent.Height;
             } else {
                 return App.ScreenHeight - parent.Height;
             }

@@ -41,8 +41,14 @@ namespace ALDEFEN.Tests
 
             var found = Id(launcher.Do("files search 0 note"), "note.txt");
             Assert.Equal($"[files] opened {found}: 5 bytes: Hello", launcher.Do("files open " + found));
-            launcher.Do("files delete " + found);
+            Assert.Equal("[files] deleted " + found, launcher.Do("files delete " + found));
+            // Gone already: a second delete is refused, not reported as done.
+            Assert.StartsWith("[files] error: ", launcher.Do("files delete " + found));
             Assert.Equal($"[files] children of {folder}: 0 row(s)", launcher.Do("files children " + folder));
+
+            // Another client deletes the folder: a document can't be created in it any more.
+            Task.Run(() => new NodesFolders(_server.HostUri).DeleteFolder(token, folder.Value)).Wait();
+            Assert.StartsWith("[files] error: ", launcher.Do($"files create {folder} text/plain late.txt"));
         }
     }
 }

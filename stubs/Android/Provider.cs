@@ -92,6 +92,7 @@ namespace Android.Database
         int GetColumnIndex(string columnName);
         bool MoveToNext();
         string GetString(int columnIndex);
+        void Close();
     }
 
     public class MatrixCursor : ICursor
@@ -118,6 +119,7 @@ namespace Android.Database
         public int GetColumnIndex(string columnName) => Array.IndexOf(columns, columnName);
         public bool MoveToNext() => ++position < rows.Count;
         public string GetString(int columnIndex) => rows[position][columnIndex]?.ToString();
+        public void Close() { }
 
         public class RowBuilder
         {

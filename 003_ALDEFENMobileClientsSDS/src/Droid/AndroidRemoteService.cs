@@ -99,7 +99,9 @@ namespace ALDEFEN.Mobile.Clients.SDS.Droid
             }
             catch (Exception ex)
             {
+                // Reported, then passed on: the caller must not take the node as deleted.
                 Insights.Report(ex);
+                throw;
             }
         }
 
@@ -240,7 +242,10 @@ namespace ALDEFEN.Mobile.Clients.SDS.Droid
                         stream.Read(bytes, 0, (int)stream.Length);
                     }
                 }
-                await UpdateFileUpload(bytes, null);
+                // A new document's empty body is not sent; content that fails to go up is not
+                // completed as the file.
+                if (bytes.Length > 0 && !await UpdateFileUpload(bytes, null))
+                    return null;
                 var res = await CompleteUpload(resp.UploadId, "overwrite");
                 return res;
             }

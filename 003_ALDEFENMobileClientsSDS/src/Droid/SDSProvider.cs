@@ -167,10 +167,10 @@ namespace ALDEFEN.Mobile.Clients.SDS.Droid
 
                 Item file = GetFileForDocId(rootId);
 
-                // This field is shared by every search, not keyed by query or root. The first call
-                // stores a URI and returns a loading cursor. The next search call of any kind
-                // takes this branch and clears the field.
-                if (buildSearchDocumentsUri != null)
+                // This field is shared by every search. The first call stores the search's URI and
+                // returns a loading cursor. The next call for the same root and query takes this
+                // branch and clears the field; another search starts its own first pass.
+                if (buildSearchDocumentsUri?.ToString() == DocumentsContract.BuildSearchDocumentsUri(AUTHORITY, rootId, query).ToString())
                 {
                     // This is our second pass; now we have a populated cursor, and we know
                     // exactly which URL the file Manager is listening to, so we can honor the
@@ -291,9 +291,10 @@ namespace ALDEFEN.Mobile.Clients.SDS.Droid
                 Item file = GetFileForDocId(parentDocumentId);
 
                 // Same two-pass scheme as search, with one shared field. The first call starts the
-                // fetch and returns a loading cursor; the requery that follows the notification
-                // lists the children loaded by then.
-                if (buildChildDocumentsUri != null)
+                // fetch and returns a loading cursor; the requery of the same folder that follows
+                // the notification lists the children loaded by then. Another folder starts its own
+                // first pass.
+                if (buildChildDocumentsUri?.ToString() == DocumentsContract.BuildChildDocumentsUri(AUTHORITY, parentDocumentId).ToString())
                 {
                     // This is our second pass; now we have a populated cursor, and we know
                     // exactly which URL the file Manager is listening to, so we can honor the
@@ -383,7 +384,7 @@ namespace ALDEFEN.Mobile.Clients.SDS.Droid
         /// <param name="mimeType">MIME type.</param>
         /// <param name="displayName">Display name.</param>
         /// <exception cref="FileNotFoundException">If the type of the display name is not recognized,
-        /// or if creating the document fails with an IO error.</exception>
+        /// or if creating the document fails.</exception>
         public override string CreateDocument(string parentDocumentId, string mimeType, string displayName)
         {
             // Creating folders is not supported; null tells the caller that nothing was created.
@@ -426,7 +427,9 @@ namespace ALDEFEN.Mobile.Clients.SDS.Droid
             }
             catch (System.Exception e)
             {
+                // A failed upload or an unknown parent: nothing was created.
                 Insights.Report(e);
+                throw new FileNotFoundException("Failed to create document with name " + displayName + " and documentId " + parentDocumentId);
             }
 
             return GetDocIdForFile(item);
@@ -448,6 +451,7 @@ namespace ALDEFEN.Mobile.Clients.SDS.Droid
             catch (System.Exception e)
             {
                 Insights.Report(e);
+                throw new FileNotFoundException("Failed to delete document with id " + documentId);
             }
         }
 

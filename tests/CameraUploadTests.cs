@@ -27,6 +27,8 @@ namespace ALDEFEN.Tests
             using var phone = new FreshPhone();
             var launcher = phone.Launcher;
             var camera = Directory.CreateDirectory(Path.Combine(Headless.Phone.Dcim, "Camera")).FullName;
+            // A broken file comes first; the photos after it still go up.
+            File.WriteAllText(Path.Combine(camera, "IMG_0.jpg"), "not a picture");
             File.WriteAllBytes(Path.Combine(camera, "IMG_1.jpg"), Photo(1));
             File.WriteAllBytes(Path.Combine(camera, "IMG_2.jpg"), Photo(2));
             T Run<T>(Func<Task<T>> job)

@@ -97,11 +97,13 @@ namespace ALDEFEN.Mobile.Clients.SDS.DependencyServices
 
             var original = DecodeSampledBitmapFromFile(path, 1024, 1024);
             // Applies the EXIF rotation; for 90 or 270 degrees width and height swap.
-            original = Bitmap.CreateBitmap(original, 0, 0, original.Width, original.Height, matrix, false);
-            var toReturn = original.Copy(Bitmap.Config.Argb8888, true);
+            var rotated = Bitmap.CreateBitmap(original, 0, 0, original.Width, original.Height, matrix, false);
+            var toReturn = rotated.Copy(Bitmap.Config.Argb8888, true);
             toReturn.Compress(Bitmap.CompressFormat.Jpeg, 100, stream);
             stream.Seek(0, SeekOrigin.Begin);
             toReturn.Dispose();
+            rotated.Dispose();
+            original.Dispose();
             matrix.Dispose();
             return stream;
         }
@@ -117,11 +119,14 @@ namespace ALDEFEN.Mobile.Clients.SDS.DependencyServices
             matrix.PreRotate(PhotoExifInfo(path));
 
             var original = DecodeSampledBitmapFromFile(path, 1024, 1024);
-            original = Bitmap.CreateBitmap(original, 0, 0, original.Width, original.Height, matrix, false);
-            var toReturn = original.Copy(Bitmap.Config.Argb8888, true);
+            var rotated = Bitmap.CreateBitmap(original, 0, 0, original.Width, original.Height, matrix, false);
+            var toReturn = rotated.Copy(Bitmap.Config.Argb8888, true);
             toReturn.Compress(Bitmap.CompressFormat.Jpeg, 100, stream);
 
             toReturn.Dispose();
+            rotated.Dispose();
+            original.Dispose();
+            matrix.Dispose();
             return stream.ToArray();
         }
         #pragma warning restore

@@ -89,6 +89,7 @@ namespace ALDEFEN.Mobile.Clients.SDS.Droid.DependencyServices.CameraUpload
                     //DCIM for camera directory
                     files = await GetPathsFromMediaQueryAsync(imagecursor, image_column_index).ConfigureAwait(false);
                 }
+                imagecursor.Close();
 
                 if (files.Any())
                 {
@@ -215,7 +216,8 @@ namespace ALDEFEN.Mobile.Clients.SDS.Droid.DependencyServices.CameraUpload
             }
             catch
             {
-                throw;
+                // A photo that can't be read (a broken file) is left out; the others go on.
+                return null;
             }
         }
 

@@ -18,6 +18,14 @@ namespace ALDEFEN.Tests
     [Collection("server")]
     public class LibraryJobsTests
     {
+        /// <summary>A progress that cancels the upload when the first chunk is reported.</summary>
+        private sealed class CancelOnReport : IProgress<float>
+        {
+            private readonly System.Threading.CancellationTokenSource _cancel;
+            public CancelOnReport(System.Threading.CancellationTokenSource cancel) => _cancel = cancel;
+            public void Report(float value) => _cancel.Cancel();
+        }
+
         private readonly string _host;
 
         public LibraryJobsTests(ServerFixture server)
@@ -106,9 +114,13 @@ namespace ALDEFEN.Tests
                 await files.UploadFile(token, upload.UploadId, chunk, new Range { Offset = offset, Limit = offset + count - 1, Total = bytes.Length });
             }
             var file = await files.CompleteFileUpload(token, upload.UploadId);
+#pragma warning disable CS0618 // the byte-array form is deprecated, and still offered
+            var whole = await files.UploadFileWithProgress(token, roomId, "whole.txt", Classification.Internal, bytes, new Progress<float>(), 12);
+#pragma warning restore CS0618
 
             Assert.Equal("notes.txt", file.Name);
             Assert.Equal(bytes, await files.DownloadFile(token, file.Id.Value));
+            Assert.Equal(bytes, await files.DownloadFile(token, whole.Id.Value));
             Assert.Equal("second", Encoding.ASCII.GetString(await files.DownloadFile(token, file.Id.Value, new Range { Offset = 12, Limit = 17 })));
 
             var key = new FileKey { Key = "a2V5", InitialVector = "aXY=", Version = "A" };
@@ -160,6 +172,9 @@ namespace ALDEFEN.Tests
 
             var node = await new Uploads(_host).UploadFileWithProgress(0, "drop.txt", uploadKey, Classification.Internal, Encoding.ASCII.GetBytes("dropped"), new Progress<float>());
             Assert.Equal("drop.txt", node.Name);
+            // Cancelled after its first chunk: no file, and no exception.
+            var cancel = new System.Threading.CancellationTokenSource();
+            Assert.Null(await new Uploads(_host, cancel.Token).UploadFileWithProgress(0, "half.txt", uploadKey, Classification.Internal, new byte[20], new CancelOnReport(cancel), 10));
             var inbox = await new Nodes(_host).GetNodes(token, 0, settings.Identity.InboxRoomId, null, null);
             Assert.Contains(inbox.Items, n => n.Name == "drop.txt");
 

@@ -254,16 +254,17 @@ namespace ALDEFEN.SecureDataSpace.Client
                         });
 
                 // Passing the client's token to Task.Run means cancellation before or during the
-                // loop ends as a TaskCanceledException at this await, which the catch below
-                // handles.
+                // loop ends as an OperationCanceledException (a TaskCanceledException before the
+                // loop) at this await, which the catch below handles.
                 result = await Task.Run(createUpload, this.HttpClientEx.CancellationToken).ConfigureAwait(false);
             }
-            catch (TaskCanceledException)
+            catch (OperationCanceledException)
             {
-                // On cancellation the server is asked to drop the partial upload. The method then
+                // On cancellation the server is asked to drop the partial upload, by a client
+                // without the cancelled token so that the request goes out. The method then
                 // returns the default Node, so callers get null rather than an exception.
                 var cancelUrl = string.Format(ApiRequestUri.Uploads.CancelUpload, uploadToken);
-                this.HttpClientEx.DeleteAsync(this.HostUri, cancelUrl, uploadToken);
+                new Internals.Services.HttpClientEx { Proxy = this.HttpClientEx.Proxy }.DeleteAsync(this.HostUri, cancelUrl, uploadToken);
             }
 
             return result;

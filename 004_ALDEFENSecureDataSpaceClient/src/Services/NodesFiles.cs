@@ -644,13 +644,16 @@ namespace ALDEFEN.SecureDataSpace.Client.Services
                     // sends the array from its start.
                     Buffer.BlockCopy(bytes, alreadyRead, chunked, 0, toRead);
 
+                    // Limit is inclusive, so a piece of toRead bytes ends at alreadyRead + toRead - 1
+                    // and the last one at the array's length - 1.
                     var range = new Range {
                         Offset = alreadyRead,
-                        Limit = alreadyRead + toRead,
-                        Total = bytes.Length + 1 //this is to avoid  data server Zynk Integrity check violation
+                        Limit = alreadyRead + toRead - 1,
+                        Total = bytes.Length
                     };
 
-                    await UploadFile(authenticationToken, response.UploadId, chunked, range, null).ConfigureAwait(false);
+                    // Only the toRead bytes of this piece are sent, not the rest of the buffer.
+                    await UploadFile(authenticationToken, response.UploadId, chunked, range, toRead).ConfigureAwait(false);
 
                     // Progress is the percentage of the array sent so far. It reaches 100 after
                     // the last piece.

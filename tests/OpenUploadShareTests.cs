@@ -84,14 +84,12 @@ namespace ALDEFEN.Tests
             var pair = generator.GenerateKeyPair();
             var pkcs8 = new Pkcs8Generator(pair.Private, Pkcs8Generator.PbeSha1_3DES) { Password = CryptoPassword.ToCharArray(), IterationCount = 1000 };
             var publicKey = MobileTests.Pem(pair.Public);
-            new ALDEFEN.SecureDataSpace.Client.Services.User(new Uri(_server.HostUri)).SetUserKeys(token, new UserKeyPairContainer
+            await new ALDEFEN.SecureDataSpace.Client.Services.User(new Uri(_server.HostUri)).SetUserKeys(token, new UserKeyPairContainer
             {
                 PrivateKeyContainer = new PrivateKeyContainer { Key = MobileTests.Pem(pkcs8), Version = "A" },
                 PublicKeyContainer = new PublicKeyContainer { Key = publicKey, Version = "A" },
             });
-            // SetUserKeys does not wait for the server.
-            for (var i = 0; i < 100 && (await _remote.GetUserKeys())?.PublicKeyContainer.Key != publicKey; i++)
-                await Task.Delay(50);
+            Assert.Equal(publicKey, (await _remote.GetUserKeys()).PublicKeyContainer.Key);
             var name = "Secret " + Guid.NewGuid().ToString("N");
             Assert.True(await _remote.CreateNode(null, name, false));
             var roomId = (await _remote.GetAllNodes(0)).Single(i => i.Name == name).Id;

@@ -317,7 +317,8 @@ namespace ALDEFEN.SecureDataSpace.Client.Services
 
         private string GetBaseUrl()
         {
-            return HostUri.OriginalString.Replace(HostUri.AbsolutePath, "");
+            // A host without a path keeps its slashes; only a real path is cut off.
+            return HostUri.AbsolutePath == "/" ? HostUri.OriginalString.TrimEnd('/') : HostUri.OriginalString.Replace(HostUri.AbsolutePath, "");
         }
 
         #endregion

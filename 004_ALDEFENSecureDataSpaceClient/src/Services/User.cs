@@ -90,11 +90,10 @@ namespace ALDEFEN.SecureDataSpace.Client.Services
             return await HttpClientEx.ReadAsAsync<UserKeyPairContainer>(HostUri, ApiRequestUri.User.GetUserKeys, authenticationToken).ConfigureAwait(false);
         }
 
-        public void SetUserKeys(string authenticationToken, UserKeyPairContainer userKeyPairContainer)
+        public Task SetUserKeys(string authenticationToken, UserKeyPairContainer userKeyPairContainer)
         {
-            // The returned task is not awaited, so this method returns once the PUT has been
-            // started, not when it finishes.
-            HttpClientEx.PutAsJsonAsync<UserKeyPairContainer>(HostUri, ApiRequestUri.User.PutUserKeys, authenticationToken, userKeyPairContainer);
+            // The request's task is handed back, so the caller can await it and see a refusal.
+            return HttpClientEx.PutAsJsonAsync<UserKeyPairContainer>(HostUri, ApiRequestUri.User.PutUserKeys, authenticationToken, userKeyPairContainer);
         }
 
         public Task SetPassword(string authenticationToken, string oldPassword, string newPassword)

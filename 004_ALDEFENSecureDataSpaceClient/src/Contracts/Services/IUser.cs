@@ -51,7 +51,7 @@ namespace ALDEFEN.SecureDataSpace.Client.Contracts.Services
         /// </summary>
         /// <param name="authenticationToken"> represent access token</param>
         /// <param name="userKeys">represents public and private keys of a user</param>
-        void SetUserKeys(string authenticationToken, UserKeyPairContainer userKeys);
+        Task SetUserKeys(string authenticationToken, UserKeyPairContainer userKeys);
 
         /// <summary>
         /// SetPassword method sets the password of the user which is logged in

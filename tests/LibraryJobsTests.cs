@@ -92,6 +92,9 @@ namespace ALDEFEN.Tests
             Assert.All(children.Items, n => Assert.Equal("folder", n.Type));
             var filtered = await nodes.GetNodes(token, 0, roomId, "name:cn:Rep", null);
             Assert.Equal("Reports", Assert.Single(filtered.Items).Name);
+            await folders.CreateFolder(token, reports.Id.Value, "R&D");
+            await folders.CreateFolder(token, reports.Id.Value, "Rx");
+            Assert.Equal("R&D", Assert.Single((await folders.GetNodesInFolder(token, reports.Id.Value, null, "name:cn:R&D")).Items).Name);
 
             Assert.Equal("Annual", (await folders.RenameFolder(token, reports.Id.Value, "Annual")).Name);
             await folders.DeleteFolder(token, reports.Id.Value);

@@ -277,9 +277,10 @@ namespace ALDEFEN.SecureDataSpace.Client.Services
                 throw new ArgumentNullException("authenticationToken");
             }
 
-            // Parameters go into the query in the order they are added here: depth_level, filter,
-            // offset, limit.
+            // Parameters go into the query in the order they are added here: parent_id,
+            // depth_level, filter, offset, limit. The nodes endpoint takes the folder as parent_id.
             var parameters = new Dictionary<string, object>();
+            parameters.Add("parent_id", folderId);
             // A depthLevel of 0 is still sent as depth_level=0, because only null leaves the
             // parameter out. A null depth lets the server use its own default.
             if (depthLevel != null)
@@ -313,12 +314,12 @@ namespace ALDEFEN.SecureDataSpace.Client.Services
             }
 
             // i counts parameters already written, so an "&" goes between pairs but never after
-            // the last one. With depth_level=2 and limit=50 the query becomes
-            // "?depth_level=2&limit=50".
+            // the last one. For folder 7 with depth_level=2 and limit=50 the query becomes
+            // "?parent_id=7&depth_level=2&limit=50".
             int i = 1;
             string uri = string.Format(ApiRequestUri.Nodes.GetNodes, folderId);
-            // The "?" is only added when at least one parameter was set. With no depth, filter or
-            // range the request goes to the bare node URI.
+            // The "?" is only added when at least one parameter was set, which parent_id always
+            // is.
             if (parameters.Any())
             {
                 uri += "?";
@@ -326,11 +327,10 @@ namespace ALDEFEN.SecureDataSpace.Client.Services
                 {
                     uri += parameter.Key;
                     uri += "=";
-                    // Only the value is escaped, with EscapeUriString, which leaves characters
-                    // such as "&", "=" and "?" as they are. A filter holding one of them would
-                    // change the shape of the query. The keys are fixed literals and are not
-                    // escaped.
-                    uri += Uri.EscapeUriString(parameter.Value.ToString());
+                    // Only the value is escaped, with EscapeDataString, so a filter holding "&",
+                    // "=", "?", "+" or "#" reaches the server as it was given. The keys are fixed
+                    // literals and are not escaped.
+                    uri += Uri.EscapeDataString(parameter.Value.ToString());
                     if (parameters.Count != i)
                     {
                         uri += "&";

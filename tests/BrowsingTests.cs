@@ -98,7 +98,7 @@ namespace ALDEFEN.Tests
                     launcher.Settle();
             }
             bool Details() => launcher.TopPage is DetailPage;
-            Console.SetIn(new StringReader("Detail\nDetail\n"));
+            Console.SetIn(new StringReader($"Detail\nDetail\nDetail\n{Branding.Texts.ButtonTextYes}\nDetail\n"));
 
             Tap(text => text.StartsWith("[row] Trip 1.2"), Details, below: 1);
             Tap(text => text.StartsWith("[button] "), () => !Details());
@@ -111,6 +111,13 @@ namespace ALDEFEN.Tests
 
             Assert.Contains("[row] a.txt |", launcher.Render());
             Assert.DoesNotContain("a.txt.txt", launcher.Render());
+
+            // A description typed and then discarded is not kept on the file.
+            Tap(text => text.StartsWith("[row] a.txt"), Details, below: 1);
+            launcher.Do("type 2 draft");
+            Tap(text => text.StartsWith("[toolbar] "), () => !Details());
+            Tap(text => text.StartsWith("[row] a.txt"), Details, below: 1);
+            Assert.DoesNotContain("draft", launcher.Render());
         }
 
         [Fact]

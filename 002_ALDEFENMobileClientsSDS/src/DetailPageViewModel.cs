@@ -106,13 +106,8 @@ namespace ALDEFEN.Mobile.Clients.SDS
 			}
 			set
 			{
-				// Every value set here, the placeholder included, is also written straight into
-				// item.Comment.
-				if (item.Comment != value)
-				{
-					descriptionText = value;
-					item.Comment = descriptionText;
-				}
+				// The item's own comment changes only when a save succeeds, so an edit that is
+				// discarded or not saved, or the placeholder, stays off the item.
 				this.RaiseAndSetIfChanged(ref descriptionText, value);
 			}
 		}
@@ -195,6 +190,10 @@ namespace ALDEFEN.Mobile.Clients.SDS
 
 						if (changed)
 						{
+							if (item is FileItem)
+							{
+								item.Comment = DescriptionText;
+							}
 							await _navigation.PopModalAsync();
 						}
 						else
@@ -224,9 +223,8 @@ namespace ALDEFEN.Mobile.Clients.SDS
 					bool discard = true;
 
 					// Because && binds tighter than ||, a changed description prompts even when
-					// OldName is blank. The setter keeps item.Comment in step with the text, so the
-					// text is compared with the description it started from; the placeholder
-					// stands for none.
+					// OldName is blank. The text is compared with the description it started from;
+					// the placeholder stands for none.
 					var description = DescriptionText == Branding.Texts.DetailPageTextDescriptionPlaceholder ? string.Empty : DescriptionText;
 					if (!string.IsNullOrWhiteSpace(OldName) && Name != OldName || description != (OldDescriptionText ?? string.Empty))
 					{

@@ -30,6 +30,8 @@ namespace ALDEFEN.Tests
             Settings.AppPinSettings = string.Empty;
             Settings.EnablePinProtectionSettings = false;
             Settings.PinExpirationTimerSettings = 0;
+            Settings.EnableUploadSync = false;
+            Settings.SyncFolderIsEncrypted = false;
         }
 
         private static void Pump(Func<bool> done)
@@ -125,6 +127,27 @@ namespace ALDEFEN.Tests
             Pump(() => _root.Navigation.ModalStack.Count > 0);
 
             Assert.Single(_root.Navigation.ModalStack);
+        }
+
+        [Fact]
+        public void TheUploadFolderPickerSavesOnlyAConfirmedFolderWithItsEncryption()
+        {
+            var settings = new SettingsViewModel(_root.Navigation);
+            settings.OpenChoseUploadFolderPage.Execute(null);
+            Pump(() => _root.Navigation.ModalStack.Count > 0);
+            var picker = (NavigationPage)_root.Navigation.ModalStack.Single();
+
+            // The rooms' level is no folder: confirming it switches nothing on.
+            ((FolderSelectionPageViewModel)picker.RootPage.BindingContext).ConfirmTapped.Execute(null);
+            Headless.MainThread.Pump(200);
+            Assert.False(Settings.EnableUploadSync);
+            // An encrypted room looked into and left with Cancel changes nothing.
+            ((FolderSelectionPageViewModel)picker.RootPage.BindingContext).OpenItem.Execute(new DataRoomItem { Id = 5, Name = "Secret", IsEncrypted = true });
+            Pump(() => picker.CurrentPage != picker.RootPage);
+            ((FolderSelectionPageViewModel)picker.CurrentPage.BindingContext).CancelTapped.Execute(null);
+            Pump(() => _root.Navigation.ModalStack.Count == 0);
+
+            Assert.False(Settings.SyncFolderIsEncrypted);
         }
 
         [Fact]

@@ -27,15 +27,19 @@ namespace ALDEFEN.Mobile.Clients.SDS
         {
             _navigation = navigation;
             _parentItem = parentItem;
-            // The encryption flag is written as soon as a room is opened, before any confirmation.
-            // For other item types the previous value is left as it is.
+            // The encryption of the level's room is kept here and saved only when this level is
+            // confirmed as the target; a folder carries its room's flag.
             if (parentItem is DataRoomItem)
             {
-                Helpers.Settings.SyncFolderIsEncrypted = ((DataRoomItem)parentItem).IsEncrypted;
+                encrypted = ((DataRoomItem)parentItem).IsEncrypted;
             }
             else if (parentItem is Mobile.Models.SubRoomItem)
             {
-                Helpers.Settings.SyncFolderIsEncrypted = ((Mobile.Models.SubRoomItem)parentItem).IsEncrypted;
+                encrypted = ((Mobile.Models.SubRoomItem)parentItem).IsEncrypted;
+            }
+            else if (parentItem != null)
+            {
+                encrypted = parentItem.ParentRoomIsEncrypted;
             }
             _forSync = forSync;
 
@@ -125,8 +129,10 @@ namespace ALDEFEN.Mobile.Clients.SDS
 						 {
 							 if (_forSync)
 							 {
-								 Helpers.Settings.EnableUploadSync = true;
+								 // The root level has no item: nothing is saved or switched on.
 								 Helpers.Settings.UploadNodeId = _parentItem.Id;
+								 Helpers.Settings.EnableUploadSync = true;
+								 Helpers.Settings.SyncFolderIsEncrypted = encrypted;
 
 								 // The breadcrumb built while browsing becomes the saved sync path
 								 // only on confirmation.

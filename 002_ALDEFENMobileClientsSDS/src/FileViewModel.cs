@@ -381,9 +381,9 @@ namespace ALDEFEN.Mobile.Clients.SDS
                 _fileNode.Downloaded = true;
 
                 if (IsEncrypted) {
-                    // ConfigureAwait(false) means the code after this point may run off the UI
-                    // thread, including the property setters that raise change notifications.
-                    var sourceFile = await _fileService.OpenFileStream(_fileNode).ConfigureAwait(false);
+                    // The awaits come back to the UI thread, so the property setters that raise
+                    // change notifications and the open-in below run there.
+                    var sourceFile = await _fileService.OpenFileStream(_fileNode);
 
                     if (sourceFile != null && sourceFile.CanRead) {
                         var decBytes = new byte[sourceFile.Length];
@@ -397,10 +397,10 @@ namespace ALDEFEN.Mobile.Clients.SDS
 
                         // Decryption uses FileItem.Id, the server record, but the password and
                         // room come from _fileNode, the node the page was opened with.
-                        var bytes = await _tripleCryptService.DecryptFile(decBytes, FileItem.Id, _fileNode.EncryptionPassword, _fileNode.ParentRoomId).ConfigureAwait(false);
+                        var bytes = await _tripleCryptService.DecryptFile(decBytes, FileItem.Id, _fileNode.EncryptionPassword, _fileNode.ParentRoomId);
 
                         if (bytes != null && bytes.Length > 0) {
-                            var destFile = await _fileService.GetDecFileStream(FileItem, CancellationToken.None).ConfigureAwait(false);
+                            var destFile = await _fileService.GetDecFileStream(FileItem, CancellationToken.None);
 
                             if (destFile != null) {
                                 destFile.Position = 0;
@@ -411,7 +411,9 @@ namespace ALDEFEN.Mobile.Clients.SDS
                                 // The short delay gives the written copy time to settle before the
                                 // path is published and the view starts loading it.
                                 await Task.Delay(200);
-                                FilePath = result.Replace("files", "dec");
+                                // Only the storage's folder changes, as for open-in; a "files" in the
+                                // name stays.
+                                FilePath = result.Replace("sspdata/files", "sspdata/dec");
                             }
                         } else {
                             // When decryption gives back null or no bytes, the spinner is cleared

@@ -337,8 +337,7 @@ namespace ALDEFEN.Mobile.Clients.SDS
                 selectedListView.SelectedItem = null;
             };
 
-            // A tile tap follows the same steps as a list selection, but only a DataRoomItem
-            // parent passes its encryption flag and id on to the item.
+            // A tile tap follows the same steps as a list selection.
             collectionView.FlowItemTapped += async (sender, e) => {
                 this.viewModel.IsBusy = true;
                 var tappedView = (FlowListView)sender;
@@ -349,6 +348,13 @@ namespace ALDEFEN.Mobile.Clients.SDS
                     {
                         item.ParentRoomIsEncrypted = (this.ParentItem as DataRoomItem).IsEncrypted;
                         item.ParentRoomId = (this.ParentItem as DataRoomItem).Id;
+                    }
+                    else
+                    {
+                        // As in the list: a sub room passes its own values, any other level those
+                        // it inherited.
+                        item.ParentRoomIsEncrypted = (this.ParentItem as SubRoomItem)?.IsEncrypted ?? ParentItem.ParentRoomIsEncrypted;
+                        item.ParentRoomId = this.ParentItem is SubRoomItem ? ParentItem.Id : ParentItem.ParentRoomId;
                     }
                 }
                 bool isDownload = true;
@@ -369,8 +375,10 @@ namespace ALDEFEN.Mobile.Clients.SDS
                 //Not opening files if offline
                 if (!CrossConnectivity.Current.IsConnected && !file.Downloaded)
                 {
-                    // The tile selection is reset here because this return ends the handler early.
+                    // The tile selection and busy state are reset here because this return ends the
+                    // handler early.
                     this.collectionView.SelectedItem = null;
+                    this.viewModel.IsBusy = false;
                     Acr.UserDialogs.UserDialogs.Instance.InfoToast("offline");
                     return;
                 }

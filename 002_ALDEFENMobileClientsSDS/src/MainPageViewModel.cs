@@ -565,8 +565,9 @@ namespace ALDEFEN.Mobile.Clients.SDS
             if (!userReload && Items != null && Items.Count > 0)
                 return;
 
-            // LoadRooms appends to Items without clearing it first. A user reload over a non-empty
-            // list can therefore add the same rooms twice.
+            // LoadRooms appends to Items, so the list is emptied first: a user reload over a
+            // non-empty list shows each room once.
+            Items.Clear();
             await LoadRooms();
 
             // The header shows the empty-folder text only when nothing was loaded.

@@ -196,8 +196,8 @@ namespace ALDEFEN.Mobile.Clients.SDS
 
 			App.PinViewModel.SuspendAppPinTimer = true;
 			Settings.DisplayPinOnNextStartup = true;
-			Device.BeginInvokeOnMainThread (() => {
-				Task.Delay (1000);
+			Device.BeginInvokeOnMainThread (async () => {
+				await Task.Delay (1000);
 				pinText.Entry.Focus ();
 			});
 

@@ -237,7 +237,8 @@ namespace ALDEFEN.Mobile.Clients.SDS
 						BarTextColor = Branding.Colors.NavigationBarTextColor.ColorFromHexColor()
 					};
 				}
-
+				// Without the SDS feature there is no settings page: the detail stays.
+				return null;
 			}
 			else if (item.GetType() == typeof(LogoutPageItem))
 			{

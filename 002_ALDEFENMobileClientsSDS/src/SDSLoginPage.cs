@@ -323,6 +323,10 @@ namespace ALDEFEN.Mobile.Clients.SDS
         {
             base.OnSizeAllocated(width, height);
 
+            // As in the constructor, the background image follows the branding switch.
+            if (!bool.Parse(Branding.Texts.FeatureLoginPageBackgroundImage))
+                return;
+
             if (Device.OS == TargetPlatform.iOS)
             {
                 // image

@@ -629,6 +629,7 @@ namespace ALDEFEN.Mobile.Clients.SDS
 					new Command(async () => {
 						await _transferHelper.StopUploadAsync();
 						syncIsRunning = false;
+						((Command)StopSyncCommand).ChangeCanExecute();
 					},
 	            	() => { return syncIsRunning; }));
             }
@@ -659,15 +660,20 @@ namespace ALDEFEN.Mobile.Clients.SDS
 						UserDialogs.Instance.InfoToast(Branding.Texts.SettingsPageSaveSettings, null, 3000);
 					});
 					// Skipped if a transfer is pending or one started here is still running. The
-					// busy flags are not reset if UploadFiles throws.
+					// busy flags are reset even if UploadFiles throws, and the stop command follows
+					// the running flag.
 					if (!_transferHelper.IsPending() && !syncIsRunning) {
 						syncIsRunning = true;
+						((Command)StopSyncCommand).ChangeCanExecute();
 						App.UploadPageViewModel.IsBusy = true;
-						// ConfigureAwait(false) means the lines after this may run off the UI
-						// thread.
-						await _transferHelper.UploadFiles(true).ConfigureAwait(false);
-						App.UploadPageViewModel.IsBusy = false;
-						syncIsRunning = false;
+						// Awaited on the UI thread, so the bound flags below change there.
+						try {
+							await _transferHelper.UploadFiles(true);
+						} finally {
+							App.UploadPageViewModel.IsBusy = false;
+							syncIsRunning = false;
+							((Command)StopSyncCommand).ChangeCanExecute();
+						}
 					}
 				}
 			}

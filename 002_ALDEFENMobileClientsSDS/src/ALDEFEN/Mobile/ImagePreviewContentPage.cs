@@ -121,9 +121,9 @@ namespace ALDEFEN.Mobile
                 }
             }
 
-            // Children are stacked as progress, label, then image. In landscape they sit side by
-            // side in that order.
-            _layout = new StackLayout { Orientation = StackOrientation.Vertical, Padding = new Thickness(0, 0) };
+            // Children are stacked as progress, label, then image. In landscape, also when the page
+            // is already laid out so, they sit side by side in that order.
+            _layout = new StackLayout { Orientation = Width > Height ? StackOrientation.Horizontal : StackOrientation.Vertical, Padding = new Thickness(0, 0) };
             _layout.Children.Add(DownloadProgress);
             _layout.Children.Add(this.LoadingLabel);
             _layout.Children.Add(Viewer);

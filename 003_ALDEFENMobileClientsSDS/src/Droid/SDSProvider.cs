@@ -206,13 +206,16 @@ namespace ALDEFEN.Mobile.Clients.SDS.Droid
                         // to requery us.
                         result.Extras = new Bundle();
                         result.Extras.PutBoolean(DocumentsContract.ExtraLoading, true);
-                        buildSearchDocumentsUri = DocumentsContract.BuildSearchDocumentsUri(AUTHORITY, rootId, query);
-                        result.SetNotificationUri(Context.ContentResolver, buildSearchDocumentsUri);
+                        // The URI is kept in a local as well, so a search that another thread
+                        // starts meanwhile does not swap this cursor's notification or fetch.
+                        var searchUri = DocumentsContract.BuildSearchDocumentsUri(AUTHORITY, rootId, query);
+                        buildSearchDocumentsUri = searchUri;
+                        result.SetNotificationUri(Context.ContentResolver, searchUri);
 
                         // Depth -1 is passed to GetNode here, instead of the 0 default used for
                         // child listings. The call is not awaited; GetNodes notifies the URI when
                         // done, and the picker then queries again.
-                        GetNodes(rootId, -1, buildSearchDocumentsUri);
+                        GetNodes(rootId, -1, searchUri);
                 }
                 return result;
             }
@@ -319,11 +322,14 @@ namespace ALDEFEN.Mobile.Clients.SDS.Droid
                         // to requery us.
                         result.Extras = new Bundle();
                         result.Extras.PutBoolean(DocumentsContract.ExtraLoading, true);
-                        buildChildDocumentsUri = DocumentsContract.BuildChildDocumentsUri(AUTHORITY, parentDocumentId);
-                        result.SetNotificationUri(Context.ContentResolver, buildChildDocumentsUri);
+                        // The URI is kept in a local as well, so a folder that another thread
+                        // lists meanwhile does not swap this cursor's notification or fetch.
+                        var childrenUri = DocumentsContract.BuildChildDocumentsUri(AUTHORITY, parentDocumentId);
+                        buildChildDocumentsUri = childrenUri;
+                        result.SetNotificationUri(Context.ContentResolver, childrenUri);
                         // Not awaited; GetNodes replaces file.Children and then notifies
-                        // buildChildDocumentsUri.
-                        GetNodes(parentDocumentId, notificationUri: buildChildDocumentsUri);
+                        // this folder's URI.
+                        GetNodes(parentDocumentId, notificationUri: childrenUri);
                 }
                 return result;
             }

@@ -80,16 +80,23 @@ namespace ALDEFEN.Mobile.Clients.SDS.Droid.DependencyServices.CameraUpload
                 ICursor imagecursor = cr.Query(MediaStore.Images.Media.ExternalContentUri, selectionArgs,
                     null, null, null);
 
-                int image_column_index = imagecursor.GetColumnIndex(selectionArgs[0]);
-
-                // -1 means the "_data" column is absent, so no paths are read and the result stays
-                // false.
-                if (image_column_index != -1)
+                try
                 {
-                    //DCIM for camera directory
-                    files = await GetPathsFromMediaQueryAsync(imagecursor, image_column_index).ConfigureAwait(false);
+                    int image_column_index = imagecursor.GetColumnIndex(selectionArgs[0]);
+
+                    // -1 means the "_data" column is absent, so no paths are read and the result stays
+                    // false.
+                    if (image_column_index != -1)
+                    {
+                        //DCIM for camera directory
+                        files = await GetPathsFromMediaQueryAsync(imagecursor, image_column_index).ConfigureAwait(false);
+                    }
                 }
-                imagecursor.Close();
+                finally
+                {
+                    // Closed whether the scan succeeds or throws.
+                    imagecursor.Close();
+                }
 
                 if (files.Any())
                 {

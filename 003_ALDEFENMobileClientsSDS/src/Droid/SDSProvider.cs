@@ -166,11 +166,12 @@ namespace ALDEFEN.Mobile.Clients.SDS.Droid
                 MatrixCursor result = new MatrixCursor(ResolveDocumentProjection(projection));
 
                 Item file = GetFileForDocId(rootId);
+                var searchUri = DocumentsContract.BuildSearchDocumentsUri(AUTHORITY, rootId, query);
 
                 // This field is shared by every search. The first call stores the search's URI and
                 // returns a loading cursor. The next call for the same root and query takes this
                 // branch and clears the field; another search starts its own first pass.
-                if (buildSearchDocumentsUri?.ToString() == DocumentsContract.BuildSearchDocumentsUri(AUTHORITY, rootId, query).ToString())
+                if (buildSearchDocumentsUri?.ToString() == searchUri.ToString())
                 {
                     // This is our second pass; now we have a populated cursor, and we know
                     // exactly which URL the file Manager is listening to, so we can honor the
@@ -208,7 +209,6 @@ namespace ALDEFEN.Mobile.Clients.SDS.Droid
                         result.Extras.PutBoolean(DocumentsContract.ExtraLoading, true);
                         // The URI is kept in a local as well, so a search that another thread
                         // starts meanwhile does not swap this cursor's notification or fetch.
-                        var searchUri = DocumentsContract.BuildSearchDocumentsUri(AUTHORITY, rootId, query);
                         buildSearchDocumentsUri = searchUri;
                         result.SetNotificationUri(Context.ContentResolver, searchUri);
 
@@ -292,12 +292,13 @@ namespace ALDEFEN.Mobile.Clients.SDS.Droid
                 MatrixCursor result = new MatrixCursor(ResolveDocumentProjection(projection));
 
                 Item file = GetFileForDocId(parentDocumentId);
+                var childrenUri = DocumentsContract.BuildChildDocumentsUri(AUTHORITY, parentDocumentId);
 
                 // Same two-pass scheme as search, with one shared field. The first call starts the
                 // fetch and returns a loading cursor; the requery of the same folder that follows
                 // the notification lists the children loaded by then. Another folder starts its own
                 // first pass.
-                if (buildChildDocumentsUri?.ToString() == DocumentsContract.BuildChildDocumentsUri(AUTHORITY, parentDocumentId).ToString())
+                if (buildChildDocumentsUri?.ToString() == childrenUri.ToString())
                 {
                     // This is our second pass; now we have a populated cursor, and we know
                     // exactly which URL the file Manager is listening to, so we can honor the
@@ -324,7 +325,6 @@ namespace ALDEFEN.Mobile.Clients.SDS.Droid
                         result.Extras.PutBoolean(DocumentsContract.ExtraLoading, true);
                         // The URI is kept in a local as well, so a folder that another thread
                         // lists meanwhile does not swap this cursor's notification or fetch.
-                        var childrenUri = DocumentsContract.BuildChildDocumentsUri(AUTHORITY, parentDocumentId);
                         buildChildDocumentsUri = childrenUri;
                         result.SetNotificationUri(Context.ContentResolver, childrenUri);
                         // Not awaited; GetNodes replaces file.Children and then notifies

@@ -37,7 +37,9 @@ namespace ALDEFEN.Tests
             Assert.Equal(folder.ToString(), Id(launcher.Do("files children " + inbox), "Docs"));
             var created = Regex.Match(launcher.Do($"files create {folder} text/plain note.txt"), @"document (\d+)$").Groups[1].Value;
             launcher.Do($"files write {created} Hello");
-            launcher.Settle();
+            // The upload on close runs off the main thread; wait until the server holds the content.
+            for (var i = 0; i < 40 && Task.Run(() => new Nodes(_server.HostUri).GetNodes(token, 0, folder.Value, null, null)).Result.Items.All(n => n.Size != 5); i++)
+                launcher.Settle();
 
             var found = Id(launcher.Do("files search 0 note"), "note.txt");
             Assert.Equal($"[files] opened {found}: 5 bytes: Hello", launcher.Do("files open " + found));

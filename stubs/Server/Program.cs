@@ -1,4 +1,4 @@
-// Stand-in for the file-sharing server that the client library (004_ALDEFENSecureDataSpaceClient)
+// Stand-in for the file-sharing server that the client library (ALDEFEN.SecureDataSpace.Client)
 // talks to. Everything lives in memory, and every answer is computed from what was stored.
 //
 // Command line:

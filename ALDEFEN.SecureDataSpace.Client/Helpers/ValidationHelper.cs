@@ -28,9 +28,9 @@ namespace ALDEFEN.SecureDataSpace.Client.Helpers
             const string invalidNameMessage = "Not allowed Room/Folder/File name convention.";
             // Matches only when the whole name is one of these reserved words, ".", or "/". A name
             // like "CON.txt" does not match this pattern.
-            const string invalidNameRegex = @"^(CON|PRN|AUX|NUL|COM[1-9]|LPT[1-9]|\.|/)$";
+            const string reservedNameRegex = @"^(CON|PRN|AUX|NUL|COM[1-9]|LPT[1-9]|\.|/)$";
             // Rejects a name containing any of \ < > : " | ? * / anywhere in it.
-            const string invalidNameRegex2 = @"^.*(?=[\\<>:""\|\?\*/]).*$";
+            const string invalidCharacterRegex = @"^.*(?=[\\<>:""\|\?\*/]).*$";
 
             // The length is counted in UTF-16 characters, so 150 is allowed and 151 throws.
             if (name.Length > 150)
@@ -38,12 +38,12 @@ namespace ALDEFEN.SecureDataSpace.Client.Helpers
                 throw new InvalidNameException { DebugInfo = name, Message = invalidNameMessage };
             }
 
-            if (Regex.IsMatch(name, invalidNameRegex))
+            if (Regex.IsMatch(name, reservedNameRegex))
             {
                 throw new InvalidNameException { DebugInfo = name, Message = invalidNameMessage };
             }
 
-            if (Regex.IsMatch(name, invalidNameRegex2))
+            if (Regex.IsMatch(name, invalidCharacterRegex))
             {
                 throw new InvalidNameException { DebugInfo = name, Message = invalidNameMessage };
             }

@@ -220,10 +220,9 @@ namespace ALDEFEN.SecureDataSpace.Client.Services
             ValidationHelper.ValidateRange(range);
 
             var resourceUri = string.Format(ApiRequestUri.NodesFiles.DownloadFile, fileId);
-            var response = await HttpClientEx
+            return await HttpClientEx
                             .ReadAsByteArrayAsync(HostUri, resourceUri, authenticationToken, range)
                             .ConfigureAwait(false);
-            return response;
         }
 
         /// <summary>
@@ -279,12 +278,11 @@ namespace ALDEFEN.SecureDataSpace.Client.Services
                     };
 
                     var resourceUri = string.Format(ApiRequestUri.NodesFiles.DownloadFile, fileId);
-                    var response = await HttpClientEx
-                                        .ReadAsByteArrayAsync(HostUri, resourceUri, authenticationToken, range)
-                                        .ConfigureAwait(false);
                     // The buffer is replaced by whatever the server returned for this range. Only
                     // toRead bytes of it are copied into fullFile.
-                    chunked = response;
+                    chunked = await HttpClientEx
+                                        .ReadAsByteArrayAsync(HostUri, resourceUri, authenticationToken, range)
+                                        .ConfigureAwait(false);
 
                     Buffer.BlockCopy(chunked, 0, fullFile, alreadyRead, toRead);
 
@@ -414,10 +412,9 @@ namespace ALDEFEN.SecureDataSpace.Client.Services
                 Notes = notes
             };
 
-            var response = await HttpClientEx
+            return await HttpClientEx
                                     .PostAsJsonAsync<CreateFileUploadResponse, CreateFileUploadRequest>(HostUri, resourceUri, authenticationToken, request)
                                     .ConfigureAwait(false);
-            return response;
         }
 
         /// <summary>
@@ -483,15 +480,13 @@ namespace ALDEFEN.SecureDataSpace.Client.Services
             // body.
             if (request.FileKey == null && string.IsNullOrWhiteSpace(request.FileName) && request.ResolutionStrategy == "autorename")
             {
-                var respons =  await HttpClientEx
+                return await HttpClientEx
                                 .PutAsync<Node>(HostUri, resourceUri, authenticationToken, timeout)
                                 .ConfigureAwait(false);
-                return respons;
             }
-            var response = await HttpClientEx
+            return await HttpClientEx
                             .PutAsJsonAsync<Node, CompleteUploadRequest>(HostUri, resourceUri, authenticationToken, request, timeout)
                             .ConfigureAwait(false);
-            return response;
         }
 
         /// <summary>
@@ -669,8 +664,7 @@ namespace ALDEFEN.SecureDataSpace.Client.Services
 
             // Completion is requested only after every chunk has been sent, and the node it
             // returns is the created file.
-            var node = await CompleteFileUpload(authenticationToken, response.UploadId, fileKey, fileName, resolutionStrategy).ConfigureAwait(false);
-            return node;
+            return await CompleteFileUpload(authenticationToken, response.UploadId, fileKey, fileName, resolutionStrategy).ConfigureAwait(false);
         }
 
         /// <summary>
@@ -744,8 +738,7 @@ namespace ALDEFEN.SecureDataSpace.Client.Services
                 }
             }
 
-            var node = await CompleteFileUpload(authenticationToken, response.UploadId, fileKey, fileName, resolutionStrategy).ConfigureAwait(false);
-            return node;
+            return await CompleteFileUpload(authenticationToken, response.UploadId, fileKey, fileName, resolutionStrategy).ConfigureAwait(false);
         }
 
         ///<summary>

@@ -20,16 +20,14 @@ namespace ALDEFEN.SecureDataSpace.Client {
             var path = "timestamp";
             // "timestamp" has no leading slash, so it resolves relative to the branding base
             // address.
-            var timestamp = await HttpClientEx.ReadAsAsync<long>(HostUri, path).ConfigureAwait(false);
-            return timestamp;
+            return await HttpClientEx.ReadAsAsync<long>(HostUri, path).ConfigureAwait(false);
         }
 
         public async Task<byte[]> DownloadBrandingBundle()
         {
             var path = "bundle";
             // Returns the raw bundle bytes without parsing them.
-            var bytes = await HttpClientEx.ReadAsByteArrayAsync(HostUri, path).ConfigureAwait(false);
-            return bytes;
+            return await HttpClientEx.ReadAsByteArrayAsync(HostUri, path).ConfigureAwait(false);
         }
 
         #endregion

@@ -127,8 +127,7 @@ namespace ALDEFEN.SecureDataSpace.Client.Services
             // parentId is sent in the JSON body as given and is not validated on the client. The
             // returned FolderData may carry a name other than folderName, as described in the
             // summary.
-            var response = await HttpClientEx.PostAsJsonAsync<FolderData, CreateFolderRequest>(HostUri, ApiRequestUri.NodesFolders.CreateFolder, authenticationToken, apiRequest).ConfigureAwait(false);
-            return response;
+            return await HttpClientEx.PostAsJsonAsync<FolderData, CreateFolderRequest>(HostUri, ApiRequestUri.NodesFolders.CreateFolder, authenticationToken, apiRequest).ConfigureAwait(false);
         }
 
         /// <summary>
@@ -215,8 +214,7 @@ namespace ALDEFEN.SecureDataSpace.Client.Services
                 Name = folderName
             };
             // The request is a PUT whose body holds only Name.
-            var response = await HttpClientEx.PutAsJsonAsync<FolderData, UpdateFolderRequest>(HostUri, uri, authenticationToken, updateFolderRequest).ConfigureAwait(false);
-            return response;
+            return await HttpClientEx.PutAsJsonAsync<FolderData, UpdateFolderRequest>(HostUri, uri, authenticationToken, updateFolderRequest).ConfigureAwait(false);
         }
 
         /// <summary>
@@ -243,8 +241,7 @@ namespace ALDEFEN.SecureDataSpace.Client.Services
             // Reads through the generic node URI and deserializes the body as FolderData. The id
             // is not checked against the node type on the client side.
             string uri = string.Format(ApiRequestUri.Nodes.GetNode, folderId);
-            var response = await HttpClientEx.ReadAsAsync<FolderData>(HostUri, uri, authenticationToken).ConfigureAwait(false);
-            return response;
+            return await HttpClientEx.ReadAsAsync<FolderData>(HostUri, uri, authenticationToken).ConfigureAwait(false);
         }
 
         /// <summary>
@@ -339,8 +336,7 @@ namespace ALDEFEN.SecureDataSpace.Client.Services
                 }
             }
 
-            var response = await HttpClientEx.ReadAsAsync<BaseList<Node>>(HostUri, uri, authenticationToken).ConfigureAwait(false);
-            return response;
+            return await HttpClientEx.ReadAsAsync<BaseList<Node>>(HostUri, uri, authenticationToken).ConfigureAwait(false);
         }
 
         /// <summary>
@@ -360,8 +356,7 @@ namespace ALDEFEN.SecureDataSpace.Client.Services
         {
             // Passes straight through to RenameFolder, so it has the same validation and the same
             // exceptions.
-            var response = await RenameFolder(authenticationToken, folderId, folderName).ConfigureAwait(false);
-            return response;
+            return await RenameFolder(authenticationToken, folderId, folderName).ConfigureAwait(false);
         }
 
         /// <summary>
@@ -380,8 +375,7 @@ namespace ALDEFEN.SecureDataSpace.Client.Services
         {
             // Passes straight through to GetFolder. Despite the summary, only the one folder's
             // details come back, not its sub folders.
-            var response = await GetFolder(authenticationToken, folderId).ConfigureAwait(false);
-            return response;
+            return await GetFolder(authenticationToken, folderId).ConfigureAwait(false);
         }
     }
 }

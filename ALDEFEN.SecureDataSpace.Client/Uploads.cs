@@ -153,9 +153,7 @@ namespace ALDEFEN.SecureDataSpace.Client
 
             // Chunks are sent in order and the upload is then completed; a cancelled upload yields
             // the default Node.
-            var uploadAndFinishResult = await this.UploadAndFinish(uploadToken, chunkSize, bytes, progress).ConfigureAwait(false);
-
-            return uploadAndFinishResult;
+            return await this.UploadAndFinish(uploadToken, chunkSize, bytes, progress).ConfigureAwait(false);
         }
 
         /// <summary>
@@ -241,16 +239,12 @@ namespace ALDEFEN.SecureDataSpace.Client
                             // the upload is completed by a bare PUT.
                             if (fileKey != null)
                             {
-                                var builder = new CompleteUploadRequest { FileKey = fileKey, ResolutionStrategy = resolutionStrategy };
+                                var completeRequest = new CompleteUploadRequest { FileKey = fileKey, ResolutionStrategy = resolutionStrategy };
 
-                                var finishResult = await this.HttpClientEx.PutAsJsonAsync<Node, CompleteUploadRequest>(this.HostUri, finishUrl, uploadToken, builder).ConfigureAwait(false);
-
-                                return finishResult;
+                                return await this.HttpClientEx.PutAsJsonAsync<Node, CompleteUploadRequest>(this.HostUri, finishUrl, uploadToken, completeRequest).ConfigureAwait(false);
                             }
 
-                            var completeResult = await this.HttpClientEx.PutAsync<Node>(this.HostUri, finishUrl, uploadToken).ConfigureAwait(false);
-
-                            return completeResult;
+                            return await this.HttpClientEx.PutAsync<Node>(this.HostUri, finishUrl, uploadToken).ConfigureAwait(false);
                         });
 
                 // Passing the client's token to Task.Run means cancellation before or during the

@@ -72,8 +72,7 @@ namespace ALDEFEN.SecureDataSpace.Client.Services
                 Salutation = userAccount.Salutation,
                 FirstName = userAccount.FirstName,
                 LastName = userAccount.LastName,
-                AcceptEULA = userAccount.NeedsToAcceptEULA == null ? (bool?)null :
-                               (userAccount.NeedsToAcceptEULA == null ? (bool?)null : !userAccount.NeedsToAcceptEULA),
+                AcceptEULA = !userAccount.NeedsToAcceptEULA,
             };
 
             // The response is read back as the updated UserAccount.

@@ -33,8 +33,7 @@ namespace ALDEFEN.SecureDataSpace.Client.Helpers
                 Formatting = Formatting.None,
                 ContractResolver = new CamelCasePropertyNamesContractResolver()
             };
-            JsonSerializer ser = JsonSerializer.Create(settings);
-            ser.Serialize(writer, value);
+            JsonSerializer.Create(settings).Serialize(writer, value);
         }
     }
 }

@@ -108,10 +108,10 @@ namespace ALDEFEN.SecureDataSpace.Client.Services
             return HttpClientEx.PutAsJsonAsync<ChangeUserPasswordRequest>(HostUri, ApiRequestUri.User.PutUserPassword, authenticationToken, changeUserPasswordRequest);
         }
 
-        public void Logout(string authentication)
+        public void Logout(string authenticationToken)
         {
             // The token is the only argument; no body model is built. The call is not awaited.
-            HttpClientEx.PostAsJsonAsync(HostUri, ApiRequestUri.User.PostLogout, authentication);
+            HttpClientEx.PostAsJsonAsync(HostUri, ApiRequestUri.User.PostLogout, authenticationToken);
         }
 
         /// <summary>

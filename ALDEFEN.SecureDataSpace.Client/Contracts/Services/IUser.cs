@@ -68,7 +68,7 @@ namespace ALDEFEN.SecureDataSpace.Client.Contracts.Services
         /// Required rights:
         /// User with GetToken right
         /// </summary>
-        /// <param name="authentication"> represent access token</param>
-        void Logout(string authentication);
+        /// <param name="authenticationToken"> represent access token</param>
+        void Logout(string authenticationToken);
     }
 }

@@ -12,7 +12,6 @@ using Android.Net;
 using System.Text;
 using Android.Provider;
 using Android.Graphics;
-using maincore;
 using Android.Media;
 using Android.Database;
 using ALDEFEN.Mobile.Helpers;

@@ -3,7 +3,7 @@ using System.Threading.Tasks;
 using Android.Graphics;
 using ALDEFEN.Mobile.Clients.SDS.DependencyServices;
 
-namespace maincore
+namespace ALDEFEN.Mobile.Clients.SDS.Droid
 {
     public static class ImageResizer
     {

@@ -73,15 +73,15 @@ namespace ALDEFEN.Mobile.Clients.SDS.Droid.DependencyServices.CameraUpload
                 List<string> files = new List<string>();
                 // Projection columns for the query; index 0 ("_data") holds the file path used to
                 // pick camera files.
-                string[] selectionArgs = new string[] { "_data", "_display_name", "_size" };
+                string[] projection = new string[] { "_data", "_display_name", "_size" };
 
                 ContentResolver cr = Android.App.Application.Context.ContentResolver;
-                ICursor imagecursor = cr.Query(MediaStore.Images.Media.ExternalContentUri, selectionArgs,
+                ICursor imagecursor = cr.Query(MediaStore.Images.Media.ExternalContentUri, projection,
                     null, null, null);
 
                 try
                 {
-                    int image_column_index = imagecursor.GetColumnIndex(selectionArgs[0]);
+                    int image_column_index = imagecursor.GetColumnIndex(projection[0]);
 
                     // -1 means the "_data" column is absent, so no paths are read and the result stays
                     // false.
@@ -143,7 +143,7 @@ namespace ALDEFEN.Mobile.Clients.SDS.Droid.DependencyServices.CameraUpload
         /// </summary>
         async Task<bool> GetFilesAsync(List<string> paths)
         {
-            bool allUploadsSuccess = false;
+            bool anyUploadSucceeded = false;
             try
             {
                 var queue = new List<UploadQueItem>();
@@ -164,7 +164,7 @@ namespace ALDEFEN.Mobile.Clients.SDS.Droid.DependencyServices.CameraUpload
 
                             if (result)
                             {
-                                allUploadsSuccess = true;
+                                anyUploadSucceeded = true;
                                 await _cameraUploadRepository.CreateCameraUploadItemAsync(item.Path, item.CloudHash).ConfigureAwait(false);
                                 Device.BeginInvokeOnMainThread(() => App.UploadPageViewModel.ReloadData(item.Name, 1f));
                             }
@@ -176,9 +176,9 @@ namespace ALDEFEN.Mobile.Clients.SDS.Droid.DependencyServices.CameraUpload
             }
             catch
             {
-                return allUploadsSuccess;
+                return anyUploadSucceeded;
             }
-            return allUploadsSuccess;
+            return anyUploadSucceeded;
         }
 
         /// <summary>
@@ -248,25 +248,25 @@ namespace ALDEFEN.Mobile.Clients.SDS.Droid.DependencyServices.CameraUpload
                     };
 
                     string fileName = GetValidFileName(file.Name);
-                    IPhotosService myService = DependencyService.Get<IPhotosService>();
+                    IPhotosService photosService = DependencyService.Get<IPhotosService>();
                     // The bytes uploaded come from a fresh rotate-and-resize of the file, separate
                     // from the stream that was hashed.
-                    var resultData = myService.RotateIfNeeded2(file.Path);
+                    var photoBytes = photosService.RotateIfNeeded2(file.Path);
                     try
                     {
                         // A folder in an encrypted room gets the photo encrypted on the phone, as
                         // the app's other uploads into such rooms do; the encryption counts in
                         // percent, the page in fractions.
                         uploadedFile = Settings.SyncFolderIsEncrypted
-                            ? await DependencyService.Get<ITripleCrypt>().EncryptFile(new MemoryStream(resultData), file.ParentId, file.ParentId, fileName, new Progress<float>(p => ((IProgress<float>)progress).Report(p / 100))).ConfigureAwait(false)
+                            ? await DependencyService.Get<ITripleCrypt>().EncryptFile(new MemoryStream(photoBytes), file.ParentId, file.ParentId, fileName, new Progress<float>(p => ((IProgress<float>)progress).Report(p / 100))).ConfigureAwait(false)
                             : await _remoteService.UploadFile(
                             parentId: file.ParentId,
                             fileName: fileName,
                             classification: (int)ALDEFEN.SecureDataSpace.Client.Models.Classification.Confidential,
-                            bytes: resultData,
+                            bytes: photoBytes,
                             progress: progress,
                             chunkSize: null,
-                            fileSize: resultData.Length,
+                            fileSize: photoBytes.Length,
                             expireAt: null,
                             notes: null).ConfigureAwait(false);
 

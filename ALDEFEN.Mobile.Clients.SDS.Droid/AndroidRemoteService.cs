@@ -246,8 +246,7 @@ namespace ALDEFEN.Mobile.Clients.SDS.Droid
                 // completed as the file.
                 if (bytes.Length > 0 && !await UpdateFileUpload(bytes, null))
                     return null;
-                var res = await CompleteUpload(resp.UploadId, "overwrite");
-                return res;
+                return await CompleteUpload(resp.UploadId, "overwrite");
             }
             catch (Exception exc)
             {

@@ -24,9 +24,7 @@ namespace ALDEFEN.Mobile.Droid.Data
             // Dates are stored as ticks, so stored values must be read back with the same setting.
             var connectionString = new SQLiteConnectionString(path, storeDateTimeAsTicks: true);
             // All async calls share one locked connection per connection string.
-            var connection = new SQLiteAsyncConnection(connectionString);
-
-            return connection;
+            return new SQLiteAsyncConnection(connectionString);
 		}
 	}
 }

@@ -82,8 +82,7 @@ namespace ALDEFEN.Mobile.Clients.SDS.DependencyServices
 
             // Decode bitmap with inSampleSize set
             options.InJustDecodeBounds = false;
-            var result = BitmapFactory.DecodeFile(pathName, options);
-            return result;
+            return BitmapFactory.DecodeFile(pathName, options);
         }
 
         /// <summary>

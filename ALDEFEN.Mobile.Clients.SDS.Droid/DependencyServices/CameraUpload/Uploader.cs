@@ -197,7 +197,7 @@ namespace ALDEFEN.Mobile.Clients.SDS.Droid.DependencyServices.CameraUpload
                 {
                     var hash = md5.ComputeHash(stream);
                     var base64Hash = Convert.ToBase64String(hash);
-                    UploadQueItem queItem = new UploadQueItem()
+                    return new UploadQueItem()
                         {
                                 CloudHash = base64Hash,
                                 CreationDate = File.GetCreationTime(path),
@@ -216,8 +216,6 @@ namespace ALDEFEN.Mobile.Clients.SDS.Droid.DependencyServices.CameraUpload
                                         FileSize = 0
 
                             };
-                    
-                    return queItem;
                 }
             }
             catch

@@ -223,12 +223,12 @@ namespace ALDEFEN.Mobile.Clients.SDS.Droid
         {
             try
             {
-                var resp = await InitFileUpload(((Item)item).ParentRoomId, ((Item)item).Name, ALDEFEN.SecureDataSpace.Client.Models.Classification.Confidential, null, null);
+                var resp = await InitFileUpload(item.ParentRoomId, item.Name, ALDEFEN.SecureDataSpace.Client.Models.Classification.Confidential, null, null);
 
                 byte[] bytes;
                 // An item with this id is uploaded as an empty body, and local storage is not
                 // opened.
-                if (((Item)item).Id == Int32.MaxValue)
+                if (item.Id == Int32.MaxValue)
                 {
                     bytes = new byte[0];
                 }

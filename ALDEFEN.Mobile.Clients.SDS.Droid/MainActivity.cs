@@ -33,7 +33,7 @@ namespace ALDEFEN.Mobile.Clients.SDS.Droid
 	/// Listed configuration changes are handled in place, so rotation or keyboard changes do not
 	/// recreate the activity.
 	/// </summary>
-	[Activity (Label = "Brirenix SDD", Theme = "@style/Theme.SDS.Light", Icon = "@drawable/icon", MainLauncher = true, ConfigurationChanges = (ConfigChanges)(ConfigChanges.Orientation | ConfigChanges.ScreenSize | ConfigChanges.Keyboard | ConfigChanges.KeyboardHidden), WindowSoftInputMode = SoftInput.AdjustPan)]
+	[Activity (Label = "Brirenix SDD", Theme = "@style/Theme.SDS.Light", Icon = "@drawable/icon", MainLauncher = true, ConfigurationChanges = ConfigChanges.Orientation | ConfigChanges.ScreenSize | ConfigChanges.Keyboard | ConfigChanges.KeyboardHidden, WindowSoftInputMode = SoftInput.AdjustPan)]
 	public class MainActivity : FormsApplicationActivity, ALDEFEN.Mobile.IUploadService 
 
 	{

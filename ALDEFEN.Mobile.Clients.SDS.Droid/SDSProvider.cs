@@ -358,7 +358,7 @@ namespace ALDEFEN.Mobile.Clients.SDS.Droid
             File file = new File(path);
             // ParseMode accepts the picker's mode strings such as "r", "w" or "rw"; any mode
             // containing 'w' gets the upload-on-close listener.
-            ParcelFileMode intMode = ParcelFileDescriptor.ParseMode(mode);
+            ParcelFileMode accessMode = ParcelFileDescriptor.ParseMode(mode);
             var isWrite = (mode.IndexOf('w') != -1);
             if (isWrite)
             {
@@ -368,7 +368,7 @@ namespace ALDEFEN.Mobile.Clients.SDS.Droid
                     // The close listener runs on the main looper, so the upload starts after the
                     // writing app closes its descriptor.
                     Handler handler = new Handler(Context.MainLooper);
-                    return ParcelFileDescriptor.Open(file, intMode, handler, new MyOnCloseListener(rootNode, documentId, remoteService));
+                    return ParcelFileDescriptor.Open(file, accessMode, handler, new MyOnCloseListener(rootNode, documentId, remoteService));
                 }
                 catch (IOException e)
                 {
@@ -377,7 +377,7 @@ namespace ALDEFEN.Mobile.Clients.SDS.Droid
             }
             else
             {
-                return ParcelFileDescriptor.Open(file, intMode);
+                return ParcelFileDescriptor.Open(file, accessMode);
             }
         }
 
@@ -427,9 +427,9 @@ namespace ALDEFEN.Mobile.Clients.SDS.Droid
             }
             catch (IOException e)
             {
-                var i = new FileNotFoundException("Failed to create document with name " + displayName + " and documentId " + parentDocumentId);
-                Insights.Report(i);
-                throw i;
+                var fileNotFoundException = new FileNotFoundException("Failed to create document with name " + displayName + " and documentId " + parentDocumentId);
+                Insights.Report(fileNotFoundException);
+                throw fileNotFoundException;
             }
             catch (System.Exception e)
             {

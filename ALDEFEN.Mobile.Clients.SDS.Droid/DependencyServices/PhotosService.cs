@@ -97,10 +97,10 @@ namespace ALDEFEN.Mobile.Clients.SDS.DependencyServices
             var original = DecodeSampledBitmapFromFile(path, 1024, 1024);
             // Applies the EXIF rotation; for 90 or 270 degrees width and height swap.
             var rotated = Bitmap.CreateBitmap(original, 0, 0, original.Width, original.Height, matrix, false);
-            var toReturn = rotated.Copy(Bitmap.Config.Argb8888, true);
-            toReturn.Compress(Bitmap.CompressFormat.Jpeg, 100, stream);
+            var copy = rotated.Copy(Bitmap.Config.Argb8888, true);
+            copy.Compress(Bitmap.CompressFormat.Jpeg, 100, stream);
             stream.Seek(0, SeekOrigin.Begin);
-            toReturn.Dispose();
+            copy.Dispose();
             rotated.Dispose();
             original.Dispose();
             matrix.Dispose();
@@ -119,10 +119,10 @@ namespace ALDEFEN.Mobile.Clients.SDS.DependencyServices
 
             var original = DecodeSampledBitmapFromFile(path, 1024, 1024);
             var rotated = Bitmap.CreateBitmap(original, 0, 0, original.Width, original.Height, matrix, false);
-            var toReturn = rotated.Copy(Bitmap.Config.Argb8888, true);
-            toReturn.Compress(Bitmap.CompressFormat.Jpeg, 100, stream);
+            var copy = rotated.Copy(Bitmap.Config.Argb8888, true);
+            copy.Compress(Bitmap.CompressFormat.Jpeg, 100, stream);
 
-            toReturn.Dispose();
+            copy.Dispose();
             rotated.Dispose();
             original.Dispose();
             matrix.Dispose();

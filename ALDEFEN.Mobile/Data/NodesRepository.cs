@@ -136,13 +136,12 @@ namespace ALDEFEN.Mobile.Data
                     // download state.
                     existingNode.Name = node.Name;
 
-                    var nodeSize = node.Size;
-                    existingNode.Size = (long)nodeSize;
+                    existingNode.Size = node.Size;
                     existingNode.FileType = node.FileType;
                     existingNode.Type = node.Type;
                     existingNode.AmountOfChildren =
-                        (int) node.AmountOfChildren;
-                    existingNode.IsEncrypted = (bool) node.IsEncrypted;
+                        node.AmountOfChildren;
+                    existingNode.IsEncrypted = node.IsEncrypted;
                     existingNode.Notes = node.Notes;
                     await UpdateAsync(existingNode).ConfigureAwait(false);
                 }
@@ -158,10 +157,8 @@ namespace ALDEFEN.Mobile.Data
         [Logging]
         public async Task<NodeListItemViewModel> ReadByIdAsync(long id)
         {
-            NodeListItemViewModel n =
-                await _connection.FindAsync<NodeListItemViewModel>(id)
+            return await _connection.FindAsync<NodeListItemViewModel>(id)
                     .ConfigureAwait(false);
-            return n;
         }
 
         /// <summary>
@@ -233,7 +230,7 @@ namespace ALDEFEN.Mobile.Data
                 subNode.Type = node.Type;
                 subNode.AmountOfChildren = node.AmountOfChildren;
                 subNode.Children = null;
-                subNode.IsEncrypted = (bool) node.IsEncrypted;
+                subNode.IsEncrypted = node.IsEncrypted;
                 subNode.Notes = node.Notes;
                 subNodes.Add(subNode);
             }
@@ -317,9 +314,7 @@ namespace ALDEFEN.Mobile.Data
         [Logging]
         public async Task<int> UpdateAsync(NodeListItemViewModel node)
         {
-            int result =
-                await _connection.UpdateAsync(node).ConfigureAwait(false);
-            return result;
+            return await _connection.UpdateAsync(node).ConfigureAwait(false);
         }
     }
 }

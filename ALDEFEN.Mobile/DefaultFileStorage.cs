@@ -94,11 +94,9 @@ namespace ALDEFEN.Mobile
             var folderName = string.Empty;
             folders.TryGetValue(item.GetType(), out folderName);
 
-            var fileName = string.Format(
+            return string.Format(
                 thumbnail ? "{0}/{1}/{2}/thumbnail-{3}" : "{0}/{1}/{2}/{3}",
                 cacheFolder.Path, folderName, item.Id, item.Name);
-
-            return fileName;
         }
 
         /// <summary>
@@ -304,8 +302,8 @@ namespace ALDEFEN.Mobile
             try
             {                
                 var serviceFolder = await cacheFolder.GetFolderAsync(folderName, cancellationToken);
-                var file = await serviceFolder.GetFolderAsync(id.ToString(), cancellationToken);
-                await file.DeleteAsync(cancellationToken);
+                var parentFolder = await serviceFolder.GetFolderAsync(id.ToString(), cancellationToken);
+                await parentFolder.DeleteAsync(cancellationToken);
             }
             catch (Exception ex)
             {
@@ -334,14 +332,14 @@ namespace ALDEFEN.Mobile
             {                
                 var serviceFolder = await cacheFolder.GetFolderAsync(folderName, cancellationToken).ConfigureAwait(false);
                 if (serviceFolder == null) return null;
-                IList<IFolder> files = await serviceFolder.GetFoldersAsync(cancellationToken).ConfigureAwait(false);
+                IList<IFolder> idFolders = await serviceFolder.GetFoldersAsync(cancellationToken).ConfigureAwait(false);
 
-                if (files.Any())
+                if (idFolders.Any())
                 {
                     fileIds = new List<string>();
-                    foreach (var file in files)
+                    foreach (var idFolder in idFolders)
                     {
-                        fileIds.Add(file.Name);
+                        fileIds.Add(idFolder.Name);
                     }
                 }
             }

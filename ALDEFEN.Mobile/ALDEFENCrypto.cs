@@ -101,8 +101,8 @@ namespace ALDEFEN.Mobile
 
 		public RsaKeyParameters GetPublicKeyParameters(string publicKey)
 		{
-			var ppkey = publicKey.Replace("\\r\\n", Environment.NewLine);
-			var reader = new StringReader(ppkey);
+			var publicKeyPem = publicKey.Replace("\\r\\n", Environment.NewLine);
+			var reader = new StringReader(publicKeyPem);
 			var pem = new PemReader(reader);
 			return (RsaKeyParameters) pem.ReadObject();
 		}
@@ -120,9 +120,9 @@ namespace ALDEFEN.Mobile
 
 			// The upload session is opened before any bytes are read. If it is null, nothing has
 			// been encrypted or consumed from the stream.
-			var createfileuploadresponse = await _remoteService.InitFileUpload(parentId, fileName, Classification.Confidential, fileStream.Length, null).ConfigureAwait(false);
+			var createFileUploadResponse = await _remoteService.InitFileUpload(parentId, fileName, Classification.Confidential, fileStream.Length, null).ConfigureAwait(false);
 
-			if (createfileuploadresponse == null)
+			if (createFileUploadResponse == null)
 				return null;
 
 			await Task.Run(async () =>
@@ -274,7 +274,7 @@ namespace ALDEFEN.Mobile
 				var missingKeysResponse = await GetAllPublicKeys(fileData.Id.Value).ConfigureAwait(false);
 				if (missingKeysResponse != null)
 				{
-					var fkeyssetList = new List<UserFileKeySetRequest>();
+					var fileKeySetRequests = new List<UserFileKeySetRequest>();
 					foreach (var user in missingKeysResponse.Users)
 					{
 						RsaKeyParameters publicKey = GetPublicKeyParameters(user.PublicKeyContainer.Key);
@@ -288,10 +288,10 @@ namespace ALDEFEN.Mobile
 							Key = Convert.ToBase64String(encryptedKey),
 							Version = fileKey.Version
 						};
-						fkeyssetList.Add(new UserFileKeySetRequest { FileId = fileData.Id.Value, UserId = user.UserId.Value, FileKey = userFileKey });
+						fileKeySetRequests.Add(new UserFileKeySetRequest { FileId = fileData.Id.Value, UserId = user.UserId.Value, FileKey = userFileKey });
 
 					}
-					await _remoteService.PostFileKeys(fkeyssetList).ConfigureAwait(false);
+					await _remoteService.PostFileKeys(fileKeySetRequests).ConfigureAwait(false);
 				}
 			}
 		}
@@ -358,8 +358,7 @@ namespace ALDEFEN.Mobile
 			// last failure, for logging only.
 			try
 			{
-				var fileKeyResult = await _remoteService.GetDataRoomFileKey(fileId, rethrow: true).ConfigureAwait(false);
-				fileKey = fileKeyResult;
+				fileKey = await _remoteService.GetDataRoomFileKey(fileId, rethrow: true).ConfigureAwait(false);
 				userKeyPair = await _remoteService.GetRescueKeyPair(roomId).ConfigureAwait(false);
 			}
 			catch (Exception ex)
@@ -368,9 +367,7 @@ namespace ALDEFEN.Mobile
 			}
 			try
 			{
-				var userFileKeyResult = await _remoteService.GetUserFileKey(fileId).ConfigureAwait(false);
-
-				userFileKey = userFileKeyResult;
+				userFileKey = await _remoteService.GetUserFileKey(fileId).ConfigureAwait(false);
 				userKeyPairContainer = await _remoteService.GetUserKeys().ConfigureAwait(false);
 			}
 			catch (Exception ex)

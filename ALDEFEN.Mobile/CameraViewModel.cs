@@ -480,7 +480,7 @@ namespace ALDEFEN.Mobile
             var remoteService = DependencyService.Get<IRemoteService>();
             // With a folder, the target is the folder's id. Without one, the ulKey string itself
             // is the target.
-            var url = folder != null ? folder.Id.ToString() : this.ulKey;
+            var target = folder != null ? folder.Id.ToString() : this.ulKey;
             var cameraHelper = DependencyService.Get<ICameraHelper>();
 
             var progress = new Progress<float>(this.UpdateDialog);
@@ -492,8 +492,8 @@ namespace ALDEFEN.Mobile
             if (withExif && !isVideo)
             {
                 var bytes = photosService.RotateIfNeeded2(file.Path);
-                var ms2 = new MemoryStream(bytes);
-                photosService.SaveToPictures(ms2, withExif);
+                var pictureStream = new MemoryStream(bytes);
+                photosService.SaveToPictures(pictureStream, withExif);
             }
 
             Mobile.Helpers.Settings.OpenStartPageOnStopSettings = true;
@@ -502,7 +502,7 @@ namespace ALDEFEN.Mobile
             // && binds tighter than ||. So this returns null when the file is null, or when a
             // folder is set and its target is blank. A null file with ulKey set also returns
             // null here.
-            if (this.folder != null && string.IsNullOrWhiteSpace(url) || file == null)
+            if (this.folder != null && string.IsNullOrWhiteSpace(target) || file == null)
             {
                 return null;
             }

@@ -19,13 +19,13 @@ namespace ALDEFEN.Mobile
         {
             // Branded images live in a "Brandings" folder under local storage; without it, the
             // name is used as a bundled file.
-            var BrandingsDirectory = Path.Combine(FileSystem.Current.LocalStorage.Path, "Brandings");
+            var brandingsDirectory = Path.Combine(FileSystem.Current.LocalStorage.Path, "Brandings");
 
 
             // The blocking waits on async calls make this run synchronously on the calling thread.
-            if (FileSystem.Current.LocalStorage.CheckExistsAsync(BrandingsDirectory).Result == ExistenceCheckResult.FolderExists)
+            if (FileSystem.Current.LocalStorage.CheckExistsAsync(brandingsDirectory).Result == ExistenceCheckResult.FolderExists)
             {
-                IFolder brandingFolder = FileSystem.Current.LocalStorage.GetFolderAsync(BrandingsDirectory).Result;
+                IFolder brandingFolder = FileSystem.Current.LocalStorage.GetFolderAsync(brandingsDirectory).Result;
 
                 IFile resultFile = null;
                 if (BrandingHelpers.CustomerFolders != null && BrandingHelpers.CustomerFolders.Count > 0)
@@ -34,10 +34,10 @@ namespace ALDEFEN.Mobile
                     // holding the file wins.
                     for (int i = BrandingHelpers.CustomerFolders.Count - 1; i >= 0; i--)
                     {
-                        var e = Path.Combine(BrandingHelpers.CustomerFolders[i], imageSource);
-                        if (brandingFolder.CheckExistsAsync(e).Result == ExistenceCheckResult.FileExists)
+                        var customerImage = Path.Combine(BrandingHelpers.CustomerFolders[i], imageSource);
+                        if (brandingFolder.CheckExistsAsync(customerImage).Result == ExistenceCheckResult.FileExists)
                         {
-                            resultFile = brandingFolder.GetFileAsync(e).Result;
+                            resultFile = brandingFolder.GetFileAsync(customerImage).Result;
                         }
                     }
                 }

@@ -88,7 +88,6 @@ namespace ALDEFEN.Mobile
                     moreAction.SetBinding(MenuItem.CommandParameterProperty, new Binding("."));
                     moreAction.Clicked += (sender, e) =>
                     {
-                        var menuSender = (MenuItem)sender;
                         // Sends the item bound at click time, not the one bound when the menu was
                         // built. The cell is the sender, so subscribers must register for
                         // NodeItemCell.
@@ -106,7 +105,6 @@ namespace ALDEFEN.Mobile
                             MessagingCenter.Send(this, "change_cell_offset", (Item)BindingContext);
                         }
 
-                        var menuSender = (MenuItem)sender;
                         MessagingCenter.Send(this, "delete_node_action", (Item)BindingContext);
                     };
 

@@ -103,11 +103,11 @@ namespace ALDEFEN.Mobile
 			this.Clear();
 		}
 
-		private Button CreateNumberButton(string str, int row, int col)
+		private Button CreateNumberButton(string digit, int row, int col)
 		{
 			var button = new Button
 			{
-				Text = str,
+				Text = digit,
 				BackgroundColor = this.buttonColor,
 				TextColor = this.buttonTextColor,
 				Font = Font.SystemFontOfSize(36),

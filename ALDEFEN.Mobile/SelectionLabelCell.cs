@@ -15,7 +15,7 @@ namespace ALDEFEN.Mobile
         /// <param name="text">Text.</param>
         /// <param name="selected">If set to <c>true</c> selected.</param>
         /// <param name="index">Index.</param>
-        public SelectionLabelCell(string text, bool selected, int index, INavigation _navigation)
+        public SelectionLabelCell(string text, bool selected, int index, INavigation navigation)
         {
             // Tapping stores this row's index as the chosen PIN expiry setting and then pops back
             // to the previous page, so the stored value is the list position, not the text shown.
@@ -23,7 +23,7 @@ namespace ALDEFEN.Mobile
                 {
                 Settings.PinExpirationTimerSettings = index;
                 // ReSharper disable once RedundantAwaitBeforePropagation
-                await _navigation.PopAsync();
+                await navigation.PopAsync();
             });
 
             // The check mark is shown only on the row created as selected; it is not updated after

@@ -45,11 +45,11 @@ namespace ALDEFEN.Mobile
             string title = null);
 
         /// <summary>
-        /// Uploads with an upload key instead of a login; classification defaults to the enum value
-        /// 3.
+        /// Uploads with an upload key instead of a login; classification defaults to
+        /// Confidential.
         /// </summary>
         Task<FileData> UploadToInbox(string fileName, string uploadKey, byte[] bytes, IProgress<float> progress,
-            int? chunkSize, int? fileSize, string notes = null, Classification classification = (Classification)3, CancellationToken cancellationToken = default(CancellationToken));
+            int? chunkSize, int? fileSize, string notes = null, Classification classification = Classification.Confidential, CancellationToken cancellationToken = default(CancellationToken));
 
         Task<InboxSettingsData> GetInboxSettings();
 

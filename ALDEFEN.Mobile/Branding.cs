@@ -172,7 +172,7 @@ namespace ALDEFEN.Mobile {
             public static string FeatureOfflineMode = "false";
             public static string FeatureTouchId = "false";
 
-            /* #2: Verwaltung der UL Keys */
+            /* Verwaltung der UL Keys */
             public static string FeatureUlKeysOverview = "false";
 
             public static string FeatureMarketingBanner = "false";
@@ -186,10 +186,10 @@ namespace ALDEFEN.Mobile {
 
             public static string FeatureDownloadWholeFolder = "false";
 
-            /* #11: Querstreifen */
+            /* Querstreifen */
             public static string FeatureButtonBorder = "true";
 
-            /* #22: Multimedia Integration */
+            /* Multimedia Integration */
             public static string FeatureMultimediaIntegration = "true";
 
             /* QuicklinksPage */

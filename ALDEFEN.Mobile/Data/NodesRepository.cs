@@ -242,10 +242,7 @@ namespace ALDEFEN.Mobile.Data
         public async Task<int> CreateAsync(NodeListItemViewModel node)
         {
             // Returns the number of rows inserted, 1 on success.
-            var result = 0;
-            result +=
-                await _connection.InsertAsync(node).ConfigureAwait(false);
-            return result;
+            return await _connection.InsertAsync(node).ConfigureAwait(false);
         }
 
         [Logging]

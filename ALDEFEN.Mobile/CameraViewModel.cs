@@ -491,7 +491,7 @@ namespace ALDEFEN.Mobile
             // Photos only: a resized copy is saved to the device's pictures before upload.
             if (withExif && !isVideo)
             {
-                var bytes = photosService.RotateIfNeeded2(file.Path);
+                var bytes = photosService.RotateIfNeededToBytes(file.Path);
                 var pictureStream = new MemoryStream(bytes);
                 photosService.SaveToPictures(pictureStream, withExif);
             }

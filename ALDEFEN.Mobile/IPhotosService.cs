@@ -11,7 +11,7 @@ namespace ALDEFEN.Mobile
 
         MemoryStream RotateIfNeeded(string path);
 
-        byte[] RotateIfNeeded2(string path);
+        byte[] RotateIfNeededToBytes(string path);
 
         /// <summary>
         /// Saves the picture into the device's pictures, with its EXIF data when withExif is set.

@@ -111,7 +111,7 @@ namespace ALDEFEN.Mobile.Clients.SDS.DependencyServices
         /// Same as RotateIfNeeded but returns the JPEG bytes; ToArray copies the whole buffer
         /// regardless of position.
         /// </summary>
-        public byte[] RotateIfNeeded2(string path)
+        public byte[] RotateIfNeededToBytes(string path)
         {
             MemoryStream stream = new MemoryStream();
             Matrix matrix = new Matrix();

@@ -249,7 +249,7 @@ namespace ALDEFEN.Mobile.Clients.SDS.Droid.DependencyServices.CameraUpload
                     IPhotosService photosService = DependencyService.Get<IPhotosService>();
                     // The bytes uploaded come from a fresh rotate-and-resize of the file, separate
                     // from the stream that was hashed.
-                    var photoBytes = photosService.RotateIfNeeded2(file.Path);
+                    var photoBytes = photosService.RotateIfNeededToBytes(file.Path);
                     try
                     {
                         // A folder in an encrypted room gets the photo encrypted on the phone, as

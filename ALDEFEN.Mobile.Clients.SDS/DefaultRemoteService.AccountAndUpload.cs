@@ -30,9 +30,9 @@ namespace ALDEFEN.Mobile.Clients.SDS
                 {
                     UserAccount userAccount = null;
 
-                    var us = new ALDEFEN.SecureDataSpace.Client.Services.User(this.HostUri);
+                    var userService = new ALDEFEN.SecureDataSpace.Client.Services.User(this.HostUri);
                     var token = await this.GetTokenAsync();
-                    userAccount = await us.GetUserAccount(token).ConfigureAwait(false);
+                    userAccount = await userService.GetUserAccount(token).ConfigureAwait(false);
 
                     // The account id is cast to long; if it is nullable and empty, the cast throws
                     // and the catch turns the result into null.
@@ -73,9 +73,9 @@ namespace ALDEFEN.Mobile.Clients.SDS
             {
                 if (CrossConnectivity.Current.IsConnected)
                 {
-                    var us = new ALDEFEN.SecureDataSpace.Client.Services.User(this.HostUri);
+                    var userService = new ALDEFEN.SecureDataSpace.Client.Services.User(this.HostUri);
                     var token = await this.GetTokenAsync();
-                    userAccount = await us.GetUserAccount(token).ConfigureAwait(false);
+                    userAccount = await userService.GetUserAccount(token).ConfigureAwait(false);
                     Log.Track("Exit GetUserAccount");
                 }
             }
@@ -99,9 +99,9 @@ namespace ALDEFEN.Mobile.Clients.SDS
                 // When offline, nothing is sent and false is returned.
                 if (CrossConnectivity.Current.IsConnected)
                 {
-                    var us = new ALDEFEN.SecureDataSpace.Client.Services.User(this.HostUri);
+                    var userService = new ALDEFEN.SecureDataSpace.Client.Services.User(this.HostUri);
                     var token = await this.GetTokenAsync();
-                    userAccount = await us.SetUserAccount(token, userAccount).ConfigureAwait(false);
+                    userAccount = await userService.SetUserAccount(token, userAccount).ConfigureAwait(false);
                     Log.Track("Exit SetUserAccount");
                 }
                 else
@@ -117,10 +117,10 @@ namespace ALDEFEN.Mobile.Clients.SDS
                 // resumed this method on a worker thread.
                 Device.BeginInvokeOnMainThread(() =>
 				{
-					var brex = ex as BadRequestException;
+					var badRequestException = ex as BadRequestException;
 					// A BadRequestException shows its DebugInfo to the user; any other exception
 					// shows its message.
-					Acr.UserDialogs.UserDialogs.Instance.Alert(brex != null ? brex.DebugInfo : ex.Message, Branding.Texts.AlertTextErrorTitle, Branding.Texts.ButtonTextOK);
+					Acr.UserDialogs.UserDialogs.Instance.Alert(badRequestException != null ? badRequestException.DebugInfo : ex.Message, Branding.Texts.AlertTextErrorTitle, Branding.Texts.ButtonTextOK);
 				});
 
 				return false;
@@ -142,9 +142,9 @@ namespace ALDEFEN.Mobile.Clients.SDS
                 // password.
                 if (CrossConnectivity.Current.IsConnected)
                 {
-                    var us = new ALDEFEN.SecureDataSpace.Client.Services.User(this.HostUri);
+                    var userService = new ALDEFEN.SecureDataSpace.Client.Services.User(this.HostUri);
                     var token = await this.GetTokenAsync();
-                    await us.SetPassword(token, oldPassword, newPassword);
+                    await userService.SetPassword(token, oldPassword, newPassword);
                     Log.Track("Exit SetPassword");
                 }
                 else
@@ -158,8 +158,8 @@ namespace ALDEFEN.Mobile.Clients.SDS
 
                 Device.BeginInvokeOnMainThread(() =>
 				{
-					var brex = ex as BadRequestException;
-					Acr.UserDialogs.UserDialogs.Instance.Alert(brex != null ? brex.DebugInfo : ex.Message, Branding.Texts.AlertTextErrorTitle, Branding.Texts.ButtonTextOK);
+					var badRequestException = ex as BadRequestException;
+					Acr.UserDialogs.UserDialogs.Instance.Alert(badRequestException != null ? badRequestException.DebugInfo : ex.Message, Branding.Texts.AlertTextErrorTitle, Branding.Texts.ButtonTextOK);
 				});
 
 				return false;

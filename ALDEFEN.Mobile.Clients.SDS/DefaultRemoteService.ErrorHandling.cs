@@ -71,18 +71,18 @@ namespace ALDEFEN.Mobile.Clients.SDS
                     // when the request fails.
                     if (file == null) return null;
 
-                    var tempBase = new FileItem();
+                    var fileItem = new FileItem();
                     // file.Id.Value throws if the server omits the id. That exception falls into
                     // the catch block below like any server error.
-                    tempBase.Id = file.Id.Value;
-                    tempBase.Downloaded = false;
-                    tempBase.FileType = ConvertFileType(file.FileType);
-                    tempBase.Hash = file.Hash;
-                    tempBase.Name = file.Name;
-                    tempBase.Comment = file.Notes;
-                    tempBase.Size = file.Size;
-                    tempBase.Type = file.Type;
-                    return tempBase;
+                    fileItem.Id = file.Id.Value;
+                    fileItem.Downloaded = false;
+                    fileItem.FileType = ConvertFileType(file.FileType);
+                    fileItem.Hash = file.Hash;
+                    fileItem.Name = file.Name;
+                    fileItem.Comment = file.Notes;
+                    fileItem.Size = file.Size;
+                    fileItem.Type = file.Type;
+                    return fileItem;
                 }).ConfigureAwait(false);
             }
             catch (Exception e)
@@ -111,7 +111,7 @@ namespace ALDEFEN.Mobile.Clients.SDS
             var result = await GetNodesAsync(nodeId, 0, filter).ConfigureAwait(false);
 
 
-            List<Node> tempChildren = new List<Node>();
+            List<Node> children = new List<Node>();
             if (result != null)
             {
                 foreach (var node in result)
@@ -138,11 +138,11 @@ namespace ALDEFEN.Mobile.Clients.SDS
                     {
                         node.Parent = parent;
                     }
-                    tempChildren.Add(node);
+                    children.Add(node);
                 }
 
             }
-            return tempChildren;    
+            return children;    
         }
 
 
@@ -385,24 +385,24 @@ namespace ALDEFEN.Mobile.Clients.SDS
                 // reported as copy or move conflicts.
                 var checkedExceptionResult = HandleGeneralExceptions(ex);
 
-                var baseEx = ex as BadRequestException;
-                if (baseEx == null)
+                var badRequestException = ex as BadRequestException;
+                if (badRequestException == null)
                 {
-                    baseEx = ex.InnerException as BadRequestException;
+                    badRequestException = ex.InnerException as BadRequestException;
                 }
 
-                if (!checkedExceptionResult && baseEx != null)
+                if (!checkedExceptionResult && badRequestException != null)
                 {
                     // The encrypted-room codes come with status 400, which HandleConflictException
                     // would take as a conflict, so they skip it.
-                    if (baseEx.ErrorCode != "-40001" && baseEx.ErrorCode != "-40002" && HandleConflictException(baseEx))
+                    if (badRequestException.ErrorCode != "-40001" && badRequestException.ErrorCode != "-40002" && HandleConflictException(badRequestException))
                     {
                         checkedExceptionResult = true;
                     }
-                    else if (baseEx.HttpStatusCode == 400)
+                    else if (badRequestException.HttpStatusCode == 400)
                     {
                         // ErrorCode: -40001: Cannot copy from protectedroom
-                        if (baseEx.ErrorCode == "-40001")
+                        if (badRequestException.ErrorCode == "-40001")
                         {
                             Device.BeginInvokeOnMainThread(
                                 () =>
@@ -412,7 +412,7 @@ namespace ALDEFEN.Mobile.Clients.SDS
                         }
 
                         // ErrorCode: -40002: Cannot copy to protected room
-                        if (baseEx.ErrorCode == "-40002")
+                        if (badRequestException.ErrorCode == "-40002")
                         {
                             Device.BeginInvokeOnMainThread(
                                 () =>
@@ -421,7 +421,7 @@ namespace ALDEFEN.Mobile.Clients.SDS
                             checkedExceptionResult = true;
                         }
                     }
-                    else if(baseEx.HttpStatusCode == 507)
+                    else if(badRequestException.HttpStatusCode == 507)
                     {
                         Device.BeginInvokeOnMainThread(
                         () =>
@@ -429,7 +429,7 @@ namespace ALDEFEN.Mobile.Clients.SDS
                                     Texts.RemoteErrorNoFreeStorageTextTitle, Texts.ButtonTextOK));
                         checkedExceptionResult = true;
                     }                    
-                    else if (baseEx.HttpStatusCode == 403)
+                    else if (badRequestException.HttpStatusCode == 403)
                     {
                         Device.BeginInvokeOnMainThread(
                         () =>

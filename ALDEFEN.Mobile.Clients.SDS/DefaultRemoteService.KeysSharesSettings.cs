@@ -109,7 +109,7 @@ namespace ALDEFEN.Mobile.Clients.SDS
             {
                 if (!HandleGeneralExceptions(ex))
                 {
-                    bool flag = HandleNodeExistsException(ex);
+                    bool handled = HandleNodeExistsException(ex);
                     // The 400 error may come wrapped inside another exception, so the inner
                     // exception is checked as well.
                     BadRequestException badRequestException = ex as BadRequestException ?? ex.InnerException as BadRequestException;
@@ -121,27 +121,27 @@ namespace ALDEFEN.Mobile.Clients.SDS
                         if (badRequestException.ErrorCode == "-10002")
                         {
                             UserDialogs.Instance.Alert(Branding.Texts.RemoteErrorPasswordNotSecureTextMessage, Branding.Texts.RemoteErrorPasswordNotSecureTextTitle, Branding.Texts.ButtonTextOK);
-                            flag = true;
+                            handled = true;
                         }
                         else if (badRequestException.ErrorCode == "-40002")
                         {
                             UserDialogs.Instance.Alert(Branding.Texts.RemoteErrorInvalidClassificationTextMessage, Branding.Texts.RemoteErrorInvalidClassificationTextTitle, Branding.Texts.ButtonTextOK);
-                            flag = true;
+                            handled = true;
                         }
                         else if (badRequestException.ErrorCode == "-80006")
                         {
                             UserDialogs.Instance.Alert(Branding.Texts.RemoteErrorShareInCryptoNotAllowedTextMessage, Branding.Texts.RemoteErrorShareInCryptoNotAllowedTextTitle, Branding.Texts.ButtonTextOK);
-                            flag = true;
+                            handled = true;
                         }
                         else if (badRequestException.ErrorCode == "-80009")
                         {
                             UserDialogs.Instance.Alert(Branding.Texts.RemoteErrorNoValidMailTextMessage, Branding.Texts.RemoteErrorNoValidMailTextTitle, Branding.Texts.ButtonTextOK);
-                            flag = true;
+                            handled = true;
                         }
                     }
                     // The flag stays false only when neither the node-exists check nor one of the
                     // known codes produced an alert.
-                    if (!flag)
+                    if (!handled)
                         HandleUnknownException(ex);
                 }
             }

@@ -19,10 +19,9 @@ namespace ALDEFEN.Mobile.Clients.SDS
     {
         public async Task<IEnumerable<SecureDataSpace.Client.Models.Node>> GetNodesAsync(int nodeId = 0, int depth = 0, string filter = null)
         {
-            var list = new SecureDataSpace.Client.Models.BaseList<SecureDataSpace.Client.Models.Node>();
             var token = await this.GetTokenAsync().ConfigureAwait(false);
             var service = new Nodes(this.HostUri);
-            list = await service.GetNodes(token, depthLevel: depth, parentId: nodeId, filter: filter, sort: null).ConfigureAwait(false);
+            var list = await service.GetNodes(token, depthLevel: depth, parentId: nodeId, filter: filter, sort: null).ConfigureAwait(false);
 
             // A null response becomes an empty list, so callers never receive null.
             return list != null ? list.Items : new List<SecureDataSpace.Client.Models.Node>();
@@ -53,8 +52,7 @@ namespace ALDEFEN.Mobile.Clients.SDS
                 {
                     var folders = new NodesFolders(this.HostUri);
                     var token = await this.GetTokenAsync().ConfigureAwait(false);
-                    var nodeId = parentId.Value;
-                    await folders.CreateFolder(token, parentId: nodeId, folderName: name).ConfigureAwait(false);
+                    await folders.CreateFolder(token, parentId: parentId.Value, folderName: name).ConfigureAwait(false);
                 }
                 else
                 {
@@ -133,26 +131,20 @@ namespace ALDEFEN.Mobile.Clients.SDS
                 // match and is handled as a file.
                 if (node.GetType() == typeof(ALDEFEN.Mobile.DataRoomItem) || node.GetType() == typeof(ALDEFEN.Mobile.Models.SubRoomItem))
                 {
-                    var rrooms = new NodesRooms(this.HostUri);
-                    var nodeToRenameId = node.Id;
+                    var rooms = new NodesRooms(this.HostUri);
                     // The current Name is sent as the new name, so the caller must set it on the
                     // item before calling.
-                    var nodeToRenameName = node.Name;
-                    await rrooms.RenameRoom(await this.GetTokenAsync(), roomId: nodeToRenameId, roomName: nodeToRenameName).ConfigureAwait(false);
+                    await rooms.RenameRoom(await this.GetTokenAsync(), roomId: node.Id, roomName: node.Name).ConfigureAwait(false);
                 }
                 else if (node.GetType() == typeof(ALDEFEN.Mobile.FolderItem))
                 {
-                    var rfolders = new NodesFolders(this.HostUri);
-                    var nodeToRenameId = node.Id;
-                    var nodeToRenameName = node.Name;
-                    await rfolders.RenameFolder(await this.GetTokenAsync(), folderId: nodeToRenameId, folderName: nodeToRenameName).ConfigureAwait(false);
+                    var folders = new NodesFolders(this.HostUri);
+                    await folders.RenameFolder(await this.GetTokenAsync(), folderId: node.Id, folderName: node.Name).ConfigureAwait(false);
                 }
                 else
                 {
-                    var rfiles = new NodesFiles(this.HostUri);
-                    var nodeToRenameId = node.Id;
-                    var nodeToRenameName = node.Name;
-                    await rfiles.RenameFile(await this.GetTokenAsync(), fileId: nodeToRenameId, fileName: nodeToRenameName).ConfigureAwait(false);
+                    var files = new NodesFiles(this.HostUri);
+                    await files.RenameFile(await this.GetTokenAsync(), fileId: node.Id, fileName: node.Name).ConfigureAwait(false);
                 }
 
                 MessagingCenter.Send<IRemoteService>(this, "refresh_node_list");
@@ -194,21 +186,18 @@ namespace ALDEFEN.Mobile.Clients.SDS
                 // Room types are tested before FolderItem. Anything else is deleted as a file.
                 if (node.GetType() == typeof(ALDEFEN.Mobile.DataRoomItem) || node.GetType() == typeof(ALDEFEN.Mobile.Models.SubRoomItem))
                 {
-                    var rrooms = new NodesRooms(this.HostUri);
-                    var nodeToDeleteId = node.Id;
-                    await rrooms.DeleteRoom(await this.GetTokenAsync(), roomId: nodeToDeleteId).ConfigureAwait(false);
+                    var rooms = new NodesRooms(this.HostUri);
+                    await rooms.DeleteRoom(await this.GetTokenAsync(), roomId: node.Id).ConfigureAwait(false);
                 }
                 else if (node.GetType() == typeof(ALDEFEN.Mobile.FolderItem))
                 {
-                    var rfolders = new NodesFolders(this.HostUri);
-                    var nodeToDeleteId = node.Id;
-                    await rfolders.DeleteFolder(await this.GetTokenAsync(), folderId: nodeToDeleteId).ConfigureAwait(false);
+                    var folders = new NodesFolders(this.HostUri);
+                    await folders.DeleteFolder(await this.GetTokenAsync(), folderId: node.Id).ConfigureAwait(false);
                 }
                 else
                 {
-                    var rfiles = new NodesFiles(this.HostUri);
-                    var nodeToDeleteId = node.Id;
-                    await rfiles.DeleteFile(await this.GetTokenAsync(), fileId: nodeToDeleteId).ConfigureAwait(false);
+                    var files = new NodesFiles(this.HostUri);
+                    await files.DeleteFile(await this.GetTokenAsync(), fileId: node.Id).ConfigureAwait(false);
                 }
 
                 MessagingCenter.Send<IRemoteService>(this, "refresh_node_list");

@@ -25,9 +25,7 @@ namespace ALDEFEN.Mobile.Clients.SDS
                 MessagingCenter.Send((IRemoteService) (this), "Update_Timer");
                 var permissionsOperation = new NodesRooms(HostUri);
                 var validToken = await GetTokenAsync();
-                var userWithPermissions = await permissionsOperation.GetUsersPermissions(validToken, roomId, null, null).ConfigureAwait(false);
-                
-                return userWithPermissions;
+                return await permissionsOperation.GetUsersPermissions(validToken, roomId, null, null).ConfigureAwait(false);
             }
             catch (Exception exception)
             {
@@ -53,9 +51,7 @@ namespace ALDEFEN.Mobile.Clients.SDS
                 MessagingCenter.Send((IRemoteService) (this), "Update_Timer");
                 var nodes = new Nodes(HostUri);
                 var validToken = await GetTokenAsync();
-                var missingKeys = await nodes.GetMissingFileKeys(validToken, null, fileId, null, null).ConfigureAwait(false);
-
-                return missingKeys;
+                return await nodes.GetMissingFileKeys(validToken, null, fileId, null, null).ConfigureAwait(false);
             }
             catch (Exception exception)
             {
@@ -88,9 +84,9 @@ namespace ALDEFEN.Mobile.Clients.SDS
             try
             {
                 MessagingCenter.Send((IRemoteService)(this), "Update_Timer");
-                var SetOperation = new NodesFiles(HostUri);
+                var setOperation = new NodesFiles(HostUri);
                 var validToken = await GetTokenAsync();
-                await SetOperation.SetFile(validToken, id, ToExpiration(expirationDate), name, classification, comment).ConfigureAwait(false);
+                await setOperation.SetFile(validToken, id, ToExpiration(expirationDate), name, classification, comment).ConfigureAwait(false);
                 // The node list is refreshed only after a successful update, never on failure.
                 MessagingCenter.Send((IRemoteService)this, "refresh_node_list");
                 return true;
@@ -99,38 +95,38 @@ namespace ALDEFEN.Mobile.Clients.SDS
             {
                 if (!HandleGeneralExceptions(exception))
                 {
-                    var nodeExists = HandleNodeExistsException(exception);
+                    var handled = HandleNodeExistsException(exception);
                     // The 400 error may arrive directly or wrapped one level deep as the inner
                     // exception. Deeper nesting is not unwrapped.
-                    var possibleBad = (exception as BadRequestException) ?? exception.InnerException as BadRequestException;
-                    if (possibleBad != null && possibleBad.HttpStatusCode == 400)
+                    var badRequestException = (exception as BadRequestException) ?? exception.InnerException as BadRequestException;
+                    if (badRequestException != null && badRequestException.HttpStatusCode == 400)
                     {
-                        // Each known server error code gets its own alert. Setting nodeExists
+                        // Each known server error code gets its own alert. Setting handled
                         // marks the error as reported, so the generic handler below is skipped.
-                        if (possibleBad.ErrorCode == "-40755")
+                        if (badRequestException.ErrorCode == "-40755")
                         {
                             UserDialogs.Instance.Alert(Branding.Texts.RemoteErrorInvalidNameTextMessage, Branding.Texts.RemoteErrorInvalidNameTextTitle, Branding.Texts.ButtonTextOK);
-                            nodeExists = true;
+                            handled = true;
                         }
-                        else if (possibleBad.ErrorCode == "-40756")
+                        else if (badRequestException.ErrorCode == "-40756")
                         {
                             UserDialogs.Instance.Alert(Branding.Texts.RemoteErrorInvalidClassificationTextMessage, Branding.Texts.RemoteErrorInvalidClassificationTextTitle, Branding.Texts.ButtonTextOK);
-                            nodeExists = true;
+                            handled = true;
                         }
-                        else if (possibleBad.ErrorCode == "-80006")
+                        else if (badRequestException.ErrorCode == "-80006")
                         {
                             UserDialogs.Instance.Alert(Branding.Texts.RemoteErrorInvalidExpirationDateTextMessage, Branding.Texts.RemoteErrorInvalidExpirationDateTextTitle, Branding.Texts.ButtonTextOK);
-                            nodeExists = true;
+                            handled = true;
                         }
-                        else if (possibleBad.ErrorCode == "-80007")
+                        else if (badRequestException.ErrorCode == "-80007")
                         {
                             UserDialogs.Instance.Alert(Branding.Texts.RemoteErrorMaxNameLengthTextMessage, Branding.Texts.RemoteErrorMaxNameLengthTextTitle, Branding.Texts.ButtonTextOK);
-                            nodeExists = true;
+                            handled = true;
                         }
                     }
                     // Reached when no specific handler claimed the error, including a 400 with an
                     // unlisted code.
-                    if (!nodeExists)
+                    if (!handled)
                     {
                         HandleUnknownException(exception);
                     }
@@ -169,8 +165,8 @@ namespace ALDEFEN.Mobile.Clients.SDS
             {
                 // Unlike the other methods, copy and move skip HandleGeneralExceptions.
                 // HandleCopyMoveException alone decides whether the error was already reported.
-                var nodeExists = HandleCopyMoveException(exception);
-                if (!nodeExists)
+                var handled = HandleCopyMoveException(exception);
+                if (!handled)
                 {
                     HandleUnknownException(exception);
                 }
@@ -203,8 +199,8 @@ namespace ALDEFEN.Mobile.Clients.SDS
             }
             catch (Exception exception)
             {
-                var nodeExists = HandleCopyMoveException(exception);
-                if (!nodeExists)
+                var handled = HandleCopyMoveException(exception);
+                if (!handled)
                 {
                     HandleUnknownException(exception);
                 }

@@ -125,34 +125,34 @@ namespace ALDEFEN.Mobile.Clients.SDS
       Xamarin.Forms.MessagingCenter.Send<IRemoteService>(this, "Update_Timer");
       // The MinValue timestamp is the result when the request fails, so callers can tell that no
       // branding time was read.
-      var ret = DateTime.MinValue.GetTimestamp();
+      var timestamp = DateTime.MinValue.GetTimestamp();
       try
       {
-        ret = await new ALDEFEN.SecureDataSpace.Client.Branding(Helpers.Settings.BrandingServerUrl, Helpers.Settings.BrandingProductId, customerId).GetTimestamp().ConfigureAwait(false);
+        timestamp = await new ALDEFEN.SecureDataSpace.Client.Branding(Helpers.Settings.BrandingServerUrl, Helpers.Settings.BrandingProductId, customerId).GetTimestamp().ConfigureAwait(false);
       }
       catch (Exception e)
       {
         Log.Write(e);
       }
 
-      return ret;
+      return timestamp;
     }
 
     public async Task<byte[]> DownloadBrandingBundle(string customerId)
     {
       Xamarin.Forms.MessagingCenter.Send<IRemoteService>(this, "Update_Timer");
       // Stays null when the download throws; the error is only logged.
-      byte[] ret = null;
+      byte[] bundle = null;
       try
       {
-        ret = await new ALDEFEN.SecureDataSpace.Client.Branding(Helpers.Settings.BrandingServerUrl, Helpers.Settings.BrandingProductId, customerId).DownloadBrandingBundle().ConfigureAwait(false);
+        bundle = await new ALDEFEN.SecureDataSpace.Client.Branding(Helpers.Settings.BrandingServerUrl, Helpers.Settings.BrandingProductId, customerId).DownloadBrandingBundle().ConfigureAwait(false);
       }
       catch (Exception e)
       {
         Log.Write(e);
       }
 
-      return ret;
+      return bundle;
     }
 
     public async Task RegisterOnlineCustomer(string uploadKey, string mail, string salutation, string name, string lastName, string password, string title)
@@ -202,7 +202,7 @@ namespace ALDEFEN.Mobile.Clients.SDS
                                             int? chunkSize, 
                                             int? fileSize, 
                                             string notes = null, 
-                                            Classification classification = (Classification)3, 
+                                            Classification classification = Classification.Confidential, 
                                             CancellationToken cancellationToken = default(CancellationToken)
                                            )
     {
@@ -231,8 +231,8 @@ namespace ALDEFEN.Mobile.Clients.SDS
         try
         {
           var uploads = new Uploads(HostUri, cancellationToken);
-          var success = await uploads.UploadFileWithProgress(CurrentFile, fileName, uploadKey, classification, bytes, progress, chunkSize, fileSize, notes).ConfigureAwait(false);
-          return ToFileData(success);
+          var uploadedNode = await uploads.UploadFileWithProgress(CurrentFile, fileName, uploadKey, classification, bytes, progress, chunkSize, fileSize, notes).ConfigureAwait(false);
+          return ToFileData(uploadedNode);
         }
         catch (Exception exception)
         {

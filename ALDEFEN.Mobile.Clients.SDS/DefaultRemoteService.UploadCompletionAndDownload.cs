@@ -96,8 +96,7 @@ namespace ALDEFEN.Mobile.Clients.SDS
                 var accessToken = await GetTokenAsync();
                 // The stored response supplies the upload id. The field itself is not cleared
                 // here.
-                var response = _fileUploadResponse;
-                var uploadId = response.UploadId;
+                var uploadId = _fileUploadResponse.UploadId;
                 var result = await proxy.CompleteFileUpload(accessToken, uploadId, fileKey, resolutionStrategy: "autorename");
 
                 return ToFileData(result);
@@ -123,9 +122,7 @@ namespace ALDEFEN.Mobile.Clients.SDS
 
                 // The link is the host, which ends in a slash, followed by downloads/ and the
                 // one-time token.
-                var url = $"{HostUri}downloads/{token}";
-
-                return url;
+                return $"{HostUri}downloads/{token}";
             }
             catch (Exception)
             {

@@ -30,7 +30,7 @@ namespace ALDEFEN.Mobile.Clients.SDS
 		{
 				private IUserRepository _userRepository;
 				private IFileStorage _fileStorage;
-				private INodesRepository _inodesRepository;
+				private INodesRepository _nodesRepository;
 
 				private ICommand _handleExpiration;
 				private bool _expired;
@@ -38,11 +38,11 @@ namespace ALDEFEN.Mobile.Clients.SDS
 				private CreateFileUploadResponse _fileUploadResponse;
 				private NodesFiles _uploadService;
 				private int CurrentFile;
-				private long uploaded_Bytes;
+				private long uploadedBytes;
 
 				public CancellationTokenSource downloadThumbnailsCTK;
 
-				int thumbnail_size = 0;
+				int thumbnailSize = 0;
 
 				/// <summary>
 				/// Dictionary Key = itemID, Value = AdvancedAlertConfig Object
@@ -69,7 +69,7 @@ namespace ALDEFEN.Mobile.Clients.SDS
 
 						_fileStorage = DependencyService.Get<IFileStorage>();
 						_userRepository = DependencyService.Get<IUserRepository> ();
-						_inodesRepository = new NodesRepository ();
+						_nodesRepository = new NodesRepository ();
 				}
 
 				public async Task<FileItem> GetFileData(int id)
@@ -364,7 +364,7 @@ namespace ALDEFEN.Mobile.Clients.SDS
 				// The upload's progress notification: a phone shows it, here it goes to the log.
 				private Task CalcTransferedUploadSize(long bytes)
 				{
-						uploaded_Bytes = bytes;
+						uploadedBytes = bytes;
 						return Task.CompletedTask;
 				}
 
@@ -374,10 +374,10 @@ namespace ALDEFEN.Mobile.Clients.SDS
 						return Task.CompletedTask;
 				}
 
-				private Task Null_Uploaded_Bytes_LogEntry()
+				private Task LogAndResetUploadedBytes()
 				{
-						Log.Track("Uploaded bytes " + uploaded_Bytes);
-						uploaded_Bytes = 0;
+						Log.Track("Uploaded bytes " + uploadedBytes);
+						uploadedBytes = 0;
 						return Task.CompletedTask;
 				}
 
@@ -414,12 +414,12 @@ namespace ALDEFEN.Mobile.Clients.SDS
 						catch (AggregateException ex)
 						{
 
-								var webExceptioninner = ex.InnerException as WebException;
+								var innerWebException = ex.InnerException as WebException;
 								// The exception message is compared as a whole, ignoring case; any
 								// other wording counts as an unknown error.
 								var tokenExpiredMessage = "The security token is expired";
 								if ((ex.InnerException is TaskCanceledException)
-										|| (webExceptioninner!= null && tokenExpiredMessage.Equals(webExceptioninner.Message,StringComparison.OrdinalIgnoreCase))) {
+										|| (innerWebException!= null && tokenExpiredMessage.Equals(innerWebException.Message,StringComparison.OrdinalIgnoreCase))) {
 										if (ExceptionIsExpiration (ex))
 										{
 												Insights.Track("DownloadCancelled", new Dictionary<string, string>{{"downloadKey", "download cancelled due to expiration" + file.Name}});
@@ -487,7 +487,7 @@ namespace ALDEFEN.Mobile.Clients.SDS
 
 								int passedBytes = 0;
 								int chunkCount = 0;
-								uploaded_Bytes = 0;
+								uploadedBytes = 0;
 								if (chunkSize != null)
 								{
 										// calc length of chunks
@@ -517,7 +517,7 @@ namespace ALDEFEN.Mobile.Clients.SDS
 												passedBytes = Math.Min(chunkSize.Value, length - i * chunkSize.Value);
 												if (i * chunkSize.Value < length)
 												{
-														byte[] myByteArray = bytes.Skip(i * chunkSize.Value).Take(passedBytes).ToArray();
+														byte[] chunk = bytes.Skip(i * chunkSize.Value).Take(passedBytes).ToArray();
 														// The range is inclusive at both ends and ends with
 														// the total length. For the last chunk of the
 														// example it reads "bytes 8388608-9999999/10000000".
@@ -527,7 +527,7 @@ namespace ALDEFEN.Mobile.Clients.SDS
 														{
 																cancellationToken.ThrowIfCancellationRequested ();
 																// Task.Run(...  caused many problems - e.g. to many uploaders per time, problems with LocalSettings (id of uploader changed when application comes back from background)
-																if (!await UpdateFileUpload(myByteArray, bytesRange))
+																if (!await UpdateFileUpload(chunk, bytesRange))
 																		return null;
 														}
 														catch(Exception ex)
@@ -535,8 +535,7 @@ namespace ALDEFEN.Mobile.Clients.SDS
 																throw;
   														}
 
-														float step = 0.001f;
-														step = (float)chunkSize.Value / (float)length;
+														float step = (float)chunkSize.Value / length;
 														if (progress != null && step < 0.9)
 														{
 																progress.Report(step);
@@ -550,7 +549,7 @@ namespace ALDEFEN.Mobile.Clients.SDS
 										// Without a chunk size the whole file goes in one piece.
 										if (bytes.Length > 0 && !await UpdateFileUpload(bytes, null))
 												return null;
-										uploaded_Bytes = bytes.Length;
+										uploadedBytes = bytes.Length;
 								}
 
 								if (cancellationToken.IsCancellationRequested) {
@@ -559,7 +558,7 @@ namespace ALDEFEN.Mobile.Clients.SDS
 								}
 
 								var uploadResult = new { Done = true };
-								await CalcTransferedUploadSize(uploaded_Bytes);
+								await CalcTransferedUploadSize(uploadedBytes);
 								bool _isParentFolder = false;
 								try
 								{
@@ -568,7 +567,7 @@ namespace ALDEFEN.Mobile.Clients.SDS
 												DateTime utcTime = DateTime.UtcNow;
 												Insights.Track("UploadedFile", new Dictionary<string, string>{{fileName, passedBytes+"/"+bytes.Length+" time: "+utcTime}});
 												await UpdateUploadNotificationProgress(0.9);
-												await Null_Uploaded_Bytes_LogEntry();
+												await LogAndResetUploadedBytes();
 												Insights.Track("ResolveConflict", new Dictionary<string, string>{{fileName, "currentTime: " + DateTime.UtcNow}});
 
 												if (fileKey != null) {

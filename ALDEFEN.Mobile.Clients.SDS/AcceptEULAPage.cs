@@ -53,7 +53,7 @@ public class AcceptEULAPage : BasePage
             // The indicator sits 50 units in from the button's right edge and is centred
             // vertically on it, so it overlaps the button instead of taking extra space.
             acceptEULARL.Children.Add(activityIndicator,
-                Constraint.RelativeToView(acceptEULAButton, (arg1, arg2) => arg2.Width - 50),
+                Constraint.RelativeToView(acceptEULAButton, (rl, view) => view.Width - 50),
                 Constraint.RelativeToView(acceptEULAButton, (rl, view) => (view.Height / 2) - (activityIndicator.Height/2)));
 
             var rootLayout = new Grid();

@@ -286,8 +286,8 @@ namespace ALDEFEN.Mobile.Clients.SDS
         {
             // Handle when your app starts
             Log.Track("Start OnStart");
-            var dbTest = new DatabaseSchema();
-            var result = await dbTest.CreateSchemaAsync().ConfigureAwait(false);
+            var databaseSchema = new DatabaseSchema();
+            var result = await databaseSchema.CreateSchemaAsync().ConfigureAwait(false);
 
             LoadBanners = true;
             

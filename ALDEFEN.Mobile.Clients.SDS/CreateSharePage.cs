@@ -130,8 +130,8 @@ namespace ALDEFEN.Mobile.Clients.SDS
 				Constraint.RelativeToView(createLink, (rl, view) => view.Height / 2 - activityIndicator.Height / 2)
 				);
 
-			var noAccessScrollView = new ScrollView();
-			this.Content = noAccessScrollView;
+			var scrollView = new ScrollView();
+			this.Content = scrollView;
 			var layout = new StackLayout
 			{
 				Padding = new Thickness(10, 30),
@@ -149,7 +149,7 @@ namespace ALDEFEN.Mobile.Clients.SDS
 					createLinkLayout
 				}
 			};
-			noAccessScrollView.Content = layout;
+			scrollView.Content = layout;
 		}
 
 		protected override void OnAppearing()

@@ -54,7 +54,7 @@ namespace ALDEFEN.Mobile.Clients.SDS
 			};
 			renameEntry.SetBinding(EntryCell.TextProperty, "Name");
 
-			var stackLayout = new TableView
+			var tableView = new TableView
             {
 				VerticalOptions = LayoutOptions.Start,
 				HeightRequest= 100,
@@ -66,9 +66,9 @@ namespace ALDEFEN.Mobile.Clients.SDS
 			    }
 			};
 
-            layout.Children.Add(stackLayout);
+            layout.Children.Add(tableView);
 
-            var decriptionTitle = new ALDEFENLabel
+            var descriptionTitle = new ALDEFENLabel
             {
                 Text = Branding.Texts.DetailPageTextDescriptionTitle,
                 FontAttributes = FontAttributes.Bold
@@ -104,7 +104,7 @@ namespace ALDEFEN.Mobile.Clients.SDS
             {
                 Padding = new Thickness(10),
                 Children = {
-                            decriptionTitle,
+                            descriptionTitle,
                             descriptionEditor
                         },
             };
@@ -142,7 +142,7 @@ namespace ALDEFEN.Mobile.Clients.SDS
                 Constraint.Constant(0));
 
             rl.Children.Add(activityIndicator,
-                Constraint.RelativeToView(saveButton, (arg1, arg2) => { return arg2.Width - 50; }),
+                Constraint.RelativeToView(saveButton, (parent, view) => { return view.Width - 50; }),
                 Constraint.RelativeToView(saveButton, (parent, view) => { return view.Height / 2 - activityIndicator.Height / 2; }));
 
             layout.Children.Add(rl);

@@ -109,25 +109,25 @@ namespace ALDEFEN.Mobile.Clients.SDS
             // bounds-checked here.
             if (Children.Count > index && index >= 0)
             {
-                ImagePreviewContentPage p = Children[index] as ImagePreviewContentPage;
+                ImagePreviewContentPage imagePage = Children[index] as ImagePreviewContentPage;
 
-                FileViewModel vm = (p)?.BindingContext as FileViewModel;
+                FileViewModel vm = (imagePage)?.BindingContext as FileViewModel;
                 if (vm != null && !string.IsNullOrWhiteSpace(vm.FilePath))
                 {
                     // An unfinished load is cancelled first. The resolved path and name are copied
                     // onto the page so that LoadPage can reload it without a new download.
                     vm.Cancel();
 
-                    p.Path = vm.FilePath;
-                    p.Name = vm.FileItem.Name;
+                    imagePage.Path = vm.FilePath;
+                    imagePage.Name = vm.FileItem.Name;
 
-                    p.UnloadContent();
+                    imagePage.UnloadContent();
                 }
 
 
-                if (p != null && !string.IsNullOrWhiteSpace(p.Path))
+                if (imagePage != null && !string.IsNullOrWhiteSpace(imagePage.Path))
                 {
-                    p.UnloadContent();
+                    imagePage.UnloadContent();
                 }
             }
         }

@@ -21,7 +21,7 @@ namespace ALDEFEN.Mobile.Clients.SDS
         private IRemoteService _remoteService;
         private bool _downloaded;
         private bool _isEncrypted;
-        private FileItem _fileData;
+        private FileItem _fileItem;
         private IFileStorage _fileService;
         private IPhotosService _photosService;
         private ITripleCrypt _tripleCryptService;
@@ -96,8 +96,8 @@ namespace ALDEFEN.Mobile.Clients.SDS
         /// </summary>
         public FileItem FileItem
         {
-            get { return _fileData; }
-            set { this.RaiseAndSetIfChanged(ref _fileData, value); }
+            get { return _fileItem; }
+            set { this.RaiseAndSetIfChanged(ref _fileItem, value); }
         }
 
         /// <summary>
@@ -386,10 +386,10 @@ namespace ALDEFEN.Mobile.Clients.SDS
                     var sourceFile = await _fileService.OpenFileStream(_fileNode);
 
                     if (sourceFile != null && sourceFile.CanRead) {
-                        var decBytes = new byte[sourceFile.Length];
+                        var encryptedBytes = new byte[sourceFile.Length];
                         // The whole encrypted file is read into memory in a single Read call, with
                         // its length cast to int, so the file must fit in an int-sized array.
-                        sourceFile.Read(decBytes, 0, (int) sourceFile.Length);
+                        sourceFile.Read(encryptedBytes, 0, (int) sourceFile.Length);
 
                         if (_tripleCryptService == null) {
                             _tripleCryptService = DependencyService.Get<ITripleCrypt>();
@@ -397,7 +397,7 @@ namespace ALDEFEN.Mobile.Clients.SDS
 
                         // Decryption uses FileItem.Id, the server record, but the password and
                         // room come from _fileNode, the node the page was opened with.
-                        var bytes = await _tripleCryptService.DecryptFile(decBytes, FileItem.Id, _fileNode.EncryptionPassword, _fileNode.ParentRoomId);
+                        var bytes = await _tripleCryptService.DecryptFile(encryptedBytes, FileItem.Id, _fileNode.EncryptionPassword, _fileNode.ParentRoomId);
 
                         if (bytes != null && bytes.Length > 0) {
                             var destFile = await _fileService.GetDecFileStream(FileItem, CancellationToken.None);

@@ -213,9 +213,9 @@ namespace ALDEFEN.Mobile.Clients.SDS
                          if (result != null)
                          {
                              Items.Clear();
-                             foreach (var item1 in result)
+                             foreach (var node in result)
                              {
-                                 Items.Add(item1);
+                                 Items.Add(node);
                              }
                          }
 

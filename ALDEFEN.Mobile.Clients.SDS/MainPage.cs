@@ -75,12 +75,12 @@ namespace ALDEFEN.Mobile.Clients.SDS
             // List mode is the default, so the tile grid starts hidden.
             collectionView.IsVisible = false;  
 
-            var Template = new DataTemplate(typeof(NodeItemCell));
-            Template.SetValue(BackgroundColorProperty, Xamarin.Forms.Color.Transparent);
+            var template = new DataTemplate(typeof(NodeItemCell));
+            template.SetValue(BackgroundColorProperty, Xamarin.Forms.Color.Transparent);
 
             var listView = new ListView()
             {
-                ItemTemplate = Template,
+                ItemTemplate = template,
                 VerticalOptions = LayoutOptions.FillAndExpand,
                 HorizontalOptions = LayoutOptions.FillAndExpand,
                 IsPullToRefreshEnabled = true,
@@ -459,7 +459,7 @@ namespace ALDEFEN.Mobile.Clients.SDS
                 this.viewModel.IsBusy = false;
 
             };
-            var FolderCount = new Label
+            var folderCount = new Label
             {
                 BackgroundColor = Branding.Colors.SecondaryColor.ColorFromHexColor(),
 
@@ -469,11 +469,11 @@ namespace ALDEFEN.Mobile.Clients.SDS
                 TextColor = Branding.Colors.TextColorGray.ColorFromHexColor()
 
             };
-            FolderCount.SetBinding(Label.TextProperty, nameof(viewModel.ListViewHeaderText));
-            FolderCount.SetBinding(Label.IsVisibleProperty, nameof(viewModel.IsHeaderTextVisible));
+            folderCount.SetBinding(Label.TextProperty, nameof(viewModel.ListViewHeaderText));
+            folderCount.SetBinding(Label.IsVisibleProperty, nameof(viewModel.IsHeaderTextVisible));
             // Children are shown in the order they are added: header, list, tile grid, then the
             // footer when enabled.
-            layout.Children.Add(FolderCount);
+            layout.Children.Add(folderCount);
             layout.Children.Add(listView);
             layout.Children.Add(collectionView);
 
@@ -647,7 +647,7 @@ namespace ALDEFEN.Mobile.Clients.SDS
             // Triggered by pressing back button in Android, since RootPage's BackButton-GoUp is suppressed after RefactorPageBase-update
             // usually the nodes will first refresh, and upon refreshing the nodes will sort and refresh, which will cause the RefreshCommand to be occupied
             // the code here is to check if "Items" have been occupied before clearing the existing nodes
-            MessagingCenter.Subscribe<RootPage>(this, "clear_node_list", (obje) =>
+            MessagingCenter.Subscribe<RootPage>(this, "clear_node_list", (page) =>
             {
                 // Items can be null before the first load, so the list is cleared only when it
                 // exists.

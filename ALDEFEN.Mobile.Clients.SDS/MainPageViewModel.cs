@@ -374,11 +374,11 @@ namespace ALDEFEN.Mobile.Clients.SDS
                var item = o as Item;
                if (item != null) {
                    var actionSheetConfig = new ActionSheetConfig();
-                   foreach (var a in item.Actions) {
+                   foreach (var action in item.Actions) {
                        // The open-in share option is offered only on Android, inside a folder, and
                        // only for files. A file that is not yet downloaded is first opened through
                        // FileViewModel.
-                       if (a == NodeAction.Share && ParentItem != null && Device.OS == TargetPlatform.Android) {
+                       if (action == NodeAction.Share && ParentItem != null && Device.OS == TargetPlatform.Android) {
                            actionSheetConfig.Options.Add(new ActionSheetOption(Branding.Texts.OpenInShareText, async () =>
                            {
                                var fileItem = item as FileItem;
@@ -402,7 +402,7 @@ namespace ALDEFEN.Mobile.Clients.SDS
                        // Move and copy are shown only when online. Because the Detail and link
                        // branches are chained with else-if after this test, they appear only when
                        // the action is not Move.
-                       if (a == NodeAction.Move && CrossConnectivity.Current.IsConnected) {
+                       if (action == NodeAction.Move && CrossConnectivity.Current.IsConnected) {
                            actionSheetConfig.Options.Add(new ActionSheetOption(Branding.Texts.MainPageTextActionCopyMoveTitle, () => {
                                UserDialogs.Instance.ActionSheet(new ActionSheetConfig()
                                .SetTitle(Branding.Texts.FileOperationsAlertTitle)
@@ -412,7 +412,7 @@ namespace ALDEFEN.Mobile.Clients.SDS
 
                            }));
                        }
-                       else if (a == NodeAction.Detail) {
+                       else if (action == NodeAction.Detail) {
                            actionSheetConfig.Options.Add(new ActionSheetOption(Branding.Texts.MainPageTextActionDetailTitle, async () =>
                            {
                                // Details use the instance already in Items. If it has vanished,
@@ -438,7 +438,7 @@ namespace ALDEFEN.Mobile.Clients.SDS
 
                            }));
                        }
-                       else if (a == NodeAction.Share && ParentItem != null && !ParentItem.ParentRoomIsEncrypted && bool.Parse(Branding.Texts.FeatureShareLink) && CrossConnectivity.Current.IsConnected) {
+                       else if (action == NodeAction.Share && ParentItem != null && !ParentItem.ParentRoomIsEncrypted && bool.Parse(Branding.Texts.FeatureShareLink) && CrossConnectivity.Current.IsConnected) {
                            actionSheetConfig.Options.Add(new ActionSheetOption(Branding.Texts.MainPageTextActionLinkTitle, async () =>
                            {
                                Log.Track("share item " + item.Id);
@@ -466,12 +466,12 @@ namespace ALDEFEN.Mobile.Clients.SDS
         {
             // The first confirmation covers every node. Rooms used as the upload sync target need
             // a second confirmation.
-            var ncfrmn = await UserDialogs.Instance.ConfirmAsync(string.Format(Branding.Texts.AlertTextDeletionConfirmation, item.Name), Branding.Texts.AlertTitleDeletionConfirmation, Branding.Texts.ButtonTextYes, Branding.Texts.ButtonTextNo);
+            var confirmed = await UserDialogs.Instance.ConfirmAsync(string.Format(Branding.Texts.AlertTextDeletionConfirmation, item.Name), Branding.Texts.AlertTitleDeletionConfirmation, Branding.Texts.ButtonTextYes, Branding.Texts.ButtonTextNo);
 
-            if (ncfrmn) {
+            if (confirmed) {
                 if ((item.GetType() == typeof(DataRoomItem) || item.GetType() == typeof(SubRoomItem)) && item.Id == Settings.UploadNodeId) {
-                    var cfrmn = await UserDialogs.Instance.ConfirmAsync(Branding.Texts.MainPageAlertDeleteSyncFolderMessage, Branding.Texts.MainPageAlertDeleteSyncFolderTitle, Branding.Texts.ButtonTextOK, Branding.Texts.ButtonTextCancel);
-                    if (!cfrmn)
+                    var syncFolderDeletionConfirmed = await UserDialogs.Instance.ConfirmAsync(Branding.Texts.MainPageAlertDeleteSyncFolderMessage, Branding.Texts.MainPageAlertDeleteSyncFolderTitle, Branding.Texts.ButtonTextOK, Branding.Texts.ButtonTextCancel);
+                    if (!syncFolderDeletionConfirmed)
                         return;
 
                     // The sync settings are reset before the server delete, so they are cleared

@@ -140,14 +140,14 @@ namespace ALDEFEN.Mobile.Clients.SDS
 				}
 			});
 
-			var l = new RelativeLayout {
+			var rootLayout = new RelativeLayout {
 				HorizontalOptions = LayoutOptions.FillAndExpand,
 				VerticalOptions = LayoutOptions.FillAndExpand
 			};
 			// The content is pinned at the origin and sized to the parent's full width and height.
-			l.Children.Add (content, Constraint.Constant (0), Constraint.Constant (0), Constraint.RelativeToParent (parent => parent.Width), Constraint.RelativeToParent (
+			rootLayout.Children.Add (content, Constraint.Constant (0), Constraint.Constant (0), Constraint.RelativeToParent (parent => parent.Width), Constraint.RelativeToParent (
 				                   parent => parent.Height));
-			Content = l;
+			Content = rootLayout;
 		}
 
 		/// <summary>

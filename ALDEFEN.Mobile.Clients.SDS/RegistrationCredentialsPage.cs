@@ -57,7 +57,7 @@ namespace ALDEFEN.Mobile.Clients.SDS
 
 		void DrawItems(){
 
-			Image bg = new Image 
+			Image background = new Image 
 			{ 
 				Source = Branding.Images.TransparentBlackBackground60.ToBrandingImageSource(), 
 				HorizontalOptions = LayoutOptions.FillAndExpand, 
@@ -67,7 +67,7 @@ namespace ALDEFEN.Mobile.Clients.SDS
 
 			// The dark backdrop spans the full width at a fixed height of 300. It is added first
 			// so it sits behind the form.
-			transparentContainer.Children.Add(bg,
+			transparentContainer.Children.Add(background,
 				Constraint.Constant(0),
 				Constraint.Constant(0),
 				Constraint.RelativeToParent((parent) =>
@@ -92,7 +92,7 @@ namespace ALDEFEN.Mobile.Clients.SDS
 
 			// The X constraint below reads content.Width, so the container is laid out again
 			// whenever content resizes.
-			content.SizeChanged += (o2, e2) => {
+			content.SizeChanged += (sender, e) => {
 				transparentContainer.ForceLayout ();
 			};
 

@@ -55,7 +55,7 @@ namespace ALDEFEN.Mobile.Clients.SDS
 
 		void DrawItems(){
 
-			Image bg = new Image 
+			Image background = new Image 
 			{ 
 				Source = Branding.Images.TransparentBlackBackground60.ToBrandingImageSource(), 
 				HorizontalOptions = LayoutOptions.FillAndExpand, 
@@ -64,7 +64,7 @@ namespace ALDEFEN.Mobile.Clients.SDS
 			};
 
 			// Same backdrop as the credentials page, but only 200 high.
-			transparentContainer.Children.Add(bg,
+			transparentContainer.Children.Add(background,
 				Constraint.Constant(0),
 				Constraint.Constant(0),
 				Constraint.RelativeToParent((parent) =>
@@ -85,7 +85,7 @@ namespace ALDEFEN.Mobile.Clients.SDS
 				Padding = new Thickness(ButtonPadding,5)
 			};
 
-			content.SizeChanged += (o2, e2) => {
+			content.SizeChanged += (sender, e) => {
 				transparentContainer.ForceLayout ();
 			};
 
@@ -95,12 +95,12 @@ namespace ALDEFEN.Mobile.Clients.SDS
 						return (parent.Width - content.Width) / 2;
 					}), Constraint.Constant(0));
 
-			var card = new RoundedEntry ();
-			card.Entry.TextColor = Color.Gray;
+			var mailEntry = new RoundedEntry ();
+			mailEntry.Entry.TextColor = Color.Gray;
 			// Entry.Text binds TwoWay by default, so this shows the Mail entered on the previous
 			// page, and any edits write back to it.
-			card.Entry.SetBinding (Entry.TextProperty, "Mail", BindingMode.Default);
-			content.Children.Add(card);
+			mailEntry.Entry.SetBinding (Entry.TextProperty, "Mail", BindingMode.Default);
+			content.Children.Add(mailEntry);
 
 			var acceptLabel = new Label
 			{

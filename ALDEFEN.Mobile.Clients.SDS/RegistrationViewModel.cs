@@ -118,8 +118,8 @@ namespace ALDEFEN.Mobile.Clients.SDS
                     {
                         // The salutation sent is always "mr"; SelectedSalutationIndex is not read
                         // here.
-                        var salu = getParsedSalutation();
-                        await remoteService.RegisterOnlineCustomer(ULKey, Mail, salu, FirstName, LastName, Password, Title);
+                        var salutation = getParsedSalutation();
+                        await remoteService.RegisterOnlineCustomer(ULKey, Mail, salutation, FirstName, LastName, Password, Title);
 
                         Insights.Track("Registration successfull!");
                         // Returns to the root page only after the service call completed without
@@ -354,7 +354,7 @@ namespace ALDEFEN.Mobile.Clients.SDS
                         // Manual entry of the upload key when scanning is not possible. The prompt
                         // is numeric, and the entered text is stored only when the user confirms
                         // with OK; cancelling leaves ULKey unchanged.
-                        var _result = Acr.UserDialogs.UserDialogs.Instance.Prompt(new PromptConfig()
+                        var prompt = Acr.UserDialogs.UserDialogs.Instance.Prompt(new PromptConfig()
                         {
                             InputType = Acr.UserDialogs.InputType.Number,
                             IsCancellable = true,
@@ -363,13 +363,13 @@ namespace ALDEFEN.Mobile.Clients.SDS
                             Title = Texts.RegistrationCodePageEnterQRCodeAlertTitle,
                             Message = Texts.RegistrationCodePageEnterQRCodeAlertMessage,
                             Placeholder = Texts.RegistrationCodePageEnterQRCodeAlertPlaceholder,
-                            OnResult = async (obj) =>
+                            OnResult = async (result) =>
                             {
-                                if (obj.Ok)
+                                if (result.Ok)
                                 {
                                     // The text is taken as is, with no empty check, so confirming
                                     // an empty prompt still opens the credentials page.
-                                    ULKey = obj.Text;
+                                    ULKey = result.Text;
                                     await openCredentialsPage();
                                 }
                             }

@@ -152,10 +152,10 @@ namespace ALDEFEN.Mobile.Clients.SDS
 		{
 			if (expired == false)
 			{
-				IRemoteService remoteSrv = DependencyService.Get<IRemoteService>();
-				if (remoteSrv != null)
+				IRemoteService remoteService = DependencyService.Get<IRemoteService>();
+				if (remoteService != null)
 				{
-					remoteSrv.LogoutAsync().Wait();
+					remoteService.LogoutAsync().Wait();
 				}
 			}
 			else

@@ -139,7 +139,7 @@ namespace ALDEFEN.Mobile.Clients.SDS
             // The spinner sits 50 units in from the button's left edge and is centred vertically.
             // Example: a 200×40 button with a 20-unit spinner gives x = 150, y = 10.
             rl.Children.Add(activityIndicator,
-                Constraint.RelativeToView(_loginButton, (arg1, arg2) => arg2.Width - 50),
+                Constraint.RelativeToView(_loginButton, (parent, view) => view.Width - 50),
                 Constraint.RelativeToView(_loginButton, (parent, view) => view.Height / 2 - activityIndicator.Height / 2));
 
             // The shared picker leaves the page before, so it never stands in two layouts.
@@ -347,93 +347,93 @@ namespace ALDEFEN.Mobile.Clients.SDS
 
         private string GetBackgroundImage(double width, double height)
         {
-            string im = "BackgroundImage.png";
+            string image = "BackgroundImage.png";
 
             // iPhone 3, 3GS
             if (width == 480 && height == 320)
-                im = "BackgroundImage-Landscape-568h@2x.png";
+                image = "BackgroundImage-Landscape-568h@2x.png";
 
             // iPhone 4, 4S
             if (width == 320 && height == 480)
-                im = "BackgroundImage.png";
+                image = "BackgroundImage.png";
 
             // iPhone 4, 4S
             if (width == 640 && height == 960)
-                im = "BackgroundImage@2x.png";
+                image = "BackgroundImage@2x.png";
 
             // iPhone 5, 5S, 5C
             if (width == 640 && height == 1136)
-                im = "BackgroundImage-568h@2x.png";
+                image = "BackgroundImage-568h@2x.png";
 
             // iPhone 6 
             if (width == 750 && height == 1334)
-                im = "BackgroundImage-667h@2x.png";
+                image = "BackgroundImage-667h@2x.png";
 
             // iPhone 6+
             if (width == 1242 && height == 2208)
-                im = "BackgroundImage-736@3x.png";
+                image = "BackgroundImage-736@3x.png";
 
             // iPhone 5, 5S, 5C
             if (width == 1136 && height == 640)
-                im = "BackgroundImage-Landscape-568h@2x.png";
+                image = "BackgroundImage-Landscape-568h@2x.png";
 
             // iPhone 6
             if (width == 1334 && height == 640)
-                im = "BackgroundImage-Landscape-667h@2x.png";
+                image = "BackgroundImage-Landscape-667h@2x.png";
 
             // iPhone 6+
             if (width == 2208 && height == 1242)
-                im = "BackgroundImage-Landscape-736h@3x.png";
+                image = "BackgroundImage-Landscape-736h@3x.png";
 
             // iPads
             if (width == 768 && height == 1024)
-                im = "BackgroundImage-Portrait.png";
+                image = "BackgroundImage-Portrait.png";
 
             // iPads retina
             if (width == 1536 && height == 2048)
-                im = "BackgroundImage-Portrait@2x.png";
+                image = "BackgroundImage-Portrait@2x.png";
             // iPads
             if (width == 1024 && height == 768)
-                im = "BackgroundImage-Landscape.png";
+                image = "BackgroundImage-Landscape.png";
 
             // iPads retina
             if (width == 2048 && height == 1536)
-                im = "BackgroundImage-Landscape@2x.png";
+                image = "BackgroundImage-Landscape@2x.png";
 
 
             // iPhone 5, 5S, 5C
             if (width == 320 && height == 568)
-                im = "BackgroundImage-568h@2x.png";
+                image = "BackgroundImage-568h@2x.png";
 
             // iPhone 6 
             if (width == 375 && height == 667)
-                im = "BackgroundImage-667h@2x.png";
+                image = "BackgroundImage-667h@2x.png";
 
             // iPhone 6+
             if (width == 414 && height == 736)
-                im = "BackgroundImage-736h@3x.png";
+                image = "BackgroundImage-736h@3x.png";
 
             // iPhone 5, 5S, 5C
             if (width == 568 && height == 320)
-                im = "BackgroundImage-Landscape-568h@2x.png";
+                image = "BackgroundImage-Landscape-568h@2x.png";
 
             // iPhone 6
             if (width == 667 && height == 375)
-                im = "BackgroundImage-Landscape-667h@2x.png";
+                image = "BackgroundImage-Landscape-667h@2x.png";
 
             // iPhone 6+
             if (width == 736 && height == 414)
-                im = "BackgroundImage-Landscape-736h@3x.png";
+                image = "BackgroundImage-Landscape-736h@3x.png";
 
             // iPads retina
             if (width == 768 && height == 1024)
-                im = "BackgroundImage-Portrait@2x.png";
+                image = "BackgroundImage-Portrait@2x.png";
 
             // iPads
             if (width == 1024 && height == 768)
-                im = "BackgroundImage-Landscape@2x.png";
+                image = "BackgroundImage-Landscape@2x.png";
 
-            return im;
+            return image;
         }
 
         /// <summary>
@@ -442,15 +442,15 @@ namespace ALDEFEN.Mobile.Clients.SDS
         /// </summary>
         private string GetBackgroundImageForDroid(double width, double height)
         {
-            string im = "BackgroundImage_Portrait_2x.png";
+            string image = "BackgroundImage_Portrait_2x.png";
 
             if (width < height)
-                im = "BackgroundImage_736h_3x.png";
+                image = "BackgroundImage_736h_3x.png";
 
             if (height < width)
-                im = "BackgroundImage_Landscape_736h_3x.png";
+                image = "BackgroundImage_Landscape_736h_3x.png";
 
-            return im;
+            return image;
         }
     }
 }

@@ -47,36 +47,36 @@ namespace ALDEFEN.Mobile.Clients.SDS
 			};
 			entryConfirmPassword.SetBinding (Entry.TextProperty, (SetNewPasswordViewModel vm) => vm.ConfirmPassword, BindingMode.TwoWay);
 
-			var roundedCornersButtonWithImage = new RoundedCornersButton (Branding.Texts.SetNewPasswordTextChangePassword) {
+			var changePasswordButton = new RoundedCornersButton (Branding.Texts.SetNewPasswordTextChangePassword) {
 				StyleId = "LoginButton",
 				FontFamily = Branding.Texts.DefaultFontFamily,
 				HorizontalOptions = LayoutOptions.FillAndExpand,
 				WidthRequest = 200
 			};
-			roundedCornersButtonWithImage.SetBinding (Button.CommandProperty, (SetNewPasswordViewModel vm) => vm.ChangePasswordCommand);
-			roundedCornersButtonWithImage.SetBinding (VisualElement.IsEnabledProperty, (SetNewPasswordViewModel vm) => vm.IsChangeButtonEnabled);
+			changePasswordButton.SetBinding (Button.CommandProperty, (SetNewPasswordViewModel vm) => vm.ChangePasswordCommand);
+			changePasswordButton.SetBinding (VisualElement.IsEnabledProperty, (SetNewPasswordViewModel vm) => vm.IsChangeButtonEnabled);
 			// The disableable style is applied on iOS only.
 			if (Device.OS == TargetPlatform.iOS)
-				roundedCornersButtonWithImage.Style = ButtonDisableableStyle.ButtonDisableable;
+				changePasswordButton.Style = ButtonDisableableStyle.ButtonDisableable;
 
 			var activityIndicator = new ActivityIndicator ();
 			activityIndicator.SetBinding (ActivityIndicator.IsRunningProperty, "IsBusy");
 			activityIndicator.SetBinding (ActivityIndicator.IsVisibleProperty, "IsBusy");
 
-			// Relative Layout for roundedCornersButton and its ActivityIndicator
-			var borderButton = new RelativeLayout () {
-				WidthRequest = roundedCornersButtonWithImage.WidthRequest,
-				HeightRequest = roundedCornersButtonWithImage.Height,
+			// Relative Layout for changePasswordButton and its ActivityIndicator
+			var changePasswordLayout = new RelativeLayout () {
+				WidthRequest = changePasswordButton.WidthRequest,
+				HeightRequest = changePasswordButton.Height,
 				HorizontalOptions = LayoutOptions.Center
 			};
 
-			borderButton.Children.Add(roundedCornersButtonWithImage,Constraint.Constant(0),Constraint.Constant(0));
-			borderButton.Children.Add(activityIndicator,
-				Constraint.RelativeToView(roundedCornersButtonWithImage,(rl, view) => { 
+			changePasswordLayout.Children.Add(changePasswordButton,Constraint.Constant(0),Constraint.Constant(0));
+			changePasswordLayout.Children.Add(activityIndicator,
+				Constraint.RelativeToView(changePasswordButton,(rl, view) => { 
 					// Puts the indicator 50 units left of the button's right edge, centred
 					// vertically. For the 200-wide button that is x = 150.
 					return view.Width - 50; }),
-				Constraint.RelativeToView(roundedCornersButtonWithImage,(rl, view) => {
+				Constraint.RelativeToView(changePasswordButton,(rl, view) => {
 					return (view.Height / 2) - (activityIndicator.Height / 2); })
 				);
 
@@ -136,21 +136,21 @@ namespace ALDEFEN.Mobile.Clients.SDS
 				HorizontalOptions = LayoutOptions.Center,
 				Children = {
 					stackLayout,
-					borderButton
+					changePasswordLayout
 				},
 				WidthRequest = grid.ColumnDefinitions[1].Width.Value
 			},1,0);
 
 			// on page layout
 
-			var displayAbsoluteLayout = new RelativeLayout ();
-			displayAbsoluteLayout.Children.Add (background,
+			var rootLayout = new RelativeLayout ();
+			rootLayout.Children.Add (background,
 				Constraint.Constant(0), 
 				Constraint.RelativeToParent(parent => { return -GetTopBackgroundOffset (parent); }),
 				Constraint.RelativeToParent(parent => { return parent.Width; }),
 				Constraint.RelativeToParent(parent => { return parent.Height + GetTopBackgroundOffset (parent); })
 			);
-			displayAbsoluteLayout.Children.Add (grid,
+			rootLayout.Children.Add (grid,
 				Constraint.Constant(0), 
 				Constraint.RelativeToParent(parent => { return GetTopContentOffset (); }),
 				Constraint.RelativeToParent(parent => { return parent.Width; }),
@@ -158,7 +158,7 @@ namespace ALDEFEN.Mobile.Clients.SDS
 			);
 
 			Content = new ScrollView {
-				Content = displayAbsoluteLayout
+				Content = rootLayout
 			};
 		}
 

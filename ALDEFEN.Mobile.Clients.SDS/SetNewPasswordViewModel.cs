@@ -86,8 +86,8 @@ namespace ALDEFEN.Mobile.Clients.SDS
 							IsBusy = true;
 							// Sets the field directly, so no change notification reaches the view.
 							isChangeButtonEnabled = false;
-							var remote_service = DependencyService.Get<IRemoteService>();
-							UserAccount userAccount = await remote_service.GetUserAccount();
+							var remoteService = DependencyService.Get<IRemoteService>();
+							UserAccount userAccount = await remoteService.GetUserAccount();
 							// Without the account nothing is changed; the user can try again.
 							if (userAccount == null)
 							{
@@ -107,12 +107,12 @@ namespace ALDEFEN.Mobile.Clients.SDS
 								// StoredUsername may otherwise be null.
 								userAccount.EMail =SetNewUsernameViewModel.StoredUsername;
 								userAccount.Login =SetNewUsernameViewModel.StoredUsername;
-								if (await remote_service.SetUserAccount (userAccount)) {
+								if (await remoteService.SetUserAccount (userAccount)) {
 									// The password change is attempted only after the account
 									// update succeeds, and uses the password kept from sign-in.
 									// The chosen username is kept until both succeeded, so a
 									// retry sends it again.
-									if (await remote_service.SetPassword (LoginViewModel.StoredPassword, password)) {
+									if (await remoteService.SetPassword (LoginViewModel.StoredPassword, password)) {
 										SetNewUsernameViewModel.StoredUsername= null;
 										if (Device.OS == TargetPlatform.Android)
 										{
@@ -131,7 +131,7 @@ namespace ALDEFEN.Mobile.Clients.SDS
 								}
 							}else{
 								//only password was updated
-								if (await remote_service.SetPassword (LoginViewModel.StoredPassword, password)) {
+								if (await remoteService.SetPassword (LoginViewModel.StoredPassword, password)) {
 									// Goes on to the username screen only when the server flags
 									// it; true is required, so null or false closes the modal.
 									if (userAccount.NeedsToChangeUserName == true) { 

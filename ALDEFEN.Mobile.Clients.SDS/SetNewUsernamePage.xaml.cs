@@ -75,10 +75,10 @@ namespace ALDEFEN.Mobile.Clients.SDS
 			// null.
 			linkTap.Tapped += (sender, e) => {viewModel.AcceptEULACommand.Execute(null);};
 			Link.GestureRecognizers.Add(linkTap);
-			var MyWidth = 170;
+			var linkWidth = 170;
 			// On Android the column holding the link is narrower, at 100 instead of 170.
 			if (Device.OS == TargetPlatform.Android){
-				MyWidth = 100;
+				linkWidth = 100;
 			}
 
 			var stackEula = new StackLayout{
@@ -88,7 +88,7 @@ namespace ALDEFEN.Mobile.Clients.SDS
 				Children = { 
 					stackAgreement,
 					new StackLayout{
-						WidthRequest = MyWidth,
+						WidthRequest = linkWidth,
 						Padding = new Thickness (0, 8, 0, 0),
 						Children = { 
 							Link
@@ -190,9 +190,9 @@ namespace ALDEFEN.Mobile.Clients.SDS
 				    }
 				}
 			};
-			RelativeLayout bgreltlayOut = new RelativeLayout();
+			RelativeLayout rootLayout = new RelativeLayout();
 
-            bgreltlayOut.Children.Add(
+            rootLayout.Children.Add(
                 background, 
                 Constraint.Constant(0),
                 Constraint.RelativeToParent((parent) =>-GetTopBackgroundOffset(parent)),
@@ -200,7 +200,7 @@ namespace ALDEFEN.Mobile.Clients.SDS
                   Constraint.RelativeToParent((parent) => parent.Height+GetTopBackgroundOffset(parent))
             );
 
-            bgreltlayOut.Children.Add (
+            rootLayout.Children.Add (
                 contentStack, 
                 Constraint.Constant(0),
                 Constraint.RelativeToParent((parent)=>GetTopContentOffset()),
@@ -210,7 +210,7 @@ namespace ALDEFEN.Mobile.Clients.SDS
 
 			// The ScrollView keeps the content reachable when it is taller than the screen, for
 			// example in landscape.
-			Content = new ScrollView { Content = bgreltlayOut };
+			Content = new ScrollView { Content = rootLayout };
 		}
 
 		protected override void OnDisappearing()
@@ -295,72 +295,72 @@ namespace ALDEFEN.Mobile.Clients.SDS
         /// </summary>
         private string GetBackgroundImage(double width, double height)
         {
-        	var temp = "BackgroundImage.png";
+        	var image = "BackgroundImage.png";
 
 			if (width == 480 && height == 320) {
-				temp = "BackgroundImage-Landscape-480h@2x.png";
+				image = "BackgroundImage-Landscape-480h@2x.png";
 			}
 			if (width == 320 && height == 480) {
-				temp = "BackgroundImage.png";
+				image = "BackgroundImage.png";
 			}
 			if (width == 640 && height == 960) {
-				temp = "BackgroundImage@2x.png";
+				image = "BackgroundImage@2x.png";
 			}
 			if (width == 640 && height == 1136) {
-				temp = "BackgroundImage-568h@2x.png";
+				image = "BackgroundImage-568h@2x.png";
 			}
 			if (width == 750 && height == 1334) {
-				temp = "BackgroundImage-667h@2x.png";
+				image = "BackgroundImage-667h@2x.png";
 			}
 			if (width == 1242 && height == 2208) {
-				temp = "BackgroundImage-736@3x.png";
+				image = "BackgroundImage-736@3x.png";
 			}
 			if (width == 1136 && height == 640) {
-				temp = "BackgroundImage-Landscape-568h@2x.png";
+				image = "BackgroundImage-Landscape-568h@2x.png";
 			}
 			if (width == 1334 && height == 640) {
-				temp = "BackgroundImage-Landscape-667h@2x.png";
+				image = "BackgroundImage-Landscape-667h@2x.png";
 			}
 			if (width == 2208 && height == 1242) {
-				temp = "BackgroundImage-Landscape-736h@3x.png";
+				image = "BackgroundImage-Landscape-736h@3x.png";
 			}
 			if (width == 768 && height == 1024) {
-				temp = "BackgroundImage-Portrait.png";
+				image = "BackgroundImage-Portrait.png";
 			}
 			if (width == 1536 && height == 2048) {
-				temp = "BackgroundImage-Portrait@2x.png";
+				image = "BackgroundImage-Portrait@2x.png";
 			}
 			if (width == 1024 && height == 768) {
-				temp = "BackgroundImage-Landscape.png";
+				image = "BackgroundImage-Landscape.png";
 			}
 			if (width == 2048 && height == 1536) {
-				temp = "BackgroundImage-Landscape@2x.png";
+				image = "BackgroundImage-Landscape@2x.png";
 			}
 			if (width == 320 && height == 568) {
-				temp = "BackgroundImage-568h@2x.png";
+				image = "BackgroundImage-568h@2x.png";
 			}
 			if (width == 375 && height == 667) {
-				temp = "BackgroundImage-667h@2x.png";
+				image = "BackgroundImage-667h@2x.png";
 			}
 			if (width == 414 && height == 736) {
-				temp = "BackgroundImage-736h@3x.png";
+				image = "BackgroundImage-736h@3x.png";
 			}
 			if (width == 568 && height == 320) {
-				temp = "BackgroundImage-Landscape-568h@2x.png";
+				image = "BackgroundImage-Landscape-568h@2x.png";
 			}
 			if (width == 667 && height == 375) {
-				temp = "BackgroundImage-Landscape-667h@2x.png";
+				image = "BackgroundImage-Landscape-667h@2x.png";
 			}
 			if (width == 736 && height == 414) {
-				temp = "BackgroundImage-Landscape-736h@3x.png";
+				image = "BackgroundImage-Landscape-736h@3x.png";
 			}
 			if (width == 768 && height == 1024) {
-				temp = "BackgroundImage-Portrait@2x.png";
+				image = "BackgroundImage-Portrait@2x.png";
 			}
 			if (width == 1024 && height == 768) {
-				temp = "BackgroundImage-Landscape@2x.png";
+				image = "BackgroundImage-Landscape@2x.png";
 			}
-			return temp;
+			return image;
         }
 
         /// <summary>
@@ -369,17 +369,17 @@ namespace ALDEFEN.Mobile.Clients.SDS
         /// </summary>
         private string GetBackgroundImageForDroid(double width, double height)
         {
-            var temp = "BackgroundImage_Portrait_2x.png";
+            var image = "BackgroundImage_Portrait_2x.png";
 
             if (width < height) {
-                temp = "BackgroundImage_736h_3x.png";
+                image = "BackgroundImage_736h_3x.png";
             }
 
             if (height < width) {
-                temp = "BackgroundImage_Landscape_736h_3x.png";
+                image = "BackgroundImage_Landscape_736h_3x.png";
             }
 
-            return temp;
+            return image;
         }
 	}
 }

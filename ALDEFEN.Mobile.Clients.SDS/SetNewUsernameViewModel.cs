@@ -117,9 +117,9 @@ namespace ALDEFEN.Mobile.Clients.SDS
 								StoredUsername = username;
 								await _navigation.PushAsync(new SetNewPasswordPage(_navigation));
 							} else {
-								var remote_service = DependencyService.Get<IRemoteService>();
+								var remoteService = DependencyService.Get<IRemoteService>();
 
-								UserAccount userAccount = await remote_service.GetUserAccount();
+								UserAccount userAccount = await remoteService.GetUserAccount();
 								// Without the account nothing is changed; the user can try again.
 								if (userAccount == null)
 								{
@@ -137,7 +137,7 @@ namespace ALDEFEN.Mobile.Clients.SDS
 								userAccount.EMail = username;
 								userAccount.Login = username;
 
-								if (await remote_service.SetUserAccount (userAccount)) {
+								if (await remoteService.SetUserAccount (userAccount)) {
 									// The modal only closes when the server accepts the update;
 									// otherwise the user stays here.
 									await _navigation.PopModalAsync();

@@ -369,14 +369,14 @@ namespace ALDEFEN.Mobile.Clients.SDS
         /// get the text to represent the selected pin validity
         /// </summary>
 		private string getFormatedPinValidityTimer() {
-			TimeSpan ts = App.PinViewModel.TimerValue;
+			TimeSpan validity = App.PinViewModel.TimerValue;
 			// A zero or negative validity is treated as unset. It is replaced by the first offered
 			// option, and that option is written back to the PIN view model.
-			if (ts.TotalSeconds <= 0) {
-				ts = App.PinViewModel.GetPinValidityOptions().First();                           
-                App.PinViewModel.TimerValue = ts;
+			if (validity.TotalSeconds <= 0) {
+				validity = App.PinViewModel.GetPinValidityOptions().First();                           
+                App.PinViewModel.TimerValue = validity;
 			}
-			return App.PinViewModel.GetFormattedPinValidity(ts);
+			return App.PinViewModel.GetFormattedPinValidity(validity);
 		}
 		private string timerLabel;
 		public string TimerLabel {
@@ -563,7 +563,7 @@ namespace ALDEFEN.Mobile.Clients.SDS
 			if (Device.OS == TargetPlatform.Android) {
 				// This subscription is added on every appearance and is never removed in this
 				// class.
-				MessagingCenter.Subscribe<Page>(this, "Load_Data", arg1 => {
+				MessagingCenter.Subscribe<Page>(this, "Load_Data", page => {
 					SelectedTimerText = getFormatedPinValidityTimer();
 				});
 			}
@@ -645,9 +645,9 @@ namespace ALDEFEN.Mobile.Clients.SDS
 			if (Device.OS == TargetPlatform.Android) {
 				var cameraUpload = Locator.Current.GetService<ICameraUploadService>();
 				if (cameraUpload != null) {
-					var mySyncService = Locator.Current.GetService<IUploadService>();
-					if (mySyncService != null) {
-						mySyncService.RestartUploadService();
+					var uploadService = Locator.Current.GetService<IUploadService>();
+					if (uploadService != null) {
+						uploadService.RestartUploadService();
 					}
 					Device.BeginInvokeOnMainThread(() => {
 						UserDialogs.Instance.InfoToast(Branding.Texts.SettingsPageSaveSettings, null, 3000);

@@ -226,7 +226,7 @@ namespace ALDEFEN.Mobile.Clients.SDS
 		/// Checks MailRecipients as one address against emailRegex; the 250 ms timeout bounds the
 		/// match time.
 		/// </summary>
-		bool validCredentials()
+		bool validMailRecipients()
 		{
 			if (string.IsNullOrWhiteSpace (MailRecipients) || !Regex.IsMatch (MailRecipients, emailRegex, RegexOptions.IgnoreCase, TimeSpan.FromMilliseconds (250))) {
 				UserDialogs.Instance.Alert (Branding.Texts.CreateSharePageTextAlertInvalidRecipientMail, Branding.Texts.CreateSharePageTitleAlertInvalidRecipientMail, Branding.Texts.ButtonTextOK);

@@ -98,13 +98,13 @@ namespace ALDEFEN.Mobile.Clients.SDS
         /// </summary>
         private UploadQueItem getItemByName(string name)
         {
-            var itemsById = from x in Items
+            var itemsByName = from x in Items
                             where x.Name == name
                             select x;
 
-            if (itemsById != null && itemsById.Any())
+            if (itemsByName != null && itemsByName.Any())
             {
-                return itemsById.First();
+                return itemsByName.First();
             }
             else
             {

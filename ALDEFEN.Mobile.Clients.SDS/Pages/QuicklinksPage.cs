@@ -85,11 +85,11 @@ namespace ALDEFEN.Mobile.Clients.SDS.Pages
             #region Don't have an account Button
             // Uses Clicked rather than a bound command, so navigation to registration bypasses the
             // view model.
-            var backButton = new TranslucentButton(Branding.Texts.QuicklinksPageNoAccount);
+            var noAccountButton = new TranslucentButton(Branding.Texts.QuicklinksPageNoAccount);
             // Each tap pushes a new RegistrationCodePage, which builds its own view model because
             // none is passed.
-            backButton.Clicked += async (sender, e) => { await Navigation.PushAsync(new RegistrationCodePage()); };
-            productIconPageLayout.PageContent.Children.Add(backButton);
+            noAccountButton.Clicked += async (sender, e) => { await Navigation.PushAsync(new RegistrationCodePage()); };
+            productIconPageLayout.PageContent.Children.Add(noAccountButton);
             #endregion
 
             Content = productIconPageLayout;

@@ -87,10 +87,10 @@ public class ResetPasswordNewScreenPage : ContentPage
                         Constraint.Constant (0));         
             loginForgotPasswordRelativeLayout.Children.Add (activityIndicator,
                 Constraint.RelativeToView (resetButton,
-                (arg1, arg2) => {
+                (rl, view) => {
                     // Puts the indicator 50 units in from the button's right edge, over the button
                     // itself.
-                    return arg2.Width - 50;
+                    return view.Width - 50;
                 }),
                 Constraint.RelativeToView (resetButton, (rl, view) => (view.Height / 2) - (activityIndicator.Height / 2))
             );
@@ -195,7 +195,7 @@ public class ResetPasswordNewScreenPage : ContentPage
         {
             // The old width is kept first so that the size is stored before the early return, and
             // the offset helpers always see the latest size.
-            var widthTmp = widthOld;
+            var previousWidth = widthOld;
             widthOld = width;
             heightOld = height;
 
@@ -203,7 +203,7 @@ public class ResetPasswordNewScreenPage : ContentPage
             base.OnSizeAllocated (width, height);
             // OnSizeAllocated is called several times for one layout, so the image is only chosen
             // again when the width changes; a change in height alone is ignored.
-            if (width == widthTmp)
+            if (width == previousWidth)
                 return;
    
             var imageString = string.Empty;

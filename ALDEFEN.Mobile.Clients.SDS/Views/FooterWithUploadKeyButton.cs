@@ -57,7 +57,7 @@ namespace ALDEFEN.Mobile.Clients.SDS.Views
                     Constraint.Constant(pictureIconSize));
             }
 
-            var takePictureButton = new Image
+            var ulKeyButton = new Image
             {
                 StyleId = "ulKeyButton",
                 Source = Branding.Images.UlKeyRegistration_Inactive.ToBrandingImageSource(),
@@ -67,13 +67,13 @@ namespace ALDEFEN.Mobile.Clients.SDS.Views
                 VerticalOptions = LayoutOptions.Start
             };
 
-            var takePictureTapGesture = new TapGestureRecognizer();
+            var ulKeyTapGesture = new TapGestureRecognizer();
             // allowScanOnly is captured when the footer is built and passed as the command
             // parameter on every tap.
-            takePictureTapGesture.Tapped += (sender, e) => viewModel.UploadCommand.Execute(allowScanOnly);
-            takePictureButton.GestureRecognizers.Add(takePictureTapGesture);
+            ulKeyTapGesture.Tapped += (sender, e) => viewModel.UploadCommand.Execute(allowScanOnly);
+            ulKeyButton.GestureRecognizers.Add(ulKeyTapGesture);
 
-            footerPanel.Children.Add(takePictureButton);
+            footerPanel.Children.Add(ulKeyButton);
 
             var uploadsTapGesture = new TapGestureRecognizer();
 

@@ -150,7 +150,7 @@ namespace ALDEFEN.Mobile.Clients.SDS
             // Only BadRequestException is mapped to a specific message; every other exception
             // type, and any unmatched status or error code, leaves result false and falls through
             // to the general alert below.
-            if (ex as BadRequestException is ALDEFEN.SecureDataSpace.Client.Exceptions.BadRequestException)
+            if (ex is BadRequestException)
             {
                 var badRequestException = ex as BadRequestException;
 
@@ -288,9 +288,7 @@ namespace ALDEFEN.Mobile.Clients.SDS
                         Xamarin.Insights.Track("Enter ValidateCredentialsCommand");
                         // Runs on the credentials page; the publish page is pushed only when all
                         // checks pass, otherwise the alert from validation is the only feedback.
-                        bool success = validateUsercredentials();
-
-                        if (success == true)
+                        if (validateUsercredentials())
                         {
                             await openPublishPage();
                             Xamarin.Insights.Track("Push RegistrationPublishPage");

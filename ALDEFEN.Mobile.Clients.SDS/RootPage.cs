@@ -63,7 +63,7 @@ namespace ALDEFEN.Mobile.Clients.SDS
 				};
 				Master = menuPage;
 				// Selecting the first row navigates to it once, through the handler above.
-				menuPage.Menu.SelectedItem = ((System.Collections.IEnumerable)menuPage.Menu.ItemsSource).Cast<MenuItem>().First();
+				menuPage.Menu.SelectedItem = menuPage.Menu.ItemsSource.Cast<MenuItem>().First();
 			}
 		}
 
@@ -75,7 +75,7 @@ namespace ALDEFEN.Mobile.Clients.SDS
 		{
 			var loginShown = App.ShowingLoginPage && App.Navigation.ModalStack.Count > 0;
 			menuPage.LoadItems();
-			NavigateTo(((System.Collections.IEnumerable)menuPage.Menu.ItemsSource).Cast<MenuItem>().First());
+			NavigateTo(menuPage.Menu.ItemsSource.Cast<MenuItem>().First());
 			// A login that was on screen before is built again, so it offers what the branding turns on.
 			if (loginShown)
 			{

@@ -559,7 +559,7 @@ namespace ALDEFEN.Mobile.Clients.SDS
 
 								var uploadResult = new { Done = true };
 								await CalcTransferedUploadSize(uploadedBytes);
-								bool _isParentFolder = false;
+								bool completionFailed = false;
 								try
 								{
 										if (uploadResult.Done)
@@ -603,7 +603,7 @@ namespace ALDEFEN.Mobile.Clients.SDS
 								catch (Exception ex)
 								{
 										Insights.Track("UploadError", new Dictionary<string, string>{{fileName, "message: " + ex.Message + "_____" + "stacktrace: " + ex.StackTrace}});
-										_isParentFolder = true;
+										completionFailed = true;
 								}
 						}
 						catch (AggregateException ex)

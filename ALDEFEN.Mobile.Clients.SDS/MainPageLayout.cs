@@ -113,15 +113,15 @@ namespace ALDEFEN.Mobile.Clients.SDS {
 
 		View getSubHeader(MainPageViewModel list)
 		{
-			// Despite its name this image is the confirm (paste) control; it runs PasteCommand.
-			var cancelNodeTransaction = new Image { Source = Branding.Images.NavigationImageConfirm.ToBrandingImageSource(), HeightRequest = Device.OnPlatform<int>(30, 50, 50), WidthRequest = Device.OnPlatform<int>(30, 50, 50), HorizontalOptions = LayoutOptions.Start, VerticalOptions=LayoutOptions.Center };
-			cancelNodeTransaction.BindingContext = nodeViewModel;
-			cancelNodeTransaction.SetBinding(Image.IsVisibleProperty, "NodeTransactionInProgress");
+			// This image is the confirm (paste) control; it runs PasteCommand.
+			var pasteNodeTransaction = new Image { Source = Branding.Images.NavigationImageConfirm.ToBrandingImageSource(), HeightRequest = Device.OnPlatform<int>(30, 50, 50), WidthRequest = Device.OnPlatform<int>(30, 50, 50), HorizontalOptions = LayoutOptions.Start, VerticalOptions=LayoutOptions.Center };
+			pasteNodeTransaction.BindingContext = nodeViewModel;
+			pasteNodeTransaction.SetBinding(Image.IsVisibleProperty, "NodeTransactionInProgress");
 			var transactionGesture = new TapGestureRecognizer ();
 			transactionGesture.Tapped += (sender, e) => {
 				viewModel.PasteCommand.Execute(e);
 			};
-			cancelNodeTransaction.GestureRecognizers.Add (transactionGesture);
+			pasteNodeTransaction.GestureRecognizers.Add (transactionGesture);
 
 			var cancelCopyCutOperation = new Image { Source = Branding.Images.NavigationImageCancel.ToBrandingImageSource(), HeightRequest = Device.OnPlatform<int>(30, 50, 50), WidthRequest = Device.OnPlatform<int>(30, 50, 50), HorizontalOptions = LayoutOptions.Start, VerticalOptions = LayoutOptions.Center };
 			cancelCopyCutOperation.BindingContext = nodeViewModel;
@@ -153,7 +153,7 @@ namespace ALDEFEN.Mobile.Clients.SDS {
 				}
 			};
 
-			header.Children.Add (cancelNodeTransaction, 0, 0);
+			header.Children.Add (pasteNodeTransaction, 0, 0);
 			// Without a search bar the whole header is only shown during a move or copy, since it
 			// would otherwise hold just the hidden buttons.
 			if (bool.Parse (Branding.Texts.FeatureSearchBar)) {

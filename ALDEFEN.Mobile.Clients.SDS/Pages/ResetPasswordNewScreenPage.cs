@@ -75,17 +75,17 @@ public class ResetPasswordNewScreenPage : ContentPage
             activityIndicator.SetBinding(ActivityIndicator.IsRunningProperty, "IsBusy");
             activityIndicator.SetBinding (IsVisibleProperty, "IsBusy");
 
-            var loginForgotPasswordRelativeLayout = new RelativeLayout ();
+            var resetButtonLayout = new RelativeLayout ();
 
-            loginForgotPasswordRelativeLayout.WidthRequest = resetButton.WidthRequest;
+            resetButtonLayout.WidthRequest = resetButton.WidthRequest;
             // The button's Height is not known yet at construction, so this request is the unset
             // value.
-            loginForgotPasswordRelativeLayout.HeightRequest = resetButton.Height;
-            loginForgotPasswordRelativeLayout.HorizontalOptions = LayoutOptions.Center;
-            loginForgotPasswordRelativeLayout.Children.Add (resetButton,
+            resetButtonLayout.HeightRequest = resetButton.Height;
+            resetButtonLayout.HorizontalOptions = LayoutOptions.Center;
+            resetButtonLayout.Children.Add (resetButton,
                         Constraint.Constant (0),
                         Constraint.Constant (0));         
-            loginForgotPasswordRelativeLayout.Children.Add (activityIndicator,
+            resetButtonLayout.Children.Add (activityIndicator,
                 Constraint.RelativeToView (resetButton,
                 (rl, view) => {
                     // Puts the indicator 50 units in from the button's right edge, over the button
@@ -101,7 +101,7 @@ public class ResetPasswordNewScreenPage : ContentPage
                 topOffset =  250;
             }     
          
-			var title = new StackLayout()
+			var form = new StackLayout()
 			{
 				Padding = new Thickness(15, topOffset, 15, 30),
 				HorizontalOptions = LayoutOptions.Center, 
@@ -112,7 +112,7 @@ public class ResetPasswordNewScreenPage : ContentPage
 				}
 			};
             if (Device.Idiom == TargetIdiom.Phone) {
-                title.Spacing = 20;
+                form.Spacing = 20;
                 username.WidthRequest = 300;
             } else {
                 username.WidthRequest = 300;
@@ -130,8 +130,8 @@ public class ResetPasswordNewScreenPage : ContentPage
 				Padding = new Thickness (0, 90, 0, 0),
                 WidthRequest = 280,
 				Children = {
-					title,
-					loginForgotPasswordRelativeLayout,
+					form,
+					resetButtonLayout,
 				}
             },1,0);
 

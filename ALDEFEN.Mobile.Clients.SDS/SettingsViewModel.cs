@@ -10,7 +10,6 @@ using ReactiveUI;
 using Splat;
 using Xamarin.Forms;
 using ICommand = System.Windows.Input.ICommand;
-using cac = Plugin.Connectivity.CrossConnectivity;
 using ALDEFEN.Mobile.Helpers;
 namespace ALDEFEN.Mobile.Clients.SDS
 {

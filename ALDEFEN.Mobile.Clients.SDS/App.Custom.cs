@@ -201,7 +201,6 @@ namespace ALDEFEN.Mobile.Clients.SDS
                                }
                                catch (Exception ex)
                                {
-                                   var test = string.Empty;
                                }
                            }
                        }));
